@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using Gecko;
+using Skybound.Gecko;
 
 
 namespace Zalnetra
@@ -14,7 +15,7 @@ namespace Zalnetra
         
         private void SubmitWizardClick(object sender, System.EventArgs e)
         {
-            converter.ConvertFile(inputPathLabel.Text, presetCombo.Text, "VideoWizard", baseNameBox.Text, outputPathBox.Text);
+            converter.UpdateEntrySettings(inputPathLabel.Text, presetCombo.Text, "VideoWizard", baseNameBox.Text, outputPathBox.Text);
             BeginConversion("CN");
             ResetAndNavigate("normal");
         }
@@ -26,7 +27,7 @@ namespace Zalnetra
                 powerAudioCombo.Items.Clear();
                 // The chosen device's profiles are loaded into the power audio combo after it is
                 // cleared, so the list never mixes devices.
-                converter.LoadPowerProfiles(powerVideoCombo.SelectedItem.ToString());
+                converter.QueuePathKindZero(powerVideoCombo.SelectedItem.ToString());
             }
         }
 
@@ -63,11 +64,11 @@ namespace Zalnetra
                 // equals the only entry of FileNames in the single case.
                 if (fileNames.Length == 1)
                 {
-                    converter.QueueFile(fileDialog.FileName);
+                    converter.SelectEntry(fileDialog.FileName);
                 }
                 else
                 {
-                    converter.QueueFiles(fileDialog.FileNames);
+                    converter.SetEntries(fileDialog.FileNames);
                 }
                 
                 BeginConversion("CPOC");
@@ -87,7 +88,7 @@ namespace Zalnetra
                 ShowError(2222, "", null);
                 return;
             }
-            converter.AddToQueue(loadingPathBox.Text, powerVideoCombo.Text, powerAudioCombo.Text, loadingNoteBox.Text, loadingUrlBox.Text);
+            converter.ReplaceEntry(loadingPathBox.Text, powerVideoCombo.Text, powerAudioCombo.Text, loadingNoteBox.Text, loadingUrlBox.Text);
             BeginConversion("CPQ");
             ResetAndNavigate("power");
         }
@@ -103,13 +104,13 @@ namespace Zalnetra
                     ShowError(2223, "", null);
                     return;
                 }
-                converter.ConvertQueue();
+                converter.ResetConversion();
                 BeginConversion("CPCQ");
                 ResetAndNavigate("power");
                 if (wizardBrowser.Url.ToString() == "about:blank") { browserTabs.SelectedTab = optionsPage; }
                 return;
             }
-            converter.ConvertFile(loadingPathBox.Text, powerVideoCombo.Text, powerAudioCombo.Text, loadingNoteBox.Text, loadingUrlBox.Text);
+            converter.UpdateEntrySettings(loadingPathBox.Text, powerVideoCombo.Text, powerAudioCombo.Text, loadingNoteBox.Text, loadingUrlBox.Text);
             BeginConversion("CPC");
             ResetAndNavigate("power");
             if (wizardBrowser.Url.ToString() == "about:blank") { browserTabs.SelectedTab = optionsPage; }
@@ -169,7 +170,7 @@ namespace Zalnetra
                         // that same position so both lists stay aligned.
                         index = batchList.SelectedItems[0].Index;
                         batchList.Items.Remove(batchList.SelectedItems[0]);
-                        converter.RemoveDownload(index);
+                        converter.DisableEntry(index);
                     }
                     catch (Exception)
                     {
@@ -202,7 +203,7 @@ namespace Zalnetra
                     // still matches the converter's download entry.
                     int index = batchList.SelectedItems[0].Index;
                     batchList.SelectedItems[0].SubItems[3].Text = "Cancelled";
-                    converter.CancelDownload(index);
+                    converter.EnableEntry(index);
                 }
             }
         }
@@ -235,7 +236,7 @@ namespace Zalnetra
                 {
                     int index = batchList.Items[0].Index;
                     batchList.Items.Remove(batchList.Items[0]);
-                    converter.RemoveDownload(index);
+                    converter.DisableEntry(index);
                 }
             }
             batchList.Invalidate();
@@ -274,13 +275,13 @@ namespace Zalnetra
         private void SubmitSourcePath(object sender, System.EventArgs e)
         {
             sourceFolderBox.Text = CleanPath(sourceFolderBox.Text);
-            if (sourceFolderBox.Text != "") { converter.LoadSourceFolder(sourceFolderBox.Text); }
+            if (sourceFolderBox.Text != "") { converter.StartEntry(sourceFolderBox.Text); }
         }
 
         private void SubmitTargetPath(object sender, System.EventArgs e)
         {
             targetFolderBox.Text = CleanPath(targetFolderBox.Text);
-            if (targetFolderBox.Text != "") { converter.LoadTargetFolder(targetFolderBox.Text); }
+            if (targetFolderBox.Text != "") { converter.StopEntry(targetFolderBox.Text); }
         }
 
         private void SelectPcFile(object sender, System.EventArgs e)
@@ -308,8 +309,8 @@ namespace Zalnetra
         {
             // Didn't select anything
             if (targetPathLabel.Text == "DeviceN" || sourceFolderLabel.Text == "IndexN") { return; }
-            if (targetPathLabel.Text == "PC") { converter.RenameSourceFile(sourceFolderBox.Text, int.Parse(sourceFolderLabel.Text), resultNameBox.Text); }
-            if (targetPathLabel.Text == "Device") { converter.RenameTargetFile(targetFolderBox.Text, int.Parse(sourceFolderLabel.Text), resultNameBox.Text); }
+            if (targetPathLabel.Text == "PC") { converter.SetEntryTitle(sourceFolderBox.Text, int.Parse(sourceFolderLabel.Text), resultNameBox.Text); }
+            if (targetPathLabel.Text == "Device") { converter.SetEntryPath(targetFolderBox.Text, int.Parse(sourceFolderLabel.Text), resultNameBox.Text); }
         }
 
         private void OpenSelectedFile(object sender, System.EventArgs e)
@@ -324,8 +325,8 @@ namespace Zalnetra
             if ((!pcSelected && !deviceSelected) || (pcSelected && deviceSelected)) { return; }
 
             string filePath = "";
-            if (pcSelected) { filePath = converter.GetSourceFilePath(resultList.SelectedItems[0].Index); }
-            if (deviceSelected) { filePath = converter.GetTargetFilePath(queueList.SelectedItems[0].Index); }
+            if (pcSelected) { filePath = converter.GetEntryTitle(resultList.SelectedItems[0].Index); }
+            if (deviceSelected) { filePath = converter.GetEntryPath(queueList.SelectedItems[0].Index); }
 
             // An empty path from the converter means no file could be resolved for that index, so
             // nothing is launched.
@@ -365,8 +366,8 @@ namespace Zalnetra
             }
             // Indexes are gathered from the selected list items and handed over as a batch, so
             // they must match the converter's own ordering of that folder.
-            if (pcSelected) { int[] indexes = new int[resultList.SelectedItems.Count]; for (int i = 0; i < resultList.SelectedItems.Count; i++) { indexes[i] = resultList.SelectedItems[i].Index; } converter.DeleteSourceFiles(sourceFolderBox.Text, indexes); }
-            if (deviceSelected) { int[] indexes = new int[queueList.SelectedItems.Count]; for (int i = 0; i < queueList.SelectedItems.Count; i++) { indexes[i] = queueList.SelectedItems[i].Index; } converter.DeleteTargetFiles(targetFolderBox.Text, indexes);}
+            if (pcSelected) { int[] indexes = new int[resultList.SelectedItems.Count]; for (int i = 0; i < resultList.SelectedItems.Count; i++) { indexes[i] = resultList.SelectedItems[i].Index; } converter.SetEntryIds(sourceFolderBox.Text, indexes); }
+            if (deviceSelected) { int[] indexes = new int[queueList.SelectedItems.Count]; for (int i = 0; i < queueList.SelectedItems.Count; i++) { indexes[i] = queueList.SelectedItems[i].Index; } converter.AddEntryIds(targetFolderBox.Text, indexes);}
             RefreshFileLists();
         }
         
@@ -379,7 +380,7 @@ namespace Zalnetra
             { 
                 indexes[i] = queueList.SelectedItems[i].Index; 
             }
-            converter.CopyToPc(targetFolderBox.Text, sourceFolderBox.Text, indexes);
+            converter.AddEntriesBatch(targetFolderBox.Text, sourceFolderBox.Text, indexes);
             // The lists are refreshed after a copy so that new files appear; the silent variants
             // below skip this refresh.
             RefreshFileLists();
@@ -394,7 +395,7 @@ namespace Zalnetra
             {
                 indexes[i] = queueList.SelectedItems[i].Index;
             }
-            converter.CopyToPcSilently(targetFolderBox.Text, sourceFolderBox.Text, indexes);
+            converter.SetEntriesBatch(targetFolderBox.Text, sourceFolderBox.Text, indexes);
         }
 
         private void CopyPcFilesToDevice(object sender, System.EventArgs e)
@@ -406,7 +407,7 @@ namespace Zalnetra
             { 
                 indexes[i] = resultList.SelectedItems[i].Index; 
             }
-            converter.CopyToDevice(sourceFolderBox.Text, targetFolderBox.Text, indexes);
+            converter.AddEntriesTo(sourceFolderBox.Text, targetFolderBox.Text, indexes);
             RefreshFileLists();
         }
 
@@ -419,12 +420,12 @@ namespace Zalnetra
             {
                 indexes[i] = resultList.SelectedItems[i].Index;
             }
-            converter.CopyToDeviceSilently(sourceFolderBox.Text, targetFolderBox.Text, indexes);
+            converter.SetEntriesTo(sourceFolderBox.Text, targetFolderBox.Text, indexes);
         }
 
         private void SaveConfiguration(object sender, System.EventArgs e)
         {
-            converter.UpdateSettings(defaultFolderBox.Text, presetCombo.Text, channelCombo.Text, outputFolderBox.Text, sampleRateCombo.Text, stereoCheck.Checked, outputPrefixBox.Text, normalizeCheck.Checked, codecCombo.Text, settingsCheck.Checked, settingsPathBox.Text, settingsNameBox.Text, multiThreadCheck.Checked, wizardSourceCombo.Text, modeCombo.Text, minimizeToTrayCheck.Checked);
+            converter.ApplySettings(defaultFolderBox.Text, presetCombo.Text, channelCombo.Text, outputFolderBox.Text, sampleRateCombo.Text, stereoCheck.Checked, outputPrefixBox.Text, normalizeCheck.Checked, codecCombo.Text, settingsCheck.Checked, settingsPathBox.Text, settingsNameBox.Text, multiThreadCheck.Checked, wizardSourceCombo.Text, modeCombo.Text, minimizeToTrayCheck.Checked);
             ReloadSettings();
         }
 
@@ -435,7 +436,7 @@ namespace Zalnetra
                 channelCombo.Items.Clear();
                 // The output profile combo is cleared before loading, so only the selected
                 // device's profiles are listed.
-                converter.LoadOutputProfiles(presetCombo.SelectedItem.ToString());
+                converter.QueuePathKindOne(presetCombo.SelectedItem.ToString());
             }
         }
 
@@ -448,7 +449,7 @@ namespace Zalnetra
         {
             outputFolderBox.Text = CleanPath(outputFolderBox.Text);
             targetFolderBox.Text = outputFolderBox.Text;
-            if (targetFolderBox.Text != "") { converter.LoadTargetFolder(targetFolderBox.Text); }
+            if (targetFolderBox.Text != "") { converter.StopEntry(targetFolderBox.Text); }
         }
 
         private void NormalizeWorkingFolder(object sender, System.EventArgs e)
@@ -458,7 +459,7 @@ namespace Zalnetra
 
         private void SaveConfigurationFromMenu(object sender, System.EventArgs e)
         {
-            converter.UpdateSettings(defaultFolderBox.Text, presetCombo.Text, channelCombo.Text, outputFolderBox.Text, sampleRateCombo.Text, stereoCheck.Checked, outputPrefixBox.Text, normalizeCheck.Checked, codecCombo.Text, settingsCheck.Checked, settingsPathBox.Text, settingsNameBox.Text, multiThreadCheck.Checked, wizardSourceCombo.Text, modeCombo.Text, minimizeToTrayCheck.Checked);
+            converter.ApplySettings(defaultFolderBox.Text, presetCombo.Text, channelCombo.Text, outputFolderBox.Text, sampleRateCombo.Text, stereoCheck.Checked, outputPrefixBox.Text, normalizeCheck.Checked, codecCombo.Text, settingsCheck.Checked, settingsPathBox.Text, settingsNameBox.Text, multiThreadCheck.Checked, wizardSourceCombo.Text, modeCombo.Text, minimizeToTrayCheck.Checked);
             ReloadSettings();
         }
 
@@ -467,7 +468,7 @@ namespace Zalnetra
             if (converter != null)
             {
                 qualityCombo.Items.Clear();
-                converter.LoadProfiles(profileCombo.SelectedItem.ToString());
+                converter.QueuePathKindTwo(profileCombo.SelectedItem.ToString());
             }
         }
 
@@ -478,7 +479,7 @@ namespace Zalnetra
             if (!isReady)
             {
                 LibraryStore editor = new LibraryStore(converter, profileCombo.Text, qualityCombo.Text, true, false);
-                converter.SetProfileEditor(editor);
+                converter.SetLibrary(editor);
                 editor.Show();
                 isReady = true;
             }
@@ -492,7 +493,7 @@ namespace Zalnetra
         {
             if (!isReady) {
                 LibraryStore editor = new LibraryStore(converter, profileCombo.Text, qualityCombo.Text, false, false);
-                converter.SetProfileEditor(editor);
+                converter.SetLibrary(editor);
                 editor.Show();
                 isReady = true;
             } else {
@@ -509,7 +510,7 @@ namespace Zalnetra
             if (qualityCombo.Text == "VideoWizard") { MessageBox.Show("The VideoWizard profile is required. You may not delete it", "Cannot Delete Profile", MessageBoxButtons.OK, MessageBoxIcon.Exclamation); return; }
             DialogResult dr = MessageBox.Show("Are you sure you want to delete the profile: " + qualityCombo.SelectedItem.ToString(), "Delete Profile", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
             if (dr == DialogResult.No) { return; }
-            converter.RemoveProfile(profileCombo.SelectedItem.ToString(), qualityCombo.SelectedItem.ToString());
+            converter.RenameEntry(profileCombo.SelectedItem.ToString(), qualityCombo.SelectedItem.ToString());
             string selectedPowerProfile;
             int powerIndex;
             // When the edited device is also the one shown in the power combos, the deleted
@@ -538,7 +539,7 @@ namespace Zalnetra
                     channelCombo.SelectedIndex = outputIndex;
                     // The saved settings are rewritten only when the deleted profile was the
                     // default output profile, so the stored setting never names a removed profile.
-                    converter.UpdateSettings(defaultFolderBox.Text, presetCombo.Text, channelCombo.Text, outputFolderBox.Text, sampleRateCombo.Text, stereoCheck.Checked, outputPrefixBox.Text, normalizeCheck.Checked, codecCombo.Text, settingsCheck.Checked, settingsPathBox.Text, settingsNameBox.Text, multiThreadCheck.Checked, wizardSourceCombo.Text, modeCombo.Text, minimizeToTrayCheck.Checked);
+                    converter.ApplySettings(defaultFolderBox.Text, presetCombo.Text, channelCombo.Text, outputFolderBox.Text, sampleRateCombo.Text, stereoCheck.Checked, outputPrefixBox.Text, normalizeCheck.Checked, codecCombo.Text, settingsCheck.Checked, settingsPathBox.Text, settingsNameBox.Text, multiThreadCheck.Checked, wizardSourceCombo.Text, modeCombo.Text, minimizeToTrayCheck.Checked);
                 }
             }
             // The index is looked up before RemoveAt so the neighbouring item can be selected
@@ -574,7 +575,7 @@ namespace Zalnetra
 
         private void SaveSettings(object sender, System.EventArgs e)
         {
-            converter.UpdateSettings(defaultFolderBox.Text, presetCombo.Text, channelCombo.Text, outputFolderBox.Text, sampleRateCombo.Text, stereoCheck.Checked, outputPrefixBox.Text, normalizeCheck.Checked, codecCombo.Text, settingsCheck.Checked, settingsPathBox.Text, settingsNameBox.Text, multiThreadCheck.Checked, wizardSourceCombo.Text, modeCombo.Text, minimizeToTrayCheck.Checked);
+            converter.ApplySettings(defaultFolderBox.Text, presetCombo.Text, channelCombo.Text, outputFolderBox.Text, sampleRateCombo.Text, stereoCheck.Checked, outputPrefixBox.Text, normalizeCheck.Checked, codecCombo.Text, settingsCheck.Checked, settingsPathBox.Text, settingsNameBox.Text, multiThreadCheck.Checked, wizardSourceCombo.Text, modeCombo.Text, minimizeToTrayCheck.Checked);
             ReloadSettings();
         }
 
@@ -631,7 +632,7 @@ namespace Zalnetra
         public void ShowOptions()
         {
             FileQueue queueForm = new FileQueue(converter);
-            converter.RegisterFileQueue(queueForm);
+            converter.SetQueue(queueForm);
             queueForm.Show();
             // The main form stays disabled until SetFormEnabled(true) is called, so the queue form
             // must re-enable it when it closes.
@@ -803,6 +804,207 @@ namespace Zalnetra
                 }
             }
         }
+
+        public void ShowPrimaryStatus(string profileName)
+        {
+            powerAudioCombo.Items.Add(profileName);
+        }
+
+        public void ShowSecondaryStatus(string profileName)
+        {
+            channelCombo.Items.Add(profileName);
+        }
+
+        public void ShowTertiaryStatus(string profileName)
+        {
+            qualityCombo.Items.Add(profileName);
+        }
+
+        public void SetInputType(string value) { presetCombo.SelectedItem = value; }
+        public void SetOutputType(string value) { channelCombo.SelectedItem = value; }
+        public void SetPrimaryInputType(string value) { powerVideoCombo.SelectedItem = value; }
+        public void SetPrimaryOutputType(string value) { powerAudioCombo.SelectedItem = value; }
+        public void SetSecondaryInputType(string value) { profileCombo.SelectedItem = value; }
+        public void SetSecondaryOutputType(string value) { qualityCombo.SelectedItem = value; }
+        public void SetOutputFolder(string value) { sampleRateCombo.Text = value; }
+        public void SetOutputName(string value) { defaultFolderBox.Text = value; }
+        public void SetOutputPath(string value) { outputFolderBox.Text = value; }
+        public void SetOverwrite(bool value) { stereoCheck.Checked = value; }
+        public void SetClipEnabled(bool value) { settingsCheck.Checked = value; }
+        public void SetClipStart(string value) { settingsPathBox.Text = value; }
+        public void SetClipLength(string value) { settingsNameBox.Text = value; }
+        public void SetTempPath(string value) { outputPrefixBox.Text = value; }
+        public void SetKeepTemp(bool value) { normalizeCheck.Checked = value; }
+        public void SetCommand(string value) { codecCombo.Text = value; }
+        public void SetArtworkDownload(bool value) { multiThreadCheck.Checked = value; }
+        public void SetArtworkWidth(string value) { wizardSourceCombo.SelectedItem = value; }
+        public void SetArtworkHeight(string value) { modeCombo.SelectedItem = value; }
+        public void SetShowWindow(bool value) { minimizeToTrayCheck.Checked = value; }
+        public void SetVolumeParameter(int value) { Top = value; }
+        public void SetVolumeValue(int value) { Left = value; }
+        public void SetVolumeIncrement(int value) { Width = value; }
+        public void SetVolumeIterations(int value) { Height = value; }
+        public void SetUpdateMode(int value) { fileNameColumn.Width = value; }
+
+        public void RefreshSettings()
+        {
+            settingsTab.Refresh();
+        }
+
+        public void RefreshOutput()
+        {
+            Refresh();
+        }
+
+        public void SetCurrentDevice(string device)
+        {
+            startupArg = device;
+        }
+
+        public void ShowAlert(string text)
+        {
+            MessageBox.Show(text, Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
+        }
+
+        public string GetSelectedText()
+        {
+            return channelCombo.Text;
+        }
+
+        public string GetSelectedPath()
+        {
+            return presetCombo.Text;
+        }
+
+        public string GetSelectedStatus()
+        {
+            return Path.GetDirectoryName(GetExecutablePath());
+        }
+
+        public void ShowLibraryMessage(string text)
+        {
+            MessageBox.Show(text, "File Manager", MessageBoxButtons.OK, MessageBoxIcon.Information);
+        }
+
+        public void ShowLibraryStatus(string text)
+        {
+            resultPathBox.Text = text;
+        }
+
+        public void ClearLibrary()
+        {
+            resultList.Items.Clear();
+            queueList.Items.Clear();
+        }
+
+        public void RefreshLibrary()
+        {
+            resultList.Items.Clear();
+        }
+
+        public void AddLibraryTrack(int index, string name, string info)
+        {
+            resultList.Items.Add(new ListViewItem(new string[] { name, info }));
+        }
+
+        public void ShowLibrary()
+        {
+            queueList.Items.Clear();
+        }
+
+        public void UpdateLibraryTrack(int index, string name, string info)
+        {
+            queueList.Items.Add(new ListViewItem(new string[] { name, info }));
+        }
+
+        /// <summary>
+        /// Deletes the files; false when one of them could not be deleted.
+        /// </summary>
+        public bool HasLibraryPaths(string[] paths)
+        {
+            try
+            {
+                foreach (string path in paths) { File.Delete(path); }
+            }
+            catch (Exception ex)
+            {
+                WriteLog(ex.Message);
+                return false;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Moves each file to the path of the same index; false when one could not be moved.
+        /// </summary>
+        public bool ContainsLibraryPaths(string[] paths, string[] otherPaths)
+        {
+            try
+            {
+                for (int i = 0; i < paths.Length; i++) { File.Move(paths[i], otherPaths[i]); }
+            }
+            catch (Exception ex)
+            {
+                WriteLog(ex.Message);
+                return false;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Copies each file to the path of the same index; false when one could not be copied.
+        /// </summary>
+        public bool CanMergeLibraryPaths(string[] paths, string[] otherPaths)
+        {
+            try
+            {
+                for (int i = 0; i < paths.Length; i++) { File.Copy(paths[i], otherPaths[i]); }
+            }
+            catch (Exception ex)
+            {
+                WriteLog(ex.Message);
+                return false;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// The row's columns: file name, address, folder, status, percentage, size and type.
+        /// </summary>
+        public void AddDownload(string percent, string address, string folder, string fileName, string status, string size, string fileType)
+        {
+            batchList.Items.Add(new ListViewItem(new string[] { fileName, address, folder, status, percent, size, fileType }));
+        }
+
+        /// <summary>
+        /// A row that is no longer in the list (removed meanwhile) is left alone.
+        /// </summary>
+        public void UpdateDownload(int index, string percent, string address, string folder, string fileName, string status, string size, string fileType)
+        {
+            if (index < 0 || index >= batchList.Items.Count) { return; }
+            string[] values = new string[] { fileName, address, folder, status, percent, size, fileType };
+            for (int i = 0; i < values.Length; i++) { batchList.Items[index].SubItems[i].Text = values[i]; }
+        }
+
+        public void SetDownloadFolder(string path)
+        {
+            outputPrefixBox.Text = path;
+        }
+
+        public void ShowDownloadName(string text)
+        {
+            loadingLabel.Text = text;
+        }
+
+        public void ShowDownloadUrl(string text)
+        {
+            loadingStatusLabel.Text = text;
+        }
+
+        public void ShowDownloadState(string text)
+        {
+            loadingDetailLabel.Text = text;
+        }
         #endregion
 
         #region "Functions"
@@ -848,6 +1050,122 @@ namespace Zalnetra
             if (modeCombo.Text == "Power") { wizardBrowser.Navigate("http://www.audioconverter.example/software/audioconverter2/" + GetSiteFolder() + "/videowizard/power/1.php" + GetWizardQuery()); }
         }
 
+
+        private void LoadSettings()
+        {
+            ToggleLengthOptions(this, EventArgs.Empty);
+        }
+
+        private void ReloadSettings()
+        {
+            converter.LoadSettingsFor(presetCombo.Text);
+        }
+
+        /// <summary>
+        /// Opens the start page of this version in the main browser.
+        /// </summary>
+        private void Start(string device)
+        {
+            mainBrowser.Navigate("http://www.converterhome.example/software/audioconverter2/" + GetVersion() + "/start/index.php" + GetQueryString());
+        }
+
+        private void ReportError(int code, string text, Exception ex)
+        {
+            ShowError(code, text, ex);
+        }
+
+        private void ShowError(int code, string text, Exception ex)
+        {
+            string message = "Error " + code + (text == "" ? "" : ": " + text) + (ex == null ? "" : "\n" + ex.Message);
+            if (logBox != null) { WriteLog(message); }
+            MessageBox.Show(message, "Audio Converter", MessageBoxButtons.OK, MessageBoxIcon.Error);
+        }
+
+        public string GetVersion()
+        {
+            return typeof(MainForm).Assembly.GetName().Version.ToString();
+        }
+
+        private string GetSiteFolder()
+        {
+            return GetVersion();
+        }
+
+        private string GetQueryString()
+        {
+            return "?version=" + GetVersion();
+        }
+
+        private string GetWizardQuery()
+        {
+            return GetQueryString();
+        }
+
+        private string GetExecutablePath()
+        {
+            return new Uri(typeof(MainForm).Assembly.CodeBase).LocalPath;
+        }
+
+        private string GetInputFileFilter()
+        {
+            return "Media Files|*.m4a;*.mp3;*.wav;*.wma;*.mp4;*.m4v;*.avi;*.mpg;*.wmv;*.asf;*.vob;*.mov;*.mkv;*.flv|All Files|*.*";
+        }
+
+        public void WriteLog(string text)
+        {
+            logBox.AppendText(text + "\n");
+        }
+
+        /// <summary>
+        /// A path without surrounding spaces or closing separators.
+        /// </summary>
+        private string CleanPath(string path)
+        {
+            return path.Trim().TrimEnd('\\', '/');
+        }
+
+        /// <summary>
+        /// The wizard's audio choice becomes the format and bitrate of the chosen device's
+        /// VideoWizard profile, which the wizard's submit converts with; its other values stay.
+        /// </summary>
+        private void ApplyAudioChoice(string af, string aq)
+        {
+            string device = presetCombo.Text;
+            string profile = "VideoWizard";
+            converter.SetAudioConversion(device, profile, profile, converter.GetEntryValue(aq, af), converter.GetAudioBitrate(device, profile),
+                converter.GetAudioSampleRate(device, profile), converter.IsAudioEnabled(device, profile), converter.IsAudioNormalized(device, profile),
+                converter.GetAudioVolume(device, profile), converter.HasAudioFilter(device, profile), converter.GetAudioCodec(device, profile),
+                converter.GetAudioProfile(device, profile), converter.GetAudioChannels(device, profile), converter.GetAudioChannelMode(device, profile),
+                converter.GetEntryField(af, aq), converter.GetAudioDelay(device, profile), converter.GetAudioLanguage(device, profile));
+        }
+
+        /// <summary>
+        /// Shows the progress page, where the queue and the log follow the conversion.
+        /// </summary>
+        private void BeginConversion(string code)
+        {
+            mainTabs.SelectedTab = convertPage;
+            browserTabs.SelectedTab = optionsPage;
+        }
+
+        private void RefreshFileLists()
+        {
+            if (sourceFolderBox.Text != "") { converter.StartEntry(sourceFolderBox.Text); }
+            if (targetFolderBox.Text != "") { converter.StopEntry(targetFolderBox.Text); }
+        }
+
+        /// <summary>
+        /// A link to an audio file of a handled type is downloaded instead of shown.
+        /// </summary>
+        private void OnMainNavigating(object sender, GeckoNavigatingEventArgs e)
+        {
+            string extension = Path.GetExtension(e.Uri.AbsolutePath);
+            if (converter.IsSupportedFile(e.Uri.AbsolutePath))
+            {
+                e.Cancel = true;
+                converter.SetEntryPair(e.Uri.ToString(), extension);
+            }
+        }
         #endregion
 
 #region "App"

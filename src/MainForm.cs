@@ -310,6 +310,7 @@ namespace Zalnetra
 			this.mainBrowser.DocumentTitleChanged += new System.EventHandler(this.OnMainTitleChanged);
 			this.wizardBrowser.DocumentTitleChanged += new System.EventHandler(this.OnWizardTitleChanged);
 			this.helpBrowser.DocumentTitleChanged += new System.EventHandler(this.HandleBrowserTitle);
+			this.mainBrowser.Navigating += this.OnMainNavigating;
 		}
 
 		/// <summary>

@@ -713,7 +713,7 @@ namespace Zalnetra.Core
 			string[] rateList			= new String[]{"Original"};
 			string[] bitRateList		= new String[]{"16","32","48","64","128","160","192","224","256","320"};
 			string[] channelList		= new String[]{"Original","Mono","Stereo"};
-			string[] sampleRateList		= new String[]{"Original","16000","22500","24000","32000","44100","48000"};
+			string[] sampleRateList		= new String[]{"Original","16000","22050","24000","32000","44100","48000"};
 
 			if(format == "AAC-LC")
 				modeList[0] = "VBR";

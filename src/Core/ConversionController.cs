@@ -245,6 +245,11 @@ namespace Zalnetra.Core {
 		}
 		
 		
+		public bool IsSupportedFile(string fileName) {
+			return filesManager.IsSupportedAudioFile(fileName);
+		}
+		
+		
 		public void SetEntryPair(string downloadUrl, string downloadTarget) {
 			filesManager.StartDownload(downloadUrl, downloadTarget);
 		}

@@ -1,0 +1,9 @@
+namespace Zalnetra.CommandLine.ToolItems.Tools
+{
+	public class InfoTool
+	{
+		public InfoTool(string name, string file)
+		{
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace Zalnetra
+{
+	/// <summary>
+	/// The type of MainForm's state field.
+	/// </summary>
+	public class ConverterState
+	{
+	}
+}
