@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
@@ -17,6 +18,28 @@ namespace Zalnetra.Tests
 			Assert.Contains("Xbox 360", Field<ComboBox>(form, "presetCombo").Items.Cast<object>());
 			Assert.Equal(Home + "\\EvteNor\\Audio", Field<TextBox>(form, "defaultFolderBox").Text);
 			Assert.Equal(Home + "\\EvteNor\\Downloads", Field<TextBox>(form, "outputPrefixBox").Text);
+			form.Dispose();
+		}
+
+		[Fact]
+		public void DeviceKeysAndDisplayNamesMapBothWays()
+		{
+			Assert.Equal("PS3 (PlayStation 3)", DeviceCatalog.EncodePath("PS3"));
+			Assert.Equal("PS3", DeviceCatalog.NormalizePath("PS3 (PlayStation 3)"));
+			Assert.Equal("Toaster", DeviceCatalog.NormalizePath("Toaster"));
+			Assert.Equal("Toaster", DeviceCatalog.EncodePath("Toaster"));
+		}
+
+		[Fact]
+		public void AnEntryWithoutNameOrProfileShowsItsKeyAndVideoWizard()
+		{
+			Directory.CreateDirectory(UserSettings + "/Settings");
+			File.WriteAllText(UserSettings + "/Settings/Device.xml",
+				"<ArrayOfDeviceSettings><DeviceSettings><Id>PS3</Id><Name /><Icon /></DeviceSettings></ArrayOfDeviceSettings>");
+			MainForm form = new MainForm(new string[] { "-PS3" });
+
+			Assert.Equal("PS3 (PlayStation 3)", Field<ComboBox>(form, "presetCombo").Text);
+			Assert.Equal("VideoWizard", Field<ComboBox>(form, "channelCombo").Text);
 			form.Dispose();
 		}
 	}

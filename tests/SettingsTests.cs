@@ -1,0 +1,78 @@
+using System.Collections;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+using Zalnetra.Conversion.Audio;
+using Zalnetra.Core;
+
+namespace Zalnetra.Tests
+{
+	public class SettingsTests : TestSupport
+	{
+		[Fact]
+		public void SavedSettingsShowAfterARestart()
+		{
+			MainForm form = new MainForm(new string[0]);
+			Field<ComboBox>(form, "presetCombo").SelectedItem = "Xbox 360";
+			Field<ComboBox>(form, "channelCombo").SelectedItem = "WMA Standard";
+			Field<TextBox>(form, "defaultFolderBox").Text = Home + "/music";
+			Field<TextBox>(form, "outputFolderBox").Text = Home + "/player";
+			Field<CheckBox>(form, "settingsCheck").Checked = true;
+			Field<TextBox>(form, "settingsNameBox").Text = "30";
+			Field<CheckBox>(form, "stereoCheck").Checked = true;
+			Field<ComboBox>(form, "modeCombo").SelectedItem = "Power";
+			Click(form, "SaveSettings");
+			form.Dispose();
+
+			form = new MainForm(new string[0]);
+			Assert.Equal("Xbox 360", Field<ComboBox>(form, "presetCombo").Text);
+			Assert.Equal("WMA Standard", Field<ComboBox>(form, "channelCombo").Text);
+			Assert.Equal(Home + "/music", Field<TextBox>(form, "defaultFolderBox").Text);
+			Assert.Equal(Home + "/player", Field<TextBox>(form, "outputFolderBox").Text);
+			Assert.Equal("30", Field<TextBox>(form, "settingsNameBox").Text);
+			Assert.True(Field<CheckBox>(form, "stereoCheck").Checked);
+			Assert.Equal("Power", Field<ComboBox>(form, "modeCombo").Text);
+			form.Dispose();
+		}
+
+		[Fact]
+		public void ProfilesAreListedForTheWholeDeviceKeyOnly()
+		{
+			MainForm form = new MainForm(new string[0]);
+			AppController app = Field<AppController>(Field<ConversionController>(form, "converter"), "filesManager");
+			Field<Hashtable>(app, "profileHolder").Add("PhoneX|Other", new AudioConversion());
+			ComboBox profiles = Field<ComboBox>(form, "powerAudioCombo");
+
+			Field<ComboBox>(form, "powerVideoCombo").SelectedItem = "Mobile Phone";
+			Assert.Equal(new[] { "Music", "VideoWizard", "Voice" }, profiles.Items.Cast<string>());
+			form.Dispose();
+		}
+
+		[Fact]
+		public void WindowLayoutMarkerKeepsTheStoredPlace()
+		{
+			MainForm form = new MainForm(new string[0]);
+			ConversionController converter = Field<ConversionController>(form, "converter");
+			converter.SetCropRegion(10, 20, 900, 700, 300);
+			converter.SetCropRegion(-32000, -32000, 160, 28, 250);
+			form.Dispose();
+
+			form = new MainForm(new string[0]);
+			Assert.Equal(new[] { 10, 20, 900, 700, 250 }, new[] { form.Top, form.Left, form.Width, form.Height, Field<ColumnHeader>(form, "fileNameColumn").Width });
+			form.Dispose();
+		}
+
+		[Fact]
+		public void AnEmptyLengthIsStoredAsZero()
+		{
+			MainForm form = new MainForm(new string[0]);
+			Field<CheckBox>(form, "settingsCheck").Checked = true;
+			Click(form, "SaveConfiguration");
+			form.Dispose();
+
+			form = new MainForm(new string[0]);
+			Assert.Equal("0", Field<TextBox>(form, "settingsNameBox").Text);
+			form.Dispose();
+		}
+	}
+}
