@@ -480,6 +480,14 @@ namespace Zalnetra
             {
                 LibraryStore editor = new LibraryStore(converter, profileCombo.Text, qualityCombo.Text, true, false);
                 converter.SetLibrary(editor);
+                editor.FormClosed += delegate
+                {
+                    isReady = false;
+                    object power = powerAudioCombo.SelectedItem, output = channelCombo.SelectedItem, saved = qualityCombo.SelectedItem;
+                    if (powerVideoCombo.SelectedItem != null) { OnConverterSelected(null, null); powerAudioCombo.SelectedItem = power; }
+                    if (presetCombo.SelectedItem != null) { OnOutputProfileChanged(null, null); channelCombo.SelectedItem = output; }
+                    if (profileCombo.SelectedItem != null) { OnProfileSelected(null, null); qualityCombo.SelectedItem = saved; }
+                };
                 editor.Show();
                 isReady = true;
             }
@@ -494,6 +502,14 @@ namespace Zalnetra
             if (!isReady) {
                 LibraryStore editor = new LibraryStore(converter, profileCombo.Text, qualityCombo.Text, false, false);
                 converter.SetLibrary(editor);
+                editor.FormClosed += delegate
+                {
+                    isReady = false;
+                    object power = powerAudioCombo.SelectedItem, output = channelCombo.SelectedItem, saved = qualityCombo.SelectedItem;
+                    if (powerVideoCombo.SelectedItem != null) { OnConverterSelected(null, null); powerAudioCombo.SelectedItem = power; }
+                    if (presetCombo.SelectedItem != null) { OnOutputProfileChanged(null, null); channelCombo.SelectedItem = output; }
+                    if (profileCombo.SelectedItem != null) { OnProfileSelected(null, null); qualityCombo.SelectedItem = saved; }
+                };
                 editor.Show();
                 isReady = true;
             } else {
