@@ -480,14 +480,7 @@ namespace Zalnetra
             {
                 LibraryStore editor = new LibraryStore(converter, profileCombo.Text, qualityCombo.Text, true, false);
                 converter.SetLibrary(editor);
-                editor.FormClosed += delegate
-                {
-                    isReady = false;
-                    object power = powerAudioCombo.SelectedItem, output = channelCombo.SelectedItem, saved = qualityCombo.SelectedItem;
-                    if (powerVideoCombo.SelectedItem != null) { OnConverterSelected(null, null); powerAudioCombo.SelectedItem = power; }
-                    if (presetCombo.SelectedItem != null) { OnOutputProfileChanged(null, null); channelCombo.SelectedItem = output; }
-                    if (profileCombo.SelectedItem != null) { OnProfileSelected(null, null); qualityCombo.SelectedItem = saved; }
-                };
+                editor.FormClosed += OnEditorClosed;
                 editor.Show();
                 isReady = true;
             }
@@ -502,19 +495,25 @@ namespace Zalnetra
             if (!isReady) {
                 LibraryStore editor = new LibraryStore(converter, profileCombo.Text, qualityCombo.Text, false, false);
                 converter.SetLibrary(editor);
-                editor.FormClosed += delegate
-                {
-                    isReady = false;
-                    object power = powerAudioCombo.SelectedItem, output = channelCombo.SelectedItem, saved = qualityCombo.SelectedItem;
-                    if (powerVideoCombo.SelectedItem != null) { OnConverterSelected(null, null); powerAudioCombo.SelectedItem = power; }
-                    if (presetCombo.SelectedItem != null) { OnOutputProfileChanged(null, null); channelCombo.SelectedItem = output; }
-                    if (profileCombo.SelectedItem != null) { OnProfileSelected(null, null); qualityCombo.SelectedItem = saved; }
-                };
+                editor.FormClosed += OnEditorClosed;
                 editor.Show();
                 isReady = true;
             } else {
                 MessageBox.Show("You may only Add/Edit one profile at a time.", "Cannot Add/Edit Profile", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             }
+        }
+
+        /// <summary>
+        /// Another editor may open, and the profile lists show what the editor saved, keeping
+        /// each list's choice.
+        /// </summary>
+        private void OnEditorClosed(object sender, FormClosedEventArgs e)
+        {
+            isReady = false;
+            object power = powerAudioCombo.SelectedItem, output = channelCombo.SelectedItem, saved = qualityCombo.SelectedItem;
+            if (powerVideoCombo.SelectedItem != null) { OnConverterSelected(null, null); powerAudioCombo.SelectedItem = power; }
+            if (presetCombo.SelectedItem != null) { OnOutputProfileChanged(null, null); channelCombo.SelectedItem = output; }
+            if (profileCombo.SelectedItem != null) { OnProfileSelected(null, null); qualityCombo.SelectedItem = saved; }
         }
 
         private void DeleteProfile(object sender, System.EventArgs e)
