@@ -1,0 +1,135 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+using Zalnetra.Conversion.Audio;
+using Zalnetra.Core;
+
+namespace Zalnetra.Tests
+{
+	public class ConversionTests : TestSupport
+	{
+		MainForm form;
+		ConversionController converter;
+		AppController app;
+
+		void Open()
+		{
+			form		= new MainForm(new string[0]);
+			converter	= Field<ConversionController>(form, "converter");
+			app			= Field<AppController>(converter, "filesManager");
+		}
+
+		static string Run(string program, string arguments)
+		{
+			Process process = Process.Start(new ProcessStartInfo(program, arguments) { UseShellExecute = false, RedirectStandardOutput = true });
+			string output = process.StandardOutput.ReadToEnd();
+			process.WaitForExit();
+			return output.Trim();
+		}
+
+		/// <summary>A one-second 48 kHz stereo tone.</summary>
+		string Tone(string name)
+		{
+			string file = Home + "/EvteNor/in/" + name;
+			Directory.CreateDirectory(Home + "/EvteNor/in");
+			Run("ffmpeg", "-nostdin -v error -f lavfi -i sine=duration=1:sample_rate=48000 -ac 2 -y " + file);
+			return file;
+		}
+
+		static string Probe(string file)
+		{
+			return Run("ffprobe", "-v error -show_entries stream=codec_name,sample_rate,channels,bit_rate -of csv=p=0 " + file);
+		}
+
+		void WaitIdle()
+		{
+			Stopwatch clock = Stopwatch.StartNew();
+			while (!app.IsConversionIdle() && clock.Elapsed.TotalSeconds < 60)
+			{
+				Application.DoEvents();
+				Thread.Sleep(20);
+			}
+			Assert.True(app.IsConversionIdle());
+		}
+
+		string Log()
+		{
+			return Field<RichTextBox>(form, "logBox").Text;
+		}
+
+		[Fact]
+		public void WizardSubmitConvertsWavToMp3()
+		{
+			Open();
+			converter.UpdateEntrySettings(Tone("tone.wav"), "MP3 Player", "VideoWizard", "", "");
+			WaitIdle();
+
+			Assert.Equal("mp3,44100,2,128000", Probe(Home + "/EvteNor/Audio/tone.mp3"));
+			Assert.Contains("Duration: 00:00:01.00", Log());
+			Assert.Equal("No Active Conversion", Field<Label>(form, "inputNameLabel").Text);
+			form.Dispose();
+		}
+
+		[Fact]
+		public void QueueIndexOperationsKeepTheListOrder()
+		{
+			ConversionQueue queue = new ConversionQueue();
+			foreach (string file in new string[] { "a", "b", "c" })
+				queue.a139a419bb41d5cd(file, "PSP", "VideoWizard");
+
+			queue.e04252678a84f602(2);
+			queue.acu(0);
+			queue.f0b7e9a2b7456a67(1, "d", "PSP", "VideoWizard");
+			queue.e53700c1bb914920(2);
+
+			string order = "";
+			while (!queue.ea06899c21f39561())
+			{
+				order += queue.act(0).GetFile();
+				queue.e53700c1bb914920(0);
+			}
+			Assert.Equal("cdb", order);
+		}
+
+		[Fact]
+		public void MissingInputFailsAndTheQueueGoesOnUntilEmpty()
+		{
+			Open();
+			converter.UpdateEntrySettings(Home + "/EvteNor/in/missing.wav", "MP3 Player", "VideoWizard", "", "");
+			converter.ReplaceEntry(Tone("next.wav"), "MP3 Player", "VideoWizard", "", "");
+			WaitIdle();
+
+			Assert.Contains("Conversion failed: " + Home + "/EvteNor/in/missing.wav", Log());
+			Assert.True(File.Exists(Home + "/EvteNor/Audio/next.mp3"));
+			Assert.Empty(Field<ListView>(form, "fileList").Items);
+			form.Dispose();
+		}
+
+		[Fact]
+		public void OutputGoesToTheGivenNameAndIsOverwrittenOnlyWhenEnabled()
+		{
+			Open();
+			string tone		= Tone("tone.wav");
+			string output	= Home + "/EvteNor/out/new/named.m4a";
+
+			converter.UpdateEntrySettings(tone, "Mobile Phone", "Voice", "named", Home + "\\EvteNor\\out\\new");
+			WaitIdle();
+			Assert.StartsWith("aac,22050,1,", Probe(output));
+
+			File.WriteAllText(output, "kept");
+			converter.UpdateEntrySettings(tone, "Mobile Phone", "Voice", "named", Home + "/EvteNor/out/new");
+			WaitIdle();
+			Assert.Equal("kept", File.ReadAllText(output));
+			Assert.Contains("Conversion failed: " + tone, Log());
+
+			app.GetProgramSettings().GetOutputOptions().GetOutputSettings().SetOverwrite(true);
+			converter.UpdateEntrySettings(tone, "Mobile Phone", "Voice", "named", Home + "/EvteNor/out/new");
+			WaitIdle();
+			Assert.StartsWith("aac,22050,1,", Probe(output));
+			form.Dispose();
+		}
+	}
+}
