@@ -790,15 +790,15 @@ namespace Zalnetra
 
         public void NavigateConversionStep(string container, string videoCodec, string audioCodec, string length, string width, string height, string aspect)
         {
-            // The version and length are sent on every wizard step; the chosen skip mode decides
+            // The version, length and file values are sent on every wizard step; the skip mode decides
             // which step page opens and which panels are shown as already done.
             string query = "?version=" + supportLabel.Text;
             query += ("&length=" + length);
+            query += ("&con=" + container + "&vco=" + videoCodec + "&aco=" + audioCodec + "&res=" + width + "x" + height + "&asp=" + aspect);
             if (wizardModeTabs.SelectedTab == normalPage)
             {
                 if (wizardSourceCombo.Text == "Show All Steps")
                 {
-                    query += ("&con=" + container + "&vco=" + videoCodec + "&aco=" + audioCodec + "&res=" + width + "x" + height + "&asp=" + aspect);
                     wizardBrowser.Navigate("http://www.audioconverter.example/software/audioconverter2/" + GetSiteFolder() + "/videowizard/normal/2.php" + query);
                 }
                 else if (wizardSourceCombo.Text == "Skip Step 2")
