@@ -633,10 +633,12 @@ namespace Zalnetra
         {
             FileQueue queueForm = new FileQueue(converter);
             converter.SetQueue(queueForm);
-            queueForm.Show();
+            foreach (object device in presetCombo.Items) { converter.TryQueueItem(device.ToString()); }
             // The main form stays disabled until SetFormEnabled(true) is called, so the queue form
-            // must re-enable it when it closes.
-            this.Enabled = false;
+            // must re-enable it when it closes. Both wait for the main window to show: under Mono a
+            // window shown earlier lies beneath it, and a form disabled before Application.Run is
+            // never enabled again.
+            Shown += (s, e) => { queueForm.Show(this); this.Enabled = false; };
         }
 
         public void SetFormEnabled(bool value)

@@ -112,6 +112,10 @@ namespace Zalnetra.Core {
 			return filesManager.GetDeviceNames();
 		}
 		
+		public string GetCurrentDevice() {
+			return filesManager.GetCurrentDevice();
+		}
+		
 		public string[] GetStaticNames() {
 			return DeviceCatalog.GetStaticNames();
 		}
