@@ -1,4 +1,3 @@
-using System;
 using System.Diagnostics;
 using System.Threading;
 using Zalnetra.Core;
@@ -14,13 +13,12 @@ namespace Zalnetra.CommandLine
 	{
 		ConversionController gui;
 		InfoTool tool;
-		SynchronizationContext context;
+		UiThread ui = new UiThread();
 
 		internal CommandLineJob(ConversionController gui, AppController app, InfoTool tool)
 		{
 			this.gui = gui;
 			this.tool = tool;
-			context = SynchronizationContext.Current;
 			new Thread(Run) { IsBackground = true }.Start();
 		}
 
@@ -39,21 +37,13 @@ namespace Zalnetra.CommandLine
 				if (process.ExitCode == 0)
 				{
 					string[] values = tool.Read(output);
-					Post(() => gui.ShowFileInfo(values[0], values[1], values[2], values[3], values[4], values[5], values[6]));
+					ui.Post(delegate { gui.ShowFileInfo(values[0], values[1], values[2], values[3], values[4], values[5], values[6]); });
 				}
 				else
 				{
-					Post(() => gui.GetMainForm().WriteLog(tool.GetName() + ": " + error.Trim()));
+					ui.Post(delegate { gui.GetMainForm().WriteLog(tool.GetName() + ": " + error.Trim()); });
 				}
 			}
-		}
-
-		void Post(Action call)
-		{
-			if (context == null)
-				call();
-			else
-				context.Post(state => call(), null);
 		}
 	}
 }

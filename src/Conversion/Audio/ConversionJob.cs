@@ -23,7 +23,7 @@ namespace Zalnetra.Conversion.Audio
 
 		ConversionController	gui;
 		AppController			app;
-		SynchronizationContext	context;
+		UiThread				ui = new UiThread();
 		AudioProgress			progress;
 		string					file;
 		string					arguments;
@@ -35,7 +35,6 @@ namespace Zalnetra.Conversion.Audio
 			this.gui		= gui;
 			this.app		= app;
 			this.progress	= progress;
-			context			= SynchronizationContext.Current;
 			file			= Native(progress.GetFile());
 
 			AudioConversion profile = app.GetProfile(progress.GetDevice(), progress.GetProfile());
@@ -96,7 +95,7 @@ namespace Zalnetra.Conversion.Audio
 			}
 			if (process != null)
 			{
-				Show(delegate { gui.SetMessageText("Converting " + Path.GetFileName(file)); });
+				ui.Post(delegate { gui.SetMessageText("Converting " + Path.GetFileName(file)); });
 				Follow();
 				process.WaitForExit();
 			}
@@ -136,7 +135,7 @@ namespace Zalnetra.Conversion.Audio
 				int percent			= duration > 0 ? (int)Math.Min(100, position * 100 / duration) : 0;
 				string remaining	= position > 0 ? Clock(elapsed * (duration - position) / position) : "";
 
-				Show(delegate
+				ui.Post(delegate
 				{
 					gui.SetProgressValue(percent);
 					gui.SetProgressLabel(match.Groups[2].Value);
@@ -155,25 +154,17 @@ namespace Zalnetra.Conversion.Audio
 
 		void Log(string text)
 		{
-			Show(delegate { gui.GetMainForm().WriteLog(text); });
+			ui.Post(delegate { gui.GetMainForm().WriteLog(text); });
 		}
 
 		void End()
 		{
-			Show(delegate
+			ui.Post(delegate
 			{
 				gui.ClearDisplay();
 				gui.ShowNoActiveConversion();
 				app.StartNextConversion();
 			});
-		}
-
-		void Show(SendOrPostCallback call)
-		{
-			if (context == null)
-				call(null);
-			else
-				context.Post(call, null);
 		}
 
 		/// <summary>Aborts: ends ffmpeg, after which the job ends as a failed one does.</summary>

@@ -14,7 +14,7 @@ namespace Zalnetra.Download.Web
 	{
 		AppController			app;
 		DownloadItem			item;
-		SynchronizationContext	context	= SynchronizationContext.Current;
+		UiThread				ui		= new UiThread();
 
 		internal WebDownloadJob(AppController app, DownloadItem item)
 		{
@@ -45,7 +45,7 @@ namespace Zalnetra.Download.Web
 						{
 							percent = (int)(size * 100 / response.ContentLength);
 							item.SetProgress(percent, size);
-							Report(delegate { app.RegisterDownload(item); });
+							ui.Post(delegate { app.RegisterDownload(item); });
 						}
 					}
 				}
@@ -54,7 +54,7 @@ namespace Zalnetra.Download.Web
 			{
 				error = "Error: " + e.Message;
 			}
-			Report(delegate { Finish(file, size, error); });
+			ui.Post(delegate { Finish(file, size, error); });
 		}
 
 		/// <summary>Runs on the UI thread, where a cancel is set, so the two cannot cross.</summary>
@@ -70,14 +70,6 @@ namespace Zalnetra.Download.Web
 				item.b02d32473bd399b5("Done");
 			}
 			app.RegisterDownload(item);
-		}
-
-		void Report(SendOrPostCallback call)
-		{
-			if (context == null)
-				call(null);
-			else
-				context.Post(call, null);
 		}
 	}
 }
