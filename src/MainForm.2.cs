@@ -939,16 +939,7 @@ namespace Zalnetra
         /// </summary>
         public bool HasLibraryPaths(string[] paths)
         {
-            try
-            {
-                foreach (string path in paths) { File.Delete(path); }
-            }
-            catch (Exception ex)
-            {
-                WriteLog(ex.Message);
-                return false;
-            }
-            return true;
+            return TryFiles(delegate { foreach (string path in paths) { File.Delete(path); } });
         }
 
         /// <summary>
@@ -956,16 +947,7 @@ namespace Zalnetra
         /// </summary>
         public bool ContainsLibraryPaths(string[] paths, string[] otherPaths)
         {
-            try
-            {
-                for (int i = 0; i < paths.Length; i++) { File.Move(paths[i], otherPaths[i]); }
-            }
-            catch (Exception ex)
-            {
-                WriteLog(ex.Message);
-                return false;
-            }
-            return true;
+            return TryFiles(delegate { for (int i = 0; i < paths.Length; i++) { File.Move(paths[i], otherPaths[i]); } });
         }
 
         /// <summary>
@@ -973,9 +955,17 @@ namespace Zalnetra
         /// </summary>
         public bool CanMergeLibraryPaths(string[] paths, string[] otherPaths)
         {
+            return TryFiles(delegate { for (int i = 0; i < paths.Length; i++) { File.Copy(paths[i], otherPaths[i]); } });
+        }
+
+        /// <summary>
+        /// Runs a file operation; a failure goes to the log and gives false.
+        /// </summary>
+        private bool TryFiles(Action operation)
+        {
             try
             {
-                for (int i = 0; i < paths.Length; i++) { File.Copy(paths[i], otherPaths[i]); }
+                operation();
             }
             catch (Exception ex)
             {
