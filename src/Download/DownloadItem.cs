@@ -29,7 +29,12 @@ namespace Zalnetra.Download
 		public void SetProgress(int percent, long size)	{ this.percent = percent; this.size = size; }
 
 		/// <summary>The bare file name, taken from the address.</summary>
-		public string GetTrack()		{ return Uri.UnescapeDataString(new Uri(url).Segments[new Uri(url).Segments.Length - 1]); }
+		public string GetTrack()
+		{
+			string[] segments = new Uri(url).Segments;
+			return Uri.UnescapeDataString(segments[segments.Length - 1]);
+		}
+
 		public string GetArtist()		{ return url; }
 		public string GetAlbum()		{ return folder; }
 		public string GetDate()			{ return status; }
