@@ -222,20 +222,16 @@ namespace Zalnetra
         
         private void RemoveFinishedDownloads(object sender, System.EventArgs e)
         {
-            // The count is captured before the loop because removals shrink Items.Count while
-            // iterating.
+            // The rows are visited from the last one up, so a removal leaves the indices of the
+            // rows still to visit unchanged; the list index and the converter index stay in step.
             int count = batchList.Items.Count;
             if (count == 0) { return; }
-            for (int i = 0; i < count; i++)
+            for (int i = count - 1; i >= 0; i--)
             {
-                // The loop always inspects Items[0] and runs once per original item; once the head
-                // item is still downloading it stays at the head, so every later pass re-tests
-                // that same item and nothing behind it is removed. Removing from the head keeps
-                // the list index and the converter index in step, since both shift down together.
-                if (batchList.Items[0].SubItems[4].Text == "100%" || batchList.Items[0].SubItems[3].Text != "Downloading..." || batchList.Items[0].SubItems[4].Text == "")
+                if (batchList.Items[i].SubItems[4].Text == "100%" || batchList.Items[i].SubItems[3].Text != "Downloading..." || batchList.Items[i].SubItems[4].Text == "")
                 {
-                    int index = batchList.Items[0].Index;
-                    batchList.Items.Remove(batchList.Items[0]);
+                    int index = batchList.Items[i].Index;
+                    batchList.Items.Remove(batchList.Items[i]);
                     converter.DisableEntry(index);
                 }
             }
@@ -505,15 +501,17 @@ namespace Zalnetra
 
         /// <summary>
         /// Another editor may open, and the profile lists show what the editor saved, keeping
-        /// each list's choice.
+        /// each list's choice; the Profiles group selects a name the editor added or renamed to.
         /// </summary>
         private void OnEditorClosed(object sender, FormClosedEventArgs e)
         {
             isReady = false;
             object power = powerAudioCombo.SelectedItem, output = channelCombo.SelectedItem, saved = qualityCombo.SelectedItem;
+            System.Collections.ArrayList listed = new System.Collections.ArrayList(qualityCombo.Items);
             if (powerVideoCombo.SelectedItem != null) { OnConverterSelected(null, null); powerAudioCombo.SelectedItem = power; }
             if (presetCombo.SelectedItem != null) { OnOutputProfileChanged(null, null); channelCombo.SelectedItem = output; }
             if (profileCombo.SelectedItem != null) { OnProfileSelected(null, null); qualityCombo.SelectedItem = saved; }
+            foreach (object name in qualityCombo.Items) { if (!listed.Contains(name)) { qualityCombo.SelectedItem = name; } }
         }
 
         private void DeleteProfile(object sender, System.EventArgs e)
@@ -771,7 +769,7 @@ namespace Zalnetra
         {
             WriteLog("Conversion Stats");
             WriteLog(sizeLabel.Text + " " + trimEndLabel.Text);
-            WriteLog(bitrateLabel.Text + " " + trimEndLabel.Text);
+            WriteLog(bitrateLabel.Text + " " + frameRateLabel.Text);
             WriteLog(formatLabel.Text + " " + rotationLabel.Text);
             WriteLog(durationLabel.Text + " " + resolutionLabel.Text);
             WriteLog(aspectLabel.Text + " " + cropLabel.Text);
@@ -781,6 +779,7 @@ namespace Zalnetra
         {
             ListViewItem item = new ListViewItem(new string[]{ fileName });
             fileList.Items.Add(item);
+            UpdateQueueButtons(null, EventArgs.Empty);
         }
 
         public void RemoveFirstQueueItem()
@@ -788,19 +787,20 @@ namespace Zalnetra
             // This assumes the queue list is not empty, because RemoveAt(0) on an empty list
             // throws.
             fileList.Items.RemoveAt(0);
+            UpdateQueueButtons(null, EventArgs.Empty);
         }
 
         public void NavigateConversionStep(string container, string videoCodec, string audioCodec, string length, string width, string height, string aspect)
         {
-            // The version, length and file values are sent on every wizard step; the skip mode decides
+            // The version and length are sent on every wizard step; the chosen skip mode decides
             // which step page opens and which panels are shown as already done.
             string query = "?version=" + supportLabel.Text;
             query += ("&length=" + length);
-            query += ("&con=" + container + "&vco=" + videoCodec + "&aco=" + audioCodec + "&res=" + width + "x" + height + "&asp=" + aspect);
             if (wizardModeTabs.SelectedTab == normalPage)
             {
                 if (wizardSourceCombo.Text == "Show All Steps")
                 {
+                    query += ("&con=" + container + "&vco=" + videoCodec + "&aco=" + audioCodec + "&res=" + width + "x" + height + "&asp=" + aspect);
                     wizardBrowser.Navigate("http://www.audioconverter.example/software/audioconverter2/" + GetSiteFolder() + "/videowizard/normal/2.php" + query);
                 }
                 else if (wizardSourceCombo.Text == "Skip Step 2")
@@ -1065,6 +1065,7 @@ namespace Zalnetra
 
         private void ReloadSettings()
         {
+            converter.SetCropRegion(Top, Left, Width, Height, fileNameColumn.Width);
             converter.LoadSettingsFor(presetCombo.Text);
         }
 

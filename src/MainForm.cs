@@ -600,13 +600,15 @@ namespace Zalnetra
 
 		
 		/// <summary>
-		/// With no selection the method returns without changing any button, so earlier states stay
-		/// as they were.
+		/// With no selection Remove, Move Up and Move Down are all disabled.
 		/// </summary>
 		void UpdateQueueButtons (object sender, EventArgs e)
 		{
 			if (fileList.SelectedItems.Count == 0)
 			{
+				removeButton.Enabled = false;
+				moveUpButton.Enabled = false;
+				moveDownButton.Enabled = false;
 				return;
 			}
 			
@@ -689,11 +691,7 @@ namespace Zalnetra
 				fileList.Items.Remove(fileList.SelectedItems [fileList.SelectedItems.Count - 1]);
 			}
 			
-			// Remove stays enabled while any rows remain.
-			if (fileList.Items.Count == 0)
-			{
-				removeButton.Enabled = false;
-			}
+			UpdateQueueButtons (sender, e);
 		}
 
 		/// <summary>

@@ -73,6 +73,31 @@ namespace Zalnetra.Tests
 			form.Dispose();
 		}
 
+		bool[] QueueButtons()
+		{
+			return new[] { Field<Button>(form, "moveUpButton").Enabled, Field<Button>(form, "moveDownButton").Enabled, Field<Button>(form, "removeButton").Enabled };
+		}
+
+		[Fact]
+		public void QueueButtonsFollowTheSelectionAndAbortWhenIdleDoesNothing()
+		{
+			Open();
+			converter.ClearEntries();
+			ListView rows = Field<ListView>(form, "fileList");
+			// Mono keeps a selection only in a list that has its window.
+			Assert.NotEqual(IntPtr.Zero, rows.Handle);
+			foreach (string name in new string[] { "a.wav", "b.wav", "c.wav" })
+				converter.ReplaceEntry(Home + "/EvteNor/in/" + name, "MP3 Player", "VideoWizard", "", "");
+			rows.Items[1].Selected = true;
+
+			converter.ResetConversion();
+			Assert.Equal(new[] { false, true, true }, QueueButtons());
+			Click(form, "RemoveSelectedItems");
+			Assert.Equal(new[] { false, false, false }, QueueButtons());
+			WaitIdle();
+			form.Dispose();
+		}
+
 		[Fact]
 		public void QueueIndexOperationsKeepTheListOrder()
 		{

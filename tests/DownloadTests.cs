@@ -114,6 +114,24 @@ namespace Zalnetra.Tests
 		}
 
 		[Fact]
+		public void RemoveFinishedTakesAFinishedRowBehindARunningOne()
+		{
+			using (Serve())
+			{
+				ListView rows;
+				MainForm form = Open("slow.wav", out rows);
+				Field<GeckoWebBrowser>(form, "mainBrowser").Navigate(root + "song.mp3");
+				Until(() => rows.Items.Count == 2 && rows.Items[1].SubItems[3].Text == "Done");
+				Click(form, "RemoveFinishedDownloads");
+				Assert.Equal(new[] { "slow.wav", "Downloading..." }, new[] { Cell(rows, 0), Cell(rows, 3) });
+				Assert.Equal(1, rows.Items.Count);
+				Until(() => Cell(rows, 3) != "Downloading...");
+				Assert.Equal("100%", Cell(rows, 4));
+				form.Dispose();
+			}
+		}
+
+		[Fact]
 		public void AMissingFileEndsItsRowWithAnError()
 		{
 			using (Serve())

@@ -57,6 +57,7 @@ namespace Zalnetra.Tests
 			Assert.Equal("128", Text(editor, "bitrateList"));
 			Save(editor, "Test2", "AAC-LC", "192");
 			Assert.True(editor.IsDisposed);
+			Assert.Equal("Test2", Field<ComboBox>(form, "qualityCombo").SelectedItem);
 			Assert.Equal(192, ((AudioConversion)File("PSP")["Test2"]).GetQuality());
 			Assert.False(File("PSP").ContainsKey("Test1"));
 			form.Dispose();

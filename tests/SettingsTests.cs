@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Linq;
 using System.Windows.Forms;
@@ -59,6 +60,34 @@ namespace Zalnetra.Tests
 
 			form = new MainForm(new string[0]);
 			Assert.Equal(new[] { 10, 20, 900, 700, 250 }, new[] { form.Top, form.Left, form.Width, form.Height, Field<ColumnHeader>(form, "fileNameColumn").Width });
+			form.Dispose();
+		}
+
+		[Fact]
+		public void SaveKeepsTheWindowWhereTheUserPutIt()
+		{
+			MainForm form = new MainForm(new string[0]);
+			form.SetBounds(30, 40, 700, 500);
+			Field<ColumnHeader>(form, "fileNameColumn").Width = 222;
+			Click(form, "SaveSettings");
+			Assert.Equal(new[] { 40, 30, 700, 500, 222 }, new[] { form.Top, form.Left, form.Width, form.Height, Field<ColumnHeader>(form, "fileNameColumn").Width });
+			form.Dispose();
+
+			form = new MainForm(new string[0]);
+			Assert.Equal(new[] { 40, 30, 700, 500 }, new[] { form.Top, form.Left, form.Width, form.Height });
+			form.Dispose();
+		}
+
+		[Fact]
+		public void ARefusedLengthChangesNoSetting()
+		{
+			MainForm form = new MainForm(new string[0]);
+			Field<TextBox>(form, "defaultFolderBox").Text = Home + "/music";
+			Field<CheckBox>(form, "settingsCheck").Checked = true;
+			Field<TextBox>(form, "settingsNameBox").Text = "abc";
+			Assert.IsType<FormatException>(Assert.ThrowsAny<Exception>(() => Click(form, "SaveSettings")).InnerException);
+			AppController app = Field<AppController>(Field<ConversionController>(form, "converter"), "filesManager");
+			Assert.NotEqual(Home + "/music", app.GetProgramSettings().GetOutputOptions().GetOutputSettings().GetOutputName());
 			form.Dispose();
 		}
 

@@ -46,6 +46,18 @@ namespace Zalnetra.Tests
 		}
 
 		[Fact]
+		public void SkippedStepTwoGetsOnlyTheVersionAndLength()
+		{
+			MainForm form = new MainForm(new string[0]);
+			Field<ComboBox>(form, "wizardSourceCombo").SelectedItem = "Skip Step 2";
+			SelectInWizard(form, Generate("s.wav", "-f lavfi -i sine=duration=1"));
+			string url = Field<GeckoWebBrowser>(form, "wizardBrowser").Url.ToString();
+			Assert.Contains("/videowizard/normal/3.php?version=", url);
+			Assert.EndsWith("&length=1.000000&skip=O", url);
+			form.Dispose();
+		}
+
+		[Fact]
 		public void AudioOnlyFileSendsEmptyVideoValues()
 		{
 			MainForm form = new MainForm(new string[0]);

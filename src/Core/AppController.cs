@@ -338,7 +338,9 @@ namespace Zalnetra.Core
 
 		public void ResumeConversion()
 		{
-			// This requires a running job, since audioConverter is not checked for null here.
+			if ( audioConverter == null )
+				return;
+
 			audioConverter.gg();
 		}
 

@@ -652,10 +652,10 @@ namespace Zalnetra.Core {
 			if (clipLength == "") {
 				clipLength = "0";
 			}
+			int length = int.Parse(clipLength);
 			
 			// The settings object from GetProgramSettings is changed directly and only persisted
-			// by SaveProgramSettings at the end. A throw part-way through leaves those changes in
-			// memory without saving them.
+			// by SaveProgramSettings at the end.
 			ProfileSettings settings = filesManager.GetProgramSettings();
 			
 			settings.GetOutputOptions().GetOutputSettings().SetOutputFolder(outputFolder);
@@ -664,7 +664,7 @@ namespace Zalnetra.Core {
 			settings.GetOutputOptions().GetOutputSettings().SetOverwrite(overwrite);
 			settings.GetOutputOptions().GetClipSettings().SetClipEnabled(clipEnabled);
 			settings.GetOutputOptions().GetClipSettings().SetClipStart(clipStart);
-			settings.GetOutputOptions().GetClipSettings().SetClipLength(int.Parse(clipLength));
+			settings.GetOutputOptions().GetClipSettings().SetClipLength(length);
 			settings.GetOutputOptions().GetTempSettings().SetTempPath(tempPath);
 			settings.GetOutputOptions().GetTempSettings().SetKeepTemp(keepTemp);
 			settings.GetOutputOptions().GetProcessSettings().SetCommand(command);
