@@ -124,7 +124,7 @@ namespace Zalnetra.Tests
 				Until(() => rows.Items.Count == 2 && rows.Items[1].SubItems[3].Text == "Done");
 				Click(form, "RemoveFinishedDownloads");
 				Assert.Equal(new[] { "slow.wav", "Downloading..." }, new[] { Cell(rows, 0), Cell(rows, 3) });
-				Assert.Equal(1, rows.Items.Count);
+				Assert.Single(rows.Items);
 				Until(() => Cell(rows, 3) != "Downloading...");
 				Assert.Equal("100%", Cell(rows, 4));
 				form.Dispose();
