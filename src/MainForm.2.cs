@@ -230,9 +230,8 @@ namespace Zalnetra
             {
                 if (batchList.Items[i].SubItems[4].Text == "100%" || batchList.Items[i].SubItems[3].Text != "Downloading..." || batchList.Items[i].SubItems[4].Text == "")
                 {
-                    int index = batchList.Items[i].Index;
-                    batchList.Items.Remove(batchList.Items[i]);
-                    converter.DisableEntry(index);
+                    batchList.Items.RemoveAt(i);
+                    converter.DisableEntry(i);
                 }
             }
             batchList.Invalidate();
