@@ -257,8 +257,8 @@ namespace Zalnetra
                     }
                 }
             }
-            // Nothing in this method returns early on a log made only of "frame=" lines, so the
-            // text handed to the clipboard can be empty.
+            // A log made only of "frame=" lines leaves nothing to copy.
+            if (soutput2 == "") { return; }
             Clipboard.SetText(soutput2);
         }
 

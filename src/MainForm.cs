@@ -528,6 +528,7 @@ namespace Zalnetra
                  	MessageBoxButtons buttons = MessageBoxButtons.OK;
 				 	MessageBox.Show(message, caption, buttons, MessageBoxIcon.Warning);
                 }
+                objTemp.Dispose();
 			}
 			else
 			{

@@ -73,6 +73,21 @@ namespace Zalnetra.Tests
 			form.Dispose();
 		}
 
+		[Fact]
+		public void CopyLogLeavesOutFrameLinesAndCopiesNothingFromAFrameOnlyLog()
+		{
+			Open();
+			RichTextBox log = Field<RichTextBox>(form, "logBox");
+			log.Text = "a\nframe=1\nb";
+			Click(form, "CopyLogToClipboard");
+			Assert.Equal("a" + Environment.NewLine + "b" + Environment.NewLine, Clipboard.GetText());
+
+			log.Text = "frame=2";
+			Click(form, "CopyLogToClipboard");
+			Assert.Equal("a" + Environment.NewLine + "b" + Environment.NewLine, Clipboard.GetText());
+			form.Dispose();
+		}
+
 		bool[] QueueButtons()
 		{
 			return new[] { Field<Button>(form, "moveUpButton").Enabled, Field<Button>(form, "moveDownButton").Enabled, Field<Button>(form, "removeButton").Enabled };
