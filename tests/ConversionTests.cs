@@ -118,18 +118,18 @@ namespace Zalnetra.Tests
 		{
 			ConversionQueue queue = new ConversionQueue();
 			foreach (string file in new string[] { "a", "b", "c" })
-				queue.a139a419bb41d5cd(file, "PSP", "VideoWizard");
+				queue.Add(file, "PSP", "VideoWizard");
 
-			queue.e04252678a84f602(2);
-			queue.acu(0);
-			queue.f0b7e9a2b7456a67(1, "d", "PSP", "VideoWizard");
-			queue.e53700c1bb914920(2);
+			queue.MoveUp(2);
+			queue.MoveDown(0);
+			queue.Insert(1, "d", "PSP", "VideoWizard");
+			queue.RemoveAt(2);
 
 			string order = "";
-			while (!queue.ea06899c21f39561())
+			while (!queue.IsEmpty())
 			{
-				order += queue.act(0).GetFile();
-				queue.e53700c1bb914920(0);
+				order += queue.GetItem(0).GetFile();
+				queue.RemoveAt(0);
 			}
 			Assert.Equal("cdb", order);
 		}

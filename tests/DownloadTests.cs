@@ -148,12 +148,12 @@ namespace Zalnetra.Tests
 		public void AfterARemovalTheLaterItemsMoveUpOneIndex()
 		{
 			DownloadManager manager = new DownloadManager();
-			DownloadItem first = manager.sk("http://127.0.0.1/a.mp3", Home, ".mp3");
-			DownloadItem second = manager.sk("http://127.0.0.1/b.mp3", Home, ".mp3");
-			manager.sl(0);
-			Assert.Equal(-1, manager.sj(first));
-			Assert.Equal(0, manager.sj(second));
-			Assert.Same(second, manager.si(0));
+			DownloadItem first = manager.Add("http://127.0.0.1/a.mp3", Home, ".mp3");
+			DownloadItem second = manager.Add("http://127.0.0.1/b.mp3", Home, ".mp3");
+			manager.RemoveAt(0);
+			Assert.Equal(-1, manager.IndexOf(first));
+			Assert.Equal(0, manager.IndexOf(second));
+			Assert.Same(second, manager.GetItem(0));
 		}
 	}
 }

@@ -35,7 +35,7 @@ namespace Zalnetra.Tests
 			Assert.False(queue.Visible);
 			Assert.True(form.Enabled);
 			Assert.Equal("PSP (PlayStation Portable)", Field<ComboBox>(form, "presetCombo").Text);
-			Assert.Equal("PSP", ((DeviceSettings)DeviceList.loadDeviceList(UserSettings, "Settings\\Device.xml")[""]).cb());
+			Assert.Equal("PSP", ((DeviceSettings)DeviceList.loadDeviceList(UserSettings, "Settings\\Device.xml")[""]).GetDevice());
 			form.Dispose();
 
 			MainForm again = new MainForm(new string[0]);
@@ -76,8 +76,8 @@ namespace Zalnetra.Tests
 			App(form).UpdateDevice("abc", "Wii", "VideoWizard");
 			Hashtable saved = DeviceList.loadDeviceList(UserSettings, "Settings\\Device.xml");
 			Assert.Equal(2, saved.Count);
-			Assert.Equal("High Quality", ((DeviceSettings)saved[""]).cc());
-			Assert.Equal("Wii", ((DeviceSettings)saved["abc"]).cb());
+			Assert.Equal("High Quality", ((DeviceSettings)saved[""]).GetProfile());
+			Assert.Equal("Wii", ((DeviceSettings)saved["abc"]).GetDevice());
 			form.Dispose();
 		}
 	}

@@ -78,12 +78,12 @@ namespace Zalnetra.Core
 
 		private void loadDevicesToInterface()
 		{
-			String[] deviceFilesInDirectory = DeviceCatalog.yj();
+			String[] deviceFilesInDirectory = DeviceCatalog.GetStaticNames();
 
 			foreach(String file in deviceFilesInDirectory)
 			{
-				if(FileOperations.akl(zalnetraGUI.GetFormStatus() + "\\Icons\\" + file + ".ico") == true)
-					zalnetraGUI.ShowError( DeviceCatalog.yk(file) );
+				if(FileOperations.FileExists(zalnetraGUI.GetFormStatus() + "\\Icons\\" + file + ".ico") == true)
+					zalnetraGUI.ShowError( DeviceCatalog.EncodePath(file) );
 			}
 
 		}
@@ -105,11 +105,11 @@ namespace Zalnetra.Core
 				{
 					// A current device with an empty display name, or one not in the list at all,
 					// triggers the first-run copy. An empty currentDevice on its own never does.
-					if(tempD.ca() == currentDevice)
+					if(tempD.GetId() == currentDevice)
 					{
 						foundMatch = true;
 
-						if(tempD.cb() == "")
+						if(tempD.GetDevice() == "")
 						{
 							moveDevice();
 							zalnetraGUI.ResetProgress();
@@ -130,11 +130,11 @@ namespace Zalnetra.Core
 
 		private void loadDevices()
 		{
-			String[] deviceFilesInDirectory = DeviceCatalog.yj();
+			String[] deviceFilesInDirectory = DeviceCatalog.GetStaticNames();
 
 			foreach(String file in deviceFilesInDirectory)
 			{
-				if(FileOperations.akl(zalnetraGUI.GetFormStatus() + "\\Icons\\" + file + ".ico") == true)
+				if(FileOperations.FileExists(zalnetraGUI.GetFormStatus() + "\\Icons\\" + file + ".ico") == true)
 				{
 					// Only devices whose icon exists in the install folder get their profile file
 					// read.
@@ -151,7 +151,7 @@ namespace Zalnetra.Core
 							// Keys are "device|profile", for example "Phone|High". Hashtable.Add
 							// throws on a key already present, so two profiles with the same name
 							// in one file fail here.
-							profileHolder.Add(file + "|" + tempProfile.bk(), tempProfile);
+							profileHolder.Add(file + "|" + tempProfile.GetName(), tempProfile);
 						}
 					}
 				}
@@ -165,12 +165,12 @@ namespace Zalnetra.Core
 
 			// An empty download folder is taken as first run. Both folders default under Documents
 			// and are saved at once, so this branch runs only until a path is stored.
-			if(interfaceSettings.bbd1480b7044e845().abp().fa1fef003bdf8bbc() == "")
+			if(interfaceSettings.GetOutputOptions().GetTempSettings().GetTempPath() == "")
 			{
 				string filesLocation = (Environment.GetFolderPath(Environment.SpecialFolder.Personal));
 
-				interfaceSettings.bbd1480b7044e845().abp().c680ded912a70b98(filesLocation + "\\EvteNor\\Downloads");			
-				interfaceSettings.bbd1480b7044e845().d4d17f38f20d20d9().abv(filesLocation + "\\EvteNor\\Audio");
+				interfaceSettings.GetOutputOptions().GetTempSettings().SetTempPath(filesLocation + "\\EvteNor\\Downloads");			
+				interfaceSettings.GetOutputOptions().GetOutputSettings().SetOutputName(filesLocation + "\\EvteNor\\Audio");
 			
 				SaveProgramSettings();
 			}
@@ -188,15 +188,15 @@ namespace Zalnetra.Core
 			{
 				foreach(Zalnetra.Settings.DeviceSettings tempD in currentDevices)
 				{
-					if(tempD.ca() == currentDevice)
+					if(tempD.GetId() == currentDevice)
 					{
-						displayName = tempD.cb();
-						iconName = tempD.cc();
+						displayName = tempD.GetDevice();
+						iconName = tempD.GetProfile();
 				
 						// The display name falls back to the device key, and the icon falls back
 						// to the default.
 						if(displayName == "")
-							displayName = tempD.ca();
+							displayName = tempD.GetId();
 
 						if(iconName == "")
 						{
@@ -211,11 +211,11 @@ namespace Zalnetra.Core
 			{
 				// With no device chosen, the first entry in Hashtable order is shown. That order
 				// is not the file order.
-				displayName		= currentDevices[0].cb();
-				iconName		= currentDevices[0].cc();
+				displayName		= currentDevices[0].GetDevice();
+				iconName		= currentDevices[0].GetProfile();
 
 				if(displayName == "")
-					displayName = currentDevices[0].ca();
+					displayName = currentDevices[0].GetId();
 
 				if(iconName == "")
 				{
@@ -251,8 +251,8 @@ namespace Zalnetra.Core
 																conversionLocation + devicePath + "\\Profiles",
 																conversionLocation + devicePath + "\\Settings"})
 			{ 
-				if(FileOperations.aki(requiredDirectory) == false)
-					FileOperations.akk(requiredDirectory);
+				if(FileOperations.FolderExists(requiredDirectory) == false)
+					FileOperations.CreateFolder(requiredDirectory);
 			}
 
 			//Copy the application files to the applicaiton data directory
@@ -260,25 +260,25 @@ namespace Zalnetra.Core
 
 			destPathFile = conversionLocation + devicePath + "\\Settings\\Program.xml";
 
-			if(FileOperations.akl(destPathFile) == false)
-				FileOperations.akf(programLocation + "\\Settings\\Program.xml", destPathFile);
+			if(FileOperations.FileExists(destPathFile) == false)
+				FileOperations.CopyFile(programLocation + "\\Settings\\Program.xml", destPathFile);
 
 			destPathFile = conversionLocation + devicePath + "\\Settings\\Device.xml";
 
-			if(FileOperations.akl(destPathFile) == false)
-				FileOperations.akf(programLocation + "\\Settings\\Device.xml", destPathFile);		
+			if(FileOperations.FileExists(destPathFile) == false)
+				FileOperations.CopyFile(programLocation + "\\Settings\\Device.xml", destPathFile);		
 
-			string[] profileFiles = FileOperations.akj(programLocation + "\\Profiles\\");
+			string[] profileFiles = FileOperations.GetFiles(programLocation + "\\Profiles\\");
 
 			// Profiles are copied one by one, so any profile the user lacks is added and the ones
 			// already present are left untouched.
 			foreach(string file in profileFiles)
 			{
-				string fileName = FileOperations.akg(file);
+				string fileName = FileOperations.GetFileName(file);
 				destPathFile	= conversionLocation + devicePath + "\\Profiles\\" + fileName;
 
-				if(FileOperations.akl(destPathFile) == false)
-					FileOperations.akf(file, destPathFile);
+				if(FileOperations.FileExists(destPathFile) == false)
+					FileOperations.CopyFile(file, destPathFile);
 			}
 		}
 
@@ -289,7 +289,7 @@ namespace Zalnetra.Core
 			// install-folder copy is read. Callers still pass the relative name separately.
 			string settingsPath		= (Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData)) + "\\EvteNor\\AudioConverterApp2\\" ;
 			
-			if(FileOperations.akl(settingsPath + filePath) == true)
+			if(FileOperations.FileExists(settingsPath + filePath) == true)
 				return settingsPath;
 			else
 				return zalnetraGUI.GetFormStatus();
@@ -304,14 +304,14 @@ namespace Zalnetra.Core
 		/// </summary>
 		public void StartNextConversion()
 		{
-			if(conversionQueue.ea06899c21f39561() == true)
+			if(conversionQueue.IsEmpty() == true)
 			{
 				audioConverter = null;
 				return;
 			}
 
-			Zalnetra.Conversion.Audio.AudioProgress currentConversion = conversionQueue.act(0);
-			conversionQueue.e53700c1bb914920(0);
+			Zalnetra.Conversion.Audio.AudioProgress currentConversion = conversionQueue.GetItem(0);
+			conversionQueue.RemoveAt(0);
 
 			zalnetraGUI.ShowCompleted();
 
@@ -325,7 +325,7 @@ namespace Zalnetra.Core
 		/// </summary>
 		public bool IsConversionIdle()
 		{
-			if(conversionQueue.ea06899c21f39561() == true && audioConverter == null)
+			if(conversionQueue.IsEmpty() == true && audioConverter == null)
 				return true;
 			else
 				return false;
@@ -333,7 +333,7 @@ namespace Zalnetra.Core
 
 		public void AddConversion(int index, string itemName, string itemProfile, string status)
 		{
-			conversionQueue.f0b7e9a2b7456a67(index, itemName, itemProfile, status);
+			conversionQueue.Insert(index, itemName, itemProfile, status);
 		}
 
 		public void ResumeConversion()
@@ -341,7 +341,7 @@ namespace Zalnetra.Core
 			if ( audioConverter == null )
 				return;
 
-			audioConverter.gg();
+			audioConverter.Abort();
 		}
 
 		/// <summary>
@@ -352,22 +352,22 @@ namespace Zalnetra.Core
 			if ( audioConverter == null )
 				return;
 
-			audioConverter.gi(displayStatus);
+			audioConverter.SetOutputMode(displayStatus);
 		}
 
 		public void SelectConversion(int queueIndex)
 		{
-			conversionQueue.e53700c1bb914920(queueIndex);
+			conversionQueue.RemoveAt(queueIndex);
 		}
 		
 		public void RemoveConversion(int queueIndex)
 		{
-			conversionQueue.e04252678a84f602(queueIndex);
+			conversionQueue.MoveUp(queueIndex);
 		}
 
 		public void DequeueConversion(int queueIndex)
 		{
-			conversionQueue.acu(queueIndex);
+			conversionQueue.MoveDown(queueIndex);
 		}
 
 
@@ -514,7 +514,7 @@ namespace Zalnetra.Core
 			}
 			else
 			{
-				Zalnetra.Conversion.Audio.AudioProgress tempInfo = conversionQueue.a139a419bb41d5cd(inputLocation,getCurrentDeviceDisplayName(),GetDeviceFormat());
+				Zalnetra.Conversion.Audio.AudioProgress tempInfo = conversionQueue.Add(inputLocation,getCurrentDeviceDisplayName(),GetDeviceFormat());
 				zalnetraGUI.ShowAudioProgress(tempInfo);
 			}
 		}
@@ -535,7 +535,7 @@ namespace Zalnetra.Core
 
 			for(int i = location; i < inputLocation.Length; i++)
 			{
-				Zalnetra.Conversion.Audio.AudioProgress tempInfo = conversionQueue.a139a419bb41d5cd(inputLocation[i],getCurrentDeviceDisplayName(),GetDeviceFormat());
+				Zalnetra.Conversion.Audio.AudioProgress tempInfo = conversionQueue.Add(inputLocation[i],getCurrentDeviceDisplayName(),GetDeviceFormat());
 				zalnetraGUI.ShowAudioProgress(tempInfo);
 			}
 		}
@@ -554,7 +554,7 @@ namespace Zalnetra.Core
 			else
 			{
 
-				Zalnetra.Conversion.Audio.AudioProgress tempInfo = conversionQueue.a139a419bb41d5cd(inputLocation,channels,sampleRate,quality,format);
+				Zalnetra.Conversion.Audio.AudioProgress tempInfo = conversionQueue.Add(inputLocation,channels,sampleRate,quality,format);
 				zalnetraGUI.ShowAudioProgress(tempInfo);
 			}
 		}
@@ -564,7 +564,7 @@ namespace Zalnetra.Core
 		/// </summary>
 		public void EnqueueConversion(string inputLocation, string channels, string sampleRate, string quality, string format)
 		{
-			Zalnetra.Conversion.Audio.AudioProgress tempInfo = conversionQueue.a139a419bb41d5cd(inputLocation,channels,sampleRate,quality,format);
+			Zalnetra.Conversion.Audio.AudioProgress tempInfo = conversionQueue.Add(inputLocation,channels,sampleRate,quality,format);
 			zalnetraGUI.ShowAudioProgress(tempInfo);
 		}
 
@@ -586,26 +586,26 @@ namespace Zalnetra.Core
 		{
 			// Downloads go to the folder stored in settings, which loadSettings fills on first
 			// run.
-			Zalnetra.Download.DownloadItem tempItem = downloadQueue.sk(url,interfaceSettings.bbd1480b7044e845().abp().fa1fef003bdf8bbc(), ext);
+			Zalnetra.Download.DownloadItem tempItem = downloadQueue.Add(url,interfaceSettings.GetOutputOptions().GetTempSettings().GetTempPath(), ext);
 		
 			zalnetraGUI.ShowDownloadInfo(tempItem);
 			new WebDownloadJob(this,tempItem);
 		}
 		public void RegisterDownload(Zalnetra.Download.DownloadItem downloadItem)
 		{
-			int listIndex = downloadQueue.sj(downloadItem);
+			int listIndex = downloadQueue.IndexOf(downloadItem);
 			zalnetraGUI.UpdateDownloadInfo(listIndex, downloadItem);
 		}
 
 		public void CancelDownload(int itemIndex)
 		{
-			Zalnetra.Download.DownloadItem tempItem	=	downloadQueue.si(itemIndex);
-			tempItem.b02d32473bd399b5("Cancelled");
+			Zalnetra.Download.DownloadItem tempItem	=	downloadQueue.GetItem(itemIndex);
+			tempItem.SetStatus("Cancelled");
 		}
 
 		public void RemoveDownload(int itemIndex)
 		{
-			downloadQueue.sl(itemIndex);
+			downloadQueue.RemoveAt(itemIndex);
 		}
 
 		#endregion
@@ -632,7 +632,7 @@ namespace Zalnetra.Core
 			{
 				if(keyList[i].StartsWith(deviceName + "|"))
 				{
-					string tempProfileName = ((Zalnetra.Conversion.Audio.AudioConversion)profileHolder[keyList[i]]).bk();
+					string tempProfileName = ((Zalnetra.Conversion.Audio.AudioConversion)profileHolder[keyList[i]]).GetName();
 					zalnetraGUI.ShowStatus(tempProfileName, format);
 				}
 			}
@@ -640,7 +640,7 @@ namespace Zalnetra.Core
 
 		public void ShowEncoderFlows()
 		{
-			string[] temp = EncoderFlowList.aon();
+			string[] temp = EncoderFlowList.GetFlows();
 
 			zalnetraGUI.AddToLibrary(temp);
 		}
@@ -682,7 +682,7 @@ namespace Zalnetra.Core
 			AACandMP3andWMAandWAV[2] = "WAV";
 			AACandMP3andWMAandWAV[3] = "WMA";
 
-			string tempEnc = DeviceCatalog.f53c08f93a6e2249(selectedEncoder);
+			string tempEnc = DeviceCatalog.GetCodecSet(selectedEncoder);
 
 			if(tempEnc == "AAC-LC")
 				newList = AACOnly;
@@ -767,10 +767,10 @@ namespace Zalnetra.Core
 		public void AddProfile(string deviceName, Zalnetra.Conversion.Audio.AudioConversion tempProfile)
 		{
 			string tempFileName	= "Profiles\\" + deviceName + ".xml";
-			profileHolder.Add(deviceName + "|" + tempProfile.bk(), tempProfile);
+			profileHolder.Add(deviceName + "|" + tempProfile.GetName(), tempProfile);
 
 			Hashtable tempHolder = ProfileList.loadProfileList( getSettingsFullPath(tempFileName), tempFileName );
-			tempHolder.Add(tempProfile.bk(),tempProfile);
+			tempHolder.Add(tempProfile.GetName(),tempProfile);
 
 			ProfileList.saveProfileList(tempHolder, getSettingsFullPath(tempFileName), tempFileName);
 		}
@@ -784,8 +784,8 @@ namespace Zalnetra.Core
 			string tempFileName	= "Profiles\\" + deviceName + ".xml";
 			Hashtable tempHolder = ProfileList.loadProfileList( getSettingsFullPath(tempFileName), tempFileName );
 
-			tempHolder.Remove(tempProfile.bk());
-			tempHolder.Add(tempProfile.bk(),tempProfile);
+			tempHolder.Remove(tempProfile.GetName());
+			tempHolder.Add(tempProfile.GetName(),tempProfile);
 
 			ProfileList.saveProfileList(tempHolder, getSettingsFullPath(tempFileName), tempFileName);
 		}
@@ -799,12 +799,12 @@ namespace Zalnetra.Core
 			string tempFileName	= "Profiles\\" + deviceName + ".xml";
 
 			profileHolder.Remove(deviceName + "|" + originalName);
-			profileHolder.Add(deviceName + "|" + changedProfile.bk(), changedProfile);
+			profileHolder.Add(deviceName + "|" + changedProfile.GetName(), changedProfile);
 
 			Hashtable tempHolder = ProfileList.loadProfileList( getSettingsFullPath(tempFileName), tempFileName );
 
 			tempHolder.Remove(originalName);
-			tempHolder.Add(changedProfile.bk(),changedProfile);
+			tempHolder.Add(changedProfile.GetName(),changedProfile);
 
 			ProfileList.saveProfileList(tempHolder, getSettingsFullPath(tempFileName), tempFileName);
 		}
@@ -840,18 +840,18 @@ namespace Zalnetra.Core
 
 			libraryListFiles	= new Zalnetra.Library.Audio.AudioLibrary();
 
-			if(FileOperations.aki(filePath) == false)
+			if(FileOperations.FolderExists(filePath) == false)
 				return;
 
-			string[] libraryFilesInDirectory	= FileOperations.akj(filePath);
+			string[] libraryFilesInDirectory	= FileOperations.GetFiles(filePath);
 
 			foreach(string currentFile in libraryFilesInDirectory)
 			{
 				if(IsSupportedAudioFile(currentFile) == true)
 				{
 					// The result needs at least two entries, since [0] and [1] are both passed on.
-					string[] makeAndModel	= FileOperations.af84a2f63173486a(currentFile);
-					Zalnetra.Library.Audio.AudioTrack tempItem = libraryListFiles.aka(currentFile, makeAndModel[0], makeAndModel[1]);
+					string[] makeAndModel	= FileOperations.GetLibraryRow(currentFile);
+					Zalnetra.Library.Audio.AudioTrack tempItem = libraryListFiles.Add(currentFile, makeAndModel[0], makeAndModel[1]);
 
 					zalnetraGUI.ShowLibraryTrack(tempItem);
 				}
@@ -864,17 +864,17 @@ namespace Zalnetra.Core
 			
 			libraryListOutputs	= new Zalnetra.Library.Audio.AudioLibrary();
 
-			if(FileOperations.aki(deviceName) == false)
+			if(FileOperations.FolderExists(deviceName) == false)
 				return;
 
-			string[] libraryFilesInDirectory	= FileOperations.akj(deviceName);
+			string[] libraryFilesInDirectory	= FileOperations.GetFiles(deviceName);
 
 			foreach(string currentFile in libraryFilesInDirectory)
 			{
 				if(IsSupportedAudioFile(currentFile) == true)
 				{
-					string[] makeAndModel	= FileOperations.af84a2f63173486a(currentFile);
-					Zalnetra.Library.Audio.AudioTrack tempItem = libraryListOutputs.aka(currentFile, makeAndModel[0], makeAndModel[1]);
+					string[] makeAndModel	= FileOperations.GetLibraryRow(currentFile);
+					Zalnetra.Library.Audio.AudioTrack tempItem = libraryListOutputs.Add(currentFile, makeAndModel[0], makeAndModel[1]);
 
 					zalnetraGUI.UpdateLibraryTrack(tempItem);
 				}
@@ -903,11 +903,11 @@ namespace Zalnetra.Core
 			Zalnetra.Library.Audio.AudioTrack currentItem;
 
 			if(isOutput)
-				currentItem  = libraryListOutputs.ajz(itemIndex);
+				currentItem  = libraryListOutputs.GetTrack(itemIndex);
 			else
-				currentItem  = libraryListFiles.ajz(itemIndex);
+				currentItem  = libraryListFiles.GetTrack(itemIndex);
 
-			return currentItem.dg();
+			return currentItem.GetFile();
 		}
 
 		/// <summary>
@@ -922,15 +922,15 @@ namespace Zalnetra.Core
 			Zalnetra.Library.Audio.AudioTrack tempItem;
 
 			if(isOutput)
-				tempItem = libraryListOutputs.ajz(itemIndex);
+				tempItem = libraryListOutputs.GetTrack(itemIndex);
 			else
-				tempItem = libraryListFiles.ajz(itemIndex);
+				tempItem = libraryListFiles.GetTrack(itemIndex);
 
-			string songPath			= FileOperations.cbe19325e9d4df5a(tempItem.dg());						
-			FileOperations.a5fca7b85ce34780(tempItem.dg());
-			string songExtension	= FileOperations.akh(tempItem.dg());
+			string songPath			= FileOperations.GetFolder(tempItem.GetFile());						
+			FileOperations.GetFileNameWithoutExtension(tempItem.GetFile());
+			string songExtension	= FileOperations.GetExtension(tempItem.GetFile());
 
-			actualSongs.Add(tempItem.dg());
+			actualSongs.Add(tempItem.GetFile());
 			renamedSongs.Add(songPath + "\\" + displayName + songExtension);
 
 			string[]	actualSongList = new string[actualSongs.Count];
@@ -964,11 +964,11 @@ namespace Zalnetra.Core
 				Zalnetra.Library.Audio.AudioTrack tempItem;
 
 				if(isOutput)
-					tempItem = libraryListOutputs.ajz(songIndex[i]);
+					tempItem = libraryListOutputs.GetTrack(songIndex[i]);
 				else
-					tempItem = libraryListFiles.ajz(songIndex[i]);
+					tempItem = libraryListFiles.GetTrack(songIndex[i]);
 
-				songsToMove.Add(tempItem.dg());
+				songsToMove.Add(tempItem.GetFile());
 			}
 
 			string[]	deleteList = new string[songsToMove.Count];
@@ -994,18 +994,18 @@ namespace Zalnetra.Core
 
 			string songLocation		= outputLocation;
 
-			if(FileOperations.aki(outputLocation) == false)
+			if(FileOperations.FolderExists(outputLocation) == false)
 				return;
 
 			for(int i = 0; i < songIndex.Length; i++)
 			{
 				Zalnetra.Library.Audio.AudioTrack tempItem;
 
-				tempItem = libraryListFiles.ajz(songIndex[i]);
+				tempItem = libraryListFiles.GetTrack(songIndex[i]);
 
-				songsToMove.Add(tempItem.dg());
+				songsToMove.Add(tempItem.GetFile());
 
-				string songName = FileOperations.akg(tempItem.dg());
+				string songName = FileOperations.GetFileName(tempItem.GetFile());
 				moveTo.Add(outputLocation + "\\" + songName);
 			}
 
@@ -1037,18 +1037,18 @@ namespace Zalnetra.Core
 
 			string songLocation		= outputLocation;
 
-			if(FileOperations.aki(outputLocation) == false)
+			if(FileOperations.FolderExists(outputLocation) == false)
 				return;
 
 			for(int i = 0; i < songIndex.Length; i++)
 			{
 				Zalnetra.Library.Audio.AudioTrack tempItem;
 
-				tempItem = libraryListOutputs.ajz(songIndex[i]);
+				tempItem = libraryListOutputs.GetTrack(songIndex[i]);
 			
-				songsToMove.Add(tempItem.dg());
+				songsToMove.Add(tempItem.GetFile());
 
-				string songName = FileOperations.akg(tempItem.dg());
+				string songName = FileOperations.GetFileName(tempItem.GetFile());
 				moveTo.Add(fileLocation + "\\" + songName);
 			}
 
@@ -1087,17 +1087,17 @@ namespace Zalnetra.Core
 
 		public string GetAudioOutputPath()
 		{
-			return interfaceSettings.bbd1480b7044e845().d4d17f38f20d20d9().c947938e63138cb8();
+			return interfaceSettings.GetOutputOptions().GetOutputSettings().GetOutputName();
 		}
 
 		public string GetVideoOutputPath()
 		{
-			return interfaceSettings.bbd1480b7044e845().d4d17f38f20d20d9().abt();
+			return interfaceSettings.GetOutputOptions().GetOutputSettings().GetOutputPath();
 		}
 
 		public bool IsOverwriteEnabled()
 		{
-			return interfaceSettings.bbd1480b7044e845().d4d17f38f20d20d9().abu();
+			return interfaceSettings.GetOutputOptions().GetOutputSettings().GetOverwrite();
 		}
 
 		/// <summary>
@@ -1110,7 +1110,7 @@ namespace Zalnetra.Core
 
 			try
 			{
-				stallTime = double.Parse( interfaceSettings.bbd1480b7044e845().e9dbab4518699a8c().f99cddb99c663953());
+				stallTime = double.Parse( interfaceSettings.GetOutputOptions().GetScaleSettings().GetVolumeScale());
 			}
 			catch(Exception)
 			{
@@ -1145,12 +1145,12 @@ namespace Zalnetra.Core
 
 				foreach(Zalnetra.Settings.DeviceSettings tempSetting in currentHolder)
 				{
-					if(tempSetting.ca() == currentDevice)
+					if(tempSetting.GetId() == currentDevice)
 					{
 						matchingWasFound = true;
 
-						tempSetting.cd(optionalDeviceName);
-						tempSetting.ce(isShown);
+						tempSetting.SetDevice(optionalDeviceName);
+						tempSetting.SetProfile(isShown);
 
 						saveChanges = true;
 
@@ -1164,7 +1164,7 @@ namespace Zalnetra.Core
 
 					tempSetting = new Zalnetra.Settings.DeviceSettings(currentDevice, optionalDeviceName, isShown);
 
-					this.deviceHolder.Add(tempSetting.cb(), tempSetting);
+					this.deviceHolder.Add(tempSetting.GetDevice(), tempSetting);
 					saveChanges = true;
 				}
 
@@ -1192,9 +1192,9 @@ namespace Zalnetra.Core
 				Zalnetra.Settings.DeviceSettings[] currentDevices = new Zalnetra.Settings.DeviceSettings[deviceHolder.Count];
 				this.deviceHolder.Values.CopyTo(currentDevices,0);
 
-				currentDevice = currentDevices[0].ca();
+				currentDevice = currentDevices[0].GetId();
 
-				return currentDevices[0].ca();
+				return currentDevices[0].GetId();
 			}
 
 			return "";
@@ -1213,10 +1213,10 @@ namespace Zalnetra.Core
 			foreach(Zalnetra.Settings.DeviceSettings tempItem in data)
 			{
 				
-				if(		tempItem.ca() == currentDevice
-					&&	tempItem.cb() != "")
+				if(		tempItem.GetId() == currentDevice
+					&&	tempItem.GetDevice() != "")
 				{
-					name = tempItem.cb();
+					name = tempItem.GetDevice();
 					break;
 				}
 			}
@@ -1238,10 +1238,10 @@ namespace Zalnetra.Core
 			foreach(Zalnetra.Settings.DeviceSettings tempItem in data)
 			{
 				
-				if(		tempItem.ca() == currentDevice
-					&&	tempItem.cc() != "")
+				if(		tempItem.GetId() == currentDevice
+					&&	tempItem.GetProfile() != "")
 				{
-					name = tempItem.cc();
+					name = tempItem.GetProfile();
 					break;
 				}
 			}
@@ -1258,10 +1258,10 @@ namespace Zalnetra.Core
 
 			for(int i = 0; i < deviceHolder.Count; i++)
 			{
-				if(data[i].cb() != "")
-					device[i] = data[i].cb();
+				if(data[i].GetDevice() != "")
+					device[i] = data[i].GetDevice();
 				else
-					device[i] = data[i].ca();
+					device[i] = data[i].GetId();
 			}
 
 			return device;
@@ -1277,9 +1277,9 @@ namespace Zalnetra.Core
 
 			foreach(Zalnetra.Settings.DeviceSettings tempItem in data)
 			{
-				if(tempItem.cb() == displayName)
+				if(tempItem.GetDevice() == displayName)
 				{
-					currentDevice = tempItem.ca();
+					currentDevice = tempItem.GetId();
 					break;
 				}
 			}

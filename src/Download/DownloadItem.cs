@@ -25,7 +25,7 @@ namespace Zalnetra.Download
 		public string GetUrl()			{ return url; }
 		public string GetFolder()		{ return folder; }
 		public string GetStatus()		{ return status; }
-		public void b02d32473bd399b5(string value)	{ status = value; }
+		public void SetStatus(string value)	{ status = value; }
 		public void SetProgress(int percent, long size)	{ this.percent = percent; this.size = size; }
 
 		/// <summary>The bare file name, taken from the address.</summary>

@@ -9,7 +9,7 @@ namespace Zalnetra.Download
 	{
 		List<DownloadItem> items = new List<DownloadItem>();
 
-		public DownloadItem sk(string url, string folder, string extension)
+		public DownloadItem Add(string url, string folder, string extension)
 		{
 			DownloadItem item = new DownloadItem(url, folder, extension);
 			lock (items)
@@ -17,8 +17,8 @@ namespace Zalnetra.Download
 			return item;
 		}
 
-		public int sj(DownloadItem item)		{ lock (items) return items.IndexOf(item); }
-		public DownloadItem si(int index)		{ lock (items) return items[index]; }
-		public void sl(int index)				{ lock (items) items.RemoveAt(index); }
+		public int IndexOf(DownloadItem item)	{ lock (items) return items.IndexOf(item); }
+		public DownloadItem GetItem(int index)	{ lock (items) return items[index]; }
+		public void RemoveAt(int index)				{ lock (items) items.RemoveAt(index); }
 	}
 }

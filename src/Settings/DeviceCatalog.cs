@@ -13,7 +13,6 @@ namespace Zalnetra.Settings
 		static readonly string[] codecSets		= { "AAC_MP3_WAV", "AAC_MP3_WAV_WMA", "MP3", "AAC_MP3_WMA", "AAC_MP3", "MP3" };
 
 		public static string[] GetStaticNames()	{ return (string[])keys.Clone(); }
-		public static string[] yj()				{ return GetStaticNames(); }
 
 		/// <summary>Device key to display name; any other text passes unchanged.</summary>
 		public static string EncodePath(string key)
@@ -21,8 +20,6 @@ namespace Zalnetra.Settings
 			int index = Array.IndexOf(keys, key);
 			return index < 0 ? key : displayNames[index];
 		}
-
-		public static string yk(string key)		{ return EncodePath(key); }
 
 		/// <summary>Display name to device key; any other text passes unchanged.</summary>
 		public static string NormalizePath(string displayName)
@@ -32,7 +29,7 @@ namespace Zalnetra.Settings
 		}
 
 		/// <summary>The device's codec set, or "" for a text that is no device key.</summary>
-		public static string f53c08f93a6e2249(string key)
+		public static string GetCodecSet(string key)
 		{
 			int index = Array.IndexOf(keys, key);
 			return index < 0 ? "" : codecSets[index];

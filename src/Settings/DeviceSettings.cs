@@ -1,8 +1,8 @@
 namespace Zalnetra.Settings
 {
 	/// <summary>
-	/// One entry of Settings\Device.xml, kept per current-device id (ca). cb holds the chosen
-	/// device and cc its default profile; both are empty until the user chooses them.
+	/// One entry of Settings\Device.xml, kept per current-device id. Name holds the chosen device
+	/// and Icon its default profile; both are empty until the user chooses them.
 	/// </summary>
 	public class DeviceSettings
 	{
@@ -21,10 +21,10 @@ namespace Zalnetra.Settings
 			Icon	= icon;
 		}
 
-		public string ca()				{ return Id; }
-		public string cb()				{ return Name; }
-		public string cc()				{ return Icon; }
-		public void cd(string value)	{ Name = value; }
-		public void ce(string value)	{ Icon = value; }
+		public string GetId()					{ return Id; }
+		public string GetDevice()				{ return Name; }
+		public string GetProfile()				{ return Icon; }
+		public void SetDevice(string value)		{ Name = value; }
+		public void SetProfile(string value)	{ Icon = value; }
 	}
 }

@@ -1,8 +1,7 @@
 namespace Zalnetra.Settings
 {
 	/// <summary>
-	/// The program's settings as stored in Settings\Program.xml. Each value has one field; where
-	/// callers name a member twice (a plain and a hashed name), both names reach that field.
+	/// The program's settings as stored in Settings\Program.xml.
 	/// </summary>
 	public class ProfileSettings
 	{
@@ -10,7 +9,6 @@ namespace Zalnetra.Settings
 		public AudioSettings	Audio	= new AudioSettings();
 
 		public OutputOptions GetOutputOptions()		{ return Output; }
-		public OutputOptions bbd1480b7044e845()		{ return Output; }
 		public AudioSettings GetAudioSettings()		{ return Audio; }
 	}
 
@@ -23,12 +21,10 @@ namespace Zalnetra.Settings
 		public ScaleSettings	Scale		= new ScaleSettings();
 
 		public OutputSettings GetOutputSettings()	{ return Files; }
-		public OutputSettings d4d17f38f20d20d9()	{ return Files; }
 		public ClipSettings GetClipSettings()		{ return Clip; }
 		public TempSettings GetTempSettings()		{ return Temp; }
-		public TempSettings abp()					{ return Temp; }
 		public ProcessSettings GetProcessSettings()	{ return Process; }
-		public ScaleSettings e9dbab4518699a8c()		{ return Scale; }
+		public ScaleSettings GetScaleSettings()		{ return Scale; }
 	}
 
 	public class OutputSettings
@@ -41,14 +37,10 @@ namespace Zalnetra.Settings
 		public string GetOutputFolder()				{ return OutputFolder; }
 		public void SetOutputFolder(string value)	{ OutputFolder = value; }
 		public string GetOutputName()				{ return OutputName; }
-		public string c947938e63138cb8()			{ return OutputName; }
 		public void SetOutputName(string value)		{ OutputName = value; }
-		public void abv(string value)				{ OutputName = value; }
 		public string GetOutputPath()				{ return OutputPath; }
-		public string abt()							{ return OutputPath; }
 		public void SetOutputPath(string value)		{ OutputPath = value; }
 		public bool GetOverwrite()					{ return Overwrite; }
-		public bool abu()							{ return Overwrite; }
 		public void SetOverwrite(bool value)		{ Overwrite = value; }
 	}
 
@@ -72,9 +64,7 @@ namespace Zalnetra.Settings
 		public bool		KeepTemp;
 
 		public string GetTempPath()					{ return TempPath; }
-		public string fa1fef003bdf8bbc()			{ return TempPath; }
 		public void SetTempPath(string value)		{ TempPath = value; }
-		public void c680ded912a70b98(string value)	{ TempPath = value; }
 		public bool GetKeepTemp()					{ return KeepTemp; }
 		public void SetKeepTemp(bool value)			{ KeepTemp = value; }
 	}
@@ -91,7 +81,7 @@ namespace Zalnetra.Settings
 	{
 		public string	VolumeScale		= "";
 
-		public string f99cddb99c663953()			{ return VolumeScale; }
+		public string GetVolumeScale()				{ return VolumeScale; }
 	}
 
 	public class AudioSettings

@@ -49,7 +49,7 @@ namespace Zalnetra.XML.RootTypes
 
 			Hashtable table = new Hashtable();
 			foreach (DeviceSettings device in (DeviceSettings[])XmlFile.Read(typeof(DeviceSettings[]), folder, file))
-				table[device.ca()] = device;
+				table[device.GetId()] = device;
 			return table;
 		}
 
@@ -74,7 +74,7 @@ namespace Zalnetra.XML.RootTypes
 
 			Hashtable table = new Hashtable();
 			foreach (AudioConversion profile in (AudioConversion[])XmlFile.Read(typeof(AudioConversion[]), folder, file))
-				table.Add(profile.bk(), profile);
+				table.Add(profile.GetName(), profile);
 			return table;
 		}
 
@@ -82,7 +82,7 @@ namespace Zalnetra.XML.RootTypes
 		{
 			AudioConversion[] profiles = new AudioConversion[table.Count];
 			table.Values.CopyTo(profiles, 0);
-			Array.Sort(profiles, (a, b) => string.CompareOrdinal(a.bk(), b.bk()));
+			Array.Sort(profiles, (a, b) => string.CompareOrdinal(a.GetName(), b.GetName()));
 			XmlFile.Write(profiles, folder, file);
 		}
 	}

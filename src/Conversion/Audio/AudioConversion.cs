@@ -52,7 +52,7 @@ namespace Zalnetra.Conversion.Audio
 			Language	= language;
 		}
 
-		public string bk()				{ return Name; }
+		public string GetName()		{ return Name; }
 		public string GetFormat()		{ return Format; }
 		public int GetBitrate()			{ return Bitrate; }
 		public int GetSampleRate()		{ return SampleRate; }

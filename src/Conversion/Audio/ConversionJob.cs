@@ -168,7 +168,7 @@ namespace Zalnetra.Conversion.Audio
 		}
 
 		/// <summary>Aborts: ends ffmpeg, after which the job ends as a failed one does.</summary>
-		public void gg()
+		public void Abort()
 		{
 			lock (this)
 			{
@@ -179,7 +179,7 @@ namespace Zalnetra.Conversion.Audio
 		}
 
 		/// <summary>Takes formatCombo's text: "Hide Output" keeps ffmpeg's lines out of the log.</summary>
-		public void gi(string displayStatus)
+		public void SetOutputMode(string displayStatus)
 		{
 			hideOutput = displayStatus == "Hide Output";
 		}

@@ -9,12 +9,12 @@ namespace Zalnetra.Conversion.Audio
 	{
 		List<AudioProgress> items = new List<AudioProgress>();
 
-		public bool ea06899c21f39561()			{ return items.Count == 0; }
-		public AudioProgress act(int index)		{ return items[index]; }
-		public void e53700c1bb914920(int index)	{ items.RemoveAt(index); }
+		public bool IsEmpty()					{ return items.Count == 0; }
+		public AudioProgress GetItem(int index)	{ return items[index]; }
+		public void RemoveAt(int index)			{ items.RemoveAt(index); }
 
 		/// <summary>Moves the item at index one place up.</summary>
-		public void e04252678a84f602(int index)
+		public void MoveUp(int index)
 		{
 			AudioProgress item = items[index];
 			items.RemoveAt(index);
@@ -22,24 +22,24 @@ namespace Zalnetra.Conversion.Audio
 		}
 
 		/// <summary>Moves the item at index one place down.</summary>
-		public void acu(int index)
+		public void MoveDown(int index)
 		{
 			AudioProgress item = items[index];
 			items.RemoveAt(index);
 			items.Insert(index + 1, item);
 		}
 
-		public void f0b7e9a2b7456a67(int index, string file, string device, string profile)
+		public void Insert(int index, string file, string device, string profile)
 		{
 			items.Insert(index, new AudioProgress(file, device, profile));
 		}
 
-		public AudioProgress a139a419bb41d5cd(string file, string device, string profile)
+		public AudioProgress Add(string file, string device, string profile)
 		{
-			return a139a419bb41d5cd(file, device, profile, "", "");
+			return Add(file, device, profile, "", "");
 		}
 
-		public AudioProgress a139a419bb41d5cd(string file, string device, string profile, string outputName, string outputFolder)
+		public AudioProgress Add(string file, string device, string profile, string outputName, string outputFolder)
 		{
 			AudioProgress item = new AudioProgress(file, device, profile, outputName, outputFolder);
 			items.Add(item);

@@ -63,11 +63,11 @@ namespace Zalnetra.Download.Web
 			if (item.GetStatus() == "Cancelled")
 				File.Delete(file);
 			else if (error != null)
-				item.b02d32473bd399b5(error);
+				item.SetStatus(error);
 			else
 			{
 				item.SetProgress(100, size);
-				item.b02d32473bd399b5("Done");
+				item.SetStatus("Done");
 			}
 			app.RegisterDownload(item);
 		}

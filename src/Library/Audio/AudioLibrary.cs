@@ -10,14 +10,14 @@ namespace Zalnetra.Library.Audio
 	{
 		List<AudioTrack> tracks = new List<AudioTrack>();
 
-		public AudioTrack aka(string file, string artist, string title)
+		public AudioTrack Add(string file, string artist, string title)
 		{
 			AudioTrack track = new AudioTrack(tracks.Count, file, artist, title);
 			tracks.Add(track);
 			return track;
 		}
 
-		public AudioTrack ajz(int index)
+		public AudioTrack GetTrack(int index)
 		{
 			return tracks[index];
 		}
@@ -38,7 +38,7 @@ namespace Zalnetra.Library.Audio
 			this.title	= title;
 		}
 
-		public string dg()			{ return file; }
+		public string GetFile()		{ return file; }
 		public int GetIndex()		{ return index; }
 		public string GetArtist()	{ return artist; }
 		public string GetTitle()	{ return title; }

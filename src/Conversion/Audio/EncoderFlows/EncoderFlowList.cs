@@ -5,7 +5,7 @@ namespace Zalnetra.Conversion.Audio.EncoderFlows
 	/// </summary>
 	public static class EncoderFlowList
 	{
-		public static string[] aon()
+		public static string[] GetFlows()
 		{
 			return new string[] { "Default Decoder", "Alternate Decoder #1", "Alternate Decoder #2" };
 		}
