@@ -13,7 +13,7 @@ namespace Zalnetra
 			Button close = new Button { Text = "Close", Dock = DockStyle.Bottom };
 			close.Click += (s, e) => Close();
 			Controls.AddRange(new Control[] { new Label { Text = "Audio Converter " + converter.GetMainForm().GetVersion(), Dock = DockStyle.Fill }, close });
-			FormClosed += (s, e) => converter.SetBusy(true);
+			FormClosed += (s, e) => converter.SetFormEnabled(true);
 		}
 	}
 }

@@ -19,11 +19,11 @@ namespace Zalnetra
 			Button ok = new Button { Text = "OK", Dock = DockStyle.Bottom };
 			ok.Click += Confirm;
 			Controls.AddRange(new Control[] { devices, ok });
-			FormClosed += (s, e) => converter.SetBusy(true);
+			FormClosed += (s, e) => converter.SetFormEnabled(true);
 		}
 
 		/// <summary>Adds one device display name to the choices.</summary>
-		public void Enqueue(string item)
+		public void AddDevice(string item)
 		{
 			devices.Items.Add(item);
 		}
@@ -33,7 +33,7 @@ namespace Zalnetra
 		{
 			if (devices.SelectedItem == null)
 				return;
-			converter.AddFile(converter.GetCurrentDevice(), converter.NormalizePath(devices.SelectedItem.ToString()), "VideoWizard");
+			converter.ChooseDevice(converter.GetCurrentDevice(), converter.GetDeviceKey(devices.SelectedItem.ToString()), "VideoWizard");
 			Close();
 		}
 	}

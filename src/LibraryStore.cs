@@ -53,7 +53,7 @@ namespace Zalnetra
 			saveButton.Click += SaveProfile;
 			cancelButton.Click += delegate { Close(); };
 			Load += LoadProfile;
-			FormClosed += delegate { converter.SetBusy(true); };
+			FormClosed += delegate { converter.SetFormEnabled(true); };
 		}
 
 		/// <summary>
@@ -62,8 +62,8 @@ namespace Zalnetra
 		/// </summary>
 		void LoadProfile(object sender, EventArgs e)
 		{
-			converter.ClearAudioConversions();
-			converter.RemoveAudioConversion(device);
+			converter.ShowEncoderFlows();
+			converter.ShowCodecs(device);
 			decoderList.SelectedIndex = 0;
 			formatList.SelectedIndex = 0;
 			if (isNew || !converter.HasAudioConversion(device, profile))
@@ -92,7 +92,7 @@ namespace Zalnetra
 			bitrateList.Items.Clear();
 			channelModeList.Items.Clear();
 			sampleRateList.Items.Clear();
-			converter.RenameAudioConversion(device, formatList.Text);
+			converter.ShowEncoderSettings(device, formatList.Text);
 			modeList.SelectedIndex = 0;
 			bitrateList.SelectedIndex = 0;
 			channelModeList.SelectedIndex = 0;
@@ -108,7 +108,7 @@ namespace Zalnetra
 		{
 			try
 			{
-				if (!converter.TryUpdateEntry(device, bitrateList.Text))
+				if (!converter.IsBitrateValid(device, bitrateList.Text))
 				{
 					errorLabel.Text = "Bitrate must be 320 or less";
 					return;
@@ -127,11 +127,11 @@ namespace Zalnetra
 			}
 		}
 
-		public void AddFile(string item)		{ decoderList.Items.Add(item); }
-		public void AddPath(string item)		{ formatList.Items.Add(item); }
-		public void AddFolder(string item)		{ modeList.Items.Add(item); }
-		public void RemoveFile(string item)		{ bitrateList.Items.Add(item); }
-		public void RemovePath(string item)		{ channelModeList.Items.Add(item); }
-		public void RemoveFolder(string item)	{ sampleRateList.Items.Add(item); }
+		public void AddDecoder(string item)		{ decoderList.Items.Add(item); }
+		public void AddFormat(string item)		{ formatList.Items.Add(item); }
+		public void AddMode(string item)		{ modeList.Items.Add(item); }
+		public void AddBitrate(string item)		{ bitrateList.Items.Add(item); }
+		public void AddChannelMode(string item)	{ channelModeList.Items.Add(item); }
+		public void AddSampleRate(string item)	{ sampleRateList.Items.Add(item); }
 	}
 }

@@ -15,7 +15,7 @@ namespace Zalnetra
         
         private void SubmitWizardClick(object sender, System.EventArgs e)
         {
-            converter.UpdateEntrySettings(inputPathLabel.Text, presetCombo.Text, "VideoWizard", baseNameBox.Text, outputPathBox.Text);
+            converter.ConvertFile(inputPathLabel.Text, presetCombo.Text, "VideoWizard", baseNameBox.Text, outputPathBox.Text);
             BeginConversion("CN");
             ResetAndNavigate("normal");
         }
@@ -27,7 +27,7 @@ namespace Zalnetra
                 powerAudioCombo.Items.Clear();
                 // The chosen device's profiles are loaded into the power audio combo after it is
                 // cleared, so the list never mixes devices.
-                converter.QueuePathKindZero(powerVideoCombo.SelectedItem.ToString());
+                converter.LoadPowerProfiles(powerVideoCombo.SelectedItem.ToString());
             }
         }
 
@@ -64,11 +64,11 @@ namespace Zalnetra
                 // equals the only entry of FileNames in the single case.
                 if (fileNames.Length == 1)
                 {
-                    converter.SelectEntry(fileDialog.FileName);
+                    converter.QueueFile(fileDialog.FileName);
                 }
                 else
                 {
-                    converter.SetEntries(fileDialog.FileNames);
+                    converter.QueueFiles(fileDialog.FileNames);
                 }
                 
                 BeginConversion("CPOC");
@@ -88,7 +88,7 @@ namespace Zalnetra
                 ShowError(2222, "", null);
                 return;
             }
-            converter.ReplaceEntry(loadingPathBox.Text, powerVideoCombo.Text, powerAudioCombo.Text, loadingNoteBox.Text, loadingUrlBox.Text);
+            converter.AddToQueue(loadingPathBox.Text, powerVideoCombo.Text, powerAudioCombo.Text, loadingNoteBox.Text, loadingUrlBox.Text);
             BeginConversion("CPQ");
             ResetAndNavigate("power");
         }
@@ -104,13 +104,13 @@ namespace Zalnetra
                     ShowError(2223, "", null);
                     return;
                 }
-                converter.ResetConversion();
+                converter.ConvertQueue();
                 BeginConversion("CPCQ");
                 ResetAndNavigate("power");
                 if (wizardBrowser.Url.ToString() == "about:blank") { browserTabs.SelectedTab = optionsPage; }
                 return;
             }
-            converter.UpdateEntrySettings(loadingPathBox.Text, powerVideoCombo.Text, powerAudioCombo.Text, loadingNoteBox.Text, loadingUrlBox.Text);
+            converter.ConvertFile(loadingPathBox.Text, powerVideoCombo.Text, powerAudioCombo.Text, loadingNoteBox.Text, loadingUrlBox.Text);
             BeginConversion("CPC");
             ResetAndNavigate("power");
             if (wizardBrowser.Url.ToString() == "about:blank") { browserTabs.SelectedTab = optionsPage; }
@@ -170,7 +170,7 @@ namespace Zalnetra
                         // that same position so both lists stay aligned.
                         index = batchList.SelectedItems[0].Index;
                         batchList.Items.Remove(batchList.SelectedItems[0]);
-                        converter.DisableEntry(index);
+                        converter.RemoveDownload(index);
                     }
                     catch (Exception)
                     {
@@ -203,7 +203,7 @@ namespace Zalnetra
                     // still matches the converter's download entry.
                     int index = batchList.SelectedItems[0].Index;
                     batchList.SelectedItems[0].SubItems[3].Text = "Cancelled";
-                    converter.EnableEntry(index);
+                    converter.CancelDownload(index);
                 }
             }
         }
@@ -231,7 +231,7 @@ namespace Zalnetra
                 if (batchList.Items[i].SubItems[4].Text == "100%" || batchList.Items[i].SubItems[3].Text != "Downloading..." || batchList.Items[i].SubItems[4].Text == "")
                 {
                     batchList.Items.RemoveAt(i);
-                    converter.DisableEntry(i);
+                    converter.RemoveDownload(i);
                 }
             }
             batchList.Invalidate();
@@ -270,13 +270,13 @@ namespace Zalnetra
         private void SubmitSourcePath(object sender, System.EventArgs e)
         {
             sourceFolderBox.Text = CleanPath(sourceFolderBox.Text);
-            if (sourceFolderBox.Text != "") { converter.StartEntry(sourceFolderBox.Text); }
+            if (sourceFolderBox.Text != "") { converter.LoadSourceFolder(sourceFolderBox.Text); }
         }
 
         private void SubmitTargetPath(object sender, System.EventArgs e)
         {
             targetFolderBox.Text = CleanPath(targetFolderBox.Text);
-            if (targetFolderBox.Text != "") { converter.StopEntry(targetFolderBox.Text); }
+            if (targetFolderBox.Text != "") { converter.LoadTargetFolder(targetFolderBox.Text); }
         }
 
         private void SelectPcFile(object sender, System.EventArgs e)
@@ -304,8 +304,8 @@ namespace Zalnetra
         {
             // Didn't select anything
             if (targetPathLabel.Text == "DeviceN" || sourceFolderLabel.Text == "IndexN") { return; }
-            if (targetPathLabel.Text == "PC") { converter.SetEntryTitle(sourceFolderBox.Text, int.Parse(sourceFolderLabel.Text), resultNameBox.Text); }
-            if (targetPathLabel.Text == "Device") { converter.SetEntryPath(targetFolderBox.Text, int.Parse(sourceFolderLabel.Text), resultNameBox.Text); }
+            if (targetPathLabel.Text == "PC") { converter.RenameSourceFile(sourceFolderBox.Text, int.Parse(sourceFolderLabel.Text), resultNameBox.Text); }
+            if (targetPathLabel.Text == "Device") { converter.RenameTargetFile(targetFolderBox.Text, int.Parse(sourceFolderLabel.Text), resultNameBox.Text); }
         }
 
         private void OpenSelectedFile(object sender, System.EventArgs e)
@@ -320,8 +320,8 @@ namespace Zalnetra
             if ((!pcSelected && !deviceSelected) || (pcSelected && deviceSelected)) { return; }
 
             string filePath = "";
-            if (pcSelected) { filePath = converter.GetEntryTitle(resultList.SelectedItems[0].Index); }
-            if (deviceSelected) { filePath = converter.GetEntryPath(queueList.SelectedItems[0].Index); }
+            if (pcSelected) { filePath = converter.GetSourceFilePath(resultList.SelectedItems[0].Index); }
+            if (deviceSelected) { filePath = converter.GetTargetFilePath(queueList.SelectedItems[0].Index); }
 
             // An empty path from the converter means no file could be resolved for that index, so
             // nothing is launched.
@@ -361,8 +361,8 @@ namespace Zalnetra
             }
             // Indexes are gathered from the selected list items and handed over as a batch, so
             // they must match the converter's own ordering of that folder.
-            if (pcSelected) { int[] indexes = new int[resultList.SelectedItems.Count]; for (int i = 0; i < resultList.SelectedItems.Count; i++) { indexes[i] = resultList.SelectedItems[i].Index; } converter.SetEntryIds(sourceFolderBox.Text, indexes); }
-            if (deviceSelected) { int[] indexes = new int[queueList.SelectedItems.Count]; for (int i = 0; i < queueList.SelectedItems.Count; i++) { indexes[i] = queueList.SelectedItems[i].Index; } converter.AddEntryIds(targetFolderBox.Text, indexes);}
+            if (pcSelected) { int[] indexes = new int[resultList.SelectedItems.Count]; for (int i = 0; i < resultList.SelectedItems.Count; i++) { indexes[i] = resultList.SelectedItems[i].Index; } converter.DeleteSourceFiles(sourceFolderBox.Text, indexes); }
+            if (deviceSelected) { int[] indexes = new int[queueList.SelectedItems.Count]; for (int i = 0; i < queueList.SelectedItems.Count; i++) { indexes[i] = queueList.SelectedItems[i].Index; } converter.DeleteTargetFiles(targetFolderBox.Text, indexes);}
             RefreshFileLists();
         }
         
@@ -375,7 +375,7 @@ namespace Zalnetra
             { 
                 indexes[i] = queueList.SelectedItems[i].Index; 
             }
-            converter.AddEntriesBatch(targetFolderBox.Text, sourceFolderBox.Text, indexes);
+            converter.CopyToPc(targetFolderBox.Text, sourceFolderBox.Text, indexes);
             // The lists are refreshed after a copy so that new files appear; the silent variants
             // below skip this refresh.
             RefreshFileLists();
@@ -390,7 +390,7 @@ namespace Zalnetra
             {
                 indexes[i] = queueList.SelectedItems[i].Index;
             }
-            converter.SetEntriesBatch(targetFolderBox.Text, sourceFolderBox.Text, indexes);
+            converter.CopyToPcSilently(targetFolderBox.Text, sourceFolderBox.Text, indexes);
         }
 
         private void CopyPcFilesToDevice(object sender, System.EventArgs e)
@@ -402,7 +402,7 @@ namespace Zalnetra
             { 
                 indexes[i] = resultList.SelectedItems[i].Index; 
             }
-            converter.AddEntriesTo(sourceFolderBox.Text, targetFolderBox.Text, indexes);
+            converter.CopyToDevice(sourceFolderBox.Text, targetFolderBox.Text, indexes);
             RefreshFileLists();
         }
 
@@ -415,12 +415,12 @@ namespace Zalnetra
             {
                 indexes[i] = resultList.SelectedItems[i].Index;
             }
-            converter.SetEntriesTo(sourceFolderBox.Text, targetFolderBox.Text, indexes);
+            converter.CopyToDeviceSilently(sourceFolderBox.Text, targetFolderBox.Text, indexes);
         }
 
         private void SaveConfiguration(object sender, System.EventArgs e)
         {
-            converter.ApplySettings(defaultFolderBox.Text, presetCombo.Text, channelCombo.Text, outputFolderBox.Text, sampleRateCombo.Text, stereoCheck.Checked, outputPrefixBox.Text, normalizeCheck.Checked, codecCombo.Text, settingsCheck.Checked, settingsPathBox.Text, settingsNameBox.Text, multiThreadCheck.Checked, wizardSourceCombo.Text, modeCombo.Text, minimizeToTrayCheck.Checked);
+            converter.UpdateSettings(defaultFolderBox.Text, presetCombo.Text, channelCombo.Text, outputFolderBox.Text, sampleRateCombo.Text, stereoCheck.Checked, outputPrefixBox.Text, normalizeCheck.Checked, codecCombo.Text, settingsCheck.Checked, settingsPathBox.Text, settingsNameBox.Text, multiThreadCheck.Checked, wizardSourceCombo.Text, modeCombo.Text, minimizeToTrayCheck.Checked);
             ReloadSettings();
         }
 
@@ -431,7 +431,7 @@ namespace Zalnetra
                 channelCombo.Items.Clear();
                 // The output profile combo is cleared before loading, so only the selected
                 // device's profiles are listed.
-                converter.QueuePathKindOne(presetCombo.SelectedItem.ToString());
+                converter.LoadOutputProfiles(presetCombo.SelectedItem.ToString());
             }
         }
 
@@ -444,7 +444,7 @@ namespace Zalnetra
         {
             outputFolderBox.Text = CleanPath(outputFolderBox.Text);
             targetFolderBox.Text = outputFolderBox.Text;
-            if (targetFolderBox.Text != "") { converter.StopEntry(targetFolderBox.Text); }
+            if (targetFolderBox.Text != "") { converter.LoadTargetFolder(targetFolderBox.Text); }
         }
 
         private void NormalizeWorkingFolder(object sender, System.EventArgs e)
@@ -454,7 +454,7 @@ namespace Zalnetra
 
         private void SaveConfigurationFromMenu(object sender, System.EventArgs e)
         {
-            converter.ApplySettings(defaultFolderBox.Text, presetCombo.Text, channelCombo.Text, outputFolderBox.Text, sampleRateCombo.Text, stereoCheck.Checked, outputPrefixBox.Text, normalizeCheck.Checked, codecCombo.Text, settingsCheck.Checked, settingsPathBox.Text, settingsNameBox.Text, multiThreadCheck.Checked, wizardSourceCombo.Text, modeCombo.Text, minimizeToTrayCheck.Checked);
+            converter.UpdateSettings(defaultFolderBox.Text, presetCombo.Text, channelCombo.Text, outputFolderBox.Text, sampleRateCombo.Text, stereoCheck.Checked, outputPrefixBox.Text, normalizeCheck.Checked, codecCombo.Text, settingsCheck.Checked, settingsPathBox.Text, settingsNameBox.Text, multiThreadCheck.Checked, wizardSourceCombo.Text, modeCombo.Text, minimizeToTrayCheck.Checked);
             ReloadSettings();
         }
 
@@ -463,7 +463,7 @@ namespace Zalnetra
             if (converter != null)
             {
                 qualityCombo.Items.Clear();
-                converter.QueuePathKindTwo(profileCombo.SelectedItem.ToString());
+                converter.LoadProfiles(profileCombo.SelectedItem.ToString());
             }
         }
 
@@ -474,7 +474,7 @@ namespace Zalnetra
             if (!isReady)
             {
                 LibraryStore editor = new LibraryStore(converter, profileCombo.Text, qualityCombo.Text, true, false);
-                converter.SetLibrary(editor);
+                converter.SetProfileEditor(editor);
                 editor.FormClosed += OnEditorClosed;
                 editor.Show();
                 isReady = true;
@@ -489,7 +489,7 @@ namespace Zalnetra
         {
             if (!isReady) {
                 LibraryStore editor = new LibraryStore(converter, profileCombo.Text, qualityCombo.Text, false, false);
-                converter.SetLibrary(editor);
+                converter.SetProfileEditor(editor);
                 editor.FormClosed += OnEditorClosed;
                 editor.Show();
                 isReady = true;
@@ -522,7 +522,7 @@ namespace Zalnetra
             if (qualityCombo.Text == "VideoWizard") { MessageBox.Show("The VideoWizard profile is required. You may not delete it", "Cannot Delete Profile", MessageBoxButtons.OK, MessageBoxIcon.Exclamation); return; }
             DialogResult dr = MessageBox.Show("Are you sure you want to delete the profile: " + qualityCombo.SelectedItem.ToString(), "Delete Profile", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
             if (dr == DialogResult.No) { return; }
-            converter.RenameEntry(profileCombo.SelectedItem.ToString(), qualityCombo.SelectedItem.ToString());
+            converter.RemoveProfile(profileCombo.SelectedItem.ToString(), qualityCombo.SelectedItem.ToString());
             string selectedPowerProfile;
             int powerIndex;
             // When the edited device is also the one shown in the power combos, the deleted
@@ -551,7 +551,7 @@ namespace Zalnetra
                     channelCombo.SelectedIndex = outputIndex;
                     // The saved settings are rewritten only when the deleted profile was the
                     // default output profile, so the stored setting never names a removed profile.
-                    converter.ApplySettings(defaultFolderBox.Text, presetCombo.Text, channelCombo.Text, outputFolderBox.Text, sampleRateCombo.Text, stereoCheck.Checked, outputPrefixBox.Text, normalizeCheck.Checked, codecCombo.Text, settingsCheck.Checked, settingsPathBox.Text, settingsNameBox.Text, multiThreadCheck.Checked, wizardSourceCombo.Text, modeCombo.Text, minimizeToTrayCheck.Checked);
+                    converter.UpdateSettings(defaultFolderBox.Text, presetCombo.Text, channelCombo.Text, outputFolderBox.Text, sampleRateCombo.Text, stereoCheck.Checked, outputPrefixBox.Text, normalizeCheck.Checked, codecCombo.Text, settingsCheck.Checked, settingsPathBox.Text, settingsNameBox.Text, multiThreadCheck.Checked, wizardSourceCombo.Text, modeCombo.Text, minimizeToTrayCheck.Checked);
                 }
             }
             // The index is looked up before RemoveAt so the neighbouring item can be selected
@@ -587,7 +587,7 @@ namespace Zalnetra
 
         private void SaveSettings(object sender, System.EventArgs e)
         {
-            converter.ApplySettings(defaultFolderBox.Text, presetCombo.Text, channelCombo.Text, outputFolderBox.Text, sampleRateCombo.Text, stereoCheck.Checked, outputPrefixBox.Text, normalizeCheck.Checked, codecCombo.Text, settingsCheck.Checked, settingsPathBox.Text, settingsNameBox.Text, multiThreadCheck.Checked, wizardSourceCombo.Text, modeCombo.Text, minimizeToTrayCheck.Checked);
+            converter.UpdateSettings(defaultFolderBox.Text, presetCombo.Text, channelCombo.Text, outputFolderBox.Text, sampleRateCombo.Text, stereoCheck.Checked, outputPrefixBox.Text, normalizeCheck.Checked, codecCombo.Text, settingsCheck.Checked, settingsPathBox.Text, settingsNameBox.Text, multiThreadCheck.Checked, wizardSourceCombo.Text, modeCombo.Text, minimizeToTrayCheck.Checked);
             ReloadSettings();
         }
 
@@ -641,11 +641,11 @@ namespace Zalnetra
             }
         }
         
-        public void ShowOptions()
+        public void ShowFirstRun()
         {
             FileQueue queueForm = new FileQueue(converter);
-            converter.SetQueue(queueForm);
-            foreach (object device in presetCombo.Items) { converter.TryQueueItem(device.ToString()); }
+            converter.RegisterFileQueue(queueForm);
+            foreach (object device in presetCombo.Items) { converter.AddDeviceChoice(device.ToString()); }
             // The main form stays disabled until SetFormEnabled(true) is called, so the queue form
             // must re-enable it when it closes. Both wait for the main window to show: under Mono a
             // window shown earlier lies beneath it, and a form disabled before Application.Run is
@@ -669,7 +669,7 @@ namespace Zalnetra
 
         #region "Callback Function"
 
-        public void AddDeviceProfile(string deviceName)
+        public void AddDevice(string deviceName)
         {
             string[] devicesResArray;
             int i;
@@ -699,7 +699,7 @@ namespace Zalnetra
             MessageBox.Show(message, title, buttonStyle, iconStyle);
         }
 
-        public bool IsFeatureEnabled()
+        public bool IsOverwriteChecked()
         {
             return overwriteCheck.Checked;
         }
@@ -821,17 +821,17 @@ namespace Zalnetra
             }
         }
 
-        public void ShowPrimaryStatus(string profileName)
+        public void AddPowerProfile(string profileName)
         {
             powerAudioCombo.Items.Add(profileName);
         }
 
-        public void ShowSecondaryStatus(string profileName)
+        public void AddDefaultProfile(string profileName)
         {
             channelCombo.Items.Add(profileName);
         }
 
-        public void ShowTertiaryStatus(string profileName)
+        public void AddListedProfile(string profileName)
         {
             qualityCombo.Items.Add(profileName);
         }
@@ -892,7 +892,7 @@ namespace Zalnetra
             return presetCombo.Text;
         }
 
-        public string GetSelectedStatus()
+        public string GetInstallFolder()
         {
             return Path.GetDirectoryName(GetExecutablePath());
         }
@@ -913,22 +913,22 @@ namespace Zalnetra
             queueList.Items.Clear();
         }
 
-        public void RefreshLibrary()
+        public void ClearPcFiles()
         {
             resultList.Items.Clear();
         }
 
-        public void AddLibraryTrack(int index, string name, string info)
+        public void AddPcFile(int index, string name, string info)
         {
             resultList.Items.Add(new ListViewItem(new string[] { name, info }));
         }
 
-        public void ShowLibrary()
+        public void ClearDeviceFiles()
         {
             queueList.Items.Clear();
         }
 
-        public void UpdateLibraryTrack(int index, string name, string info)
+        public void AddDeviceFile(int index, string name, string info)
         {
             queueList.Items.Add(new ListViewItem(new string[] { name, info }));
         }
@@ -936,7 +936,7 @@ namespace Zalnetra
         /// <summary>
         /// Deletes the files; false when one of them could not be deleted.
         /// </summary>
-        public bool HasLibraryPaths(string[] paths)
+        public bool DeleteFiles(string[] paths)
         {
             return TryFiles(delegate { foreach (string path in paths) { File.Delete(path); } });
         }
@@ -944,7 +944,7 @@ namespace Zalnetra
         /// <summary>
         /// Moves each file to the path of the same index; false when one could not be moved.
         /// </summary>
-        public bool ContainsLibraryPaths(string[] paths, string[] otherPaths)
+        public bool MoveFiles(string[] paths, string[] otherPaths)
         {
             return TryFiles(delegate { for (int i = 0; i < paths.Length; i++) { File.Move(paths[i], otherPaths[i]); } });
         }
@@ -952,7 +952,7 @@ namespace Zalnetra
         /// <summary>
         /// Copies each file to the path of the same index; false when one could not be copied.
         /// </summary>
-        public bool CanMergeLibraryPaths(string[] paths, string[] otherPaths)
+        public bool CopyFiles(string[] paths, string[] otherPaths)
         {
             return TryFiles(delegate { for (int i = 0; i < paths.Length; i++) { File.Copy(paths[i], otherPaths[i]); } });
         }
@@ -1064,7 +1064,7 @@ namespace Zalnetra
 
         private void ReloadSettings()
         {
-            converter.SetCropRegion(Top, Left, Width, Height, fileNameColumn.Width);
+            converter.SaveWindowLayout(Top, Left, Width, Height, fileNameColumn.Width);
             converter.LoadSettingsFor(presetCombo.Text);
         }
 
@@ -1139,11 +1139,11 @@ namespace Zalnetra
         {
             string device = presetCombo.Text;
             string profile = "VideoWizard";
-            converter.SetAudioConversion(device, profile, profile, converter.GetEntryValue(aq, af), converter.GetAudioBitrate(device, profile),
+            converter.SetAudioConversion(device, profile, profile, converter.GetCodecName(aq, af), converter.GetAudioBitrate(device, profile),
                 converter.GetAudioSampleRate(device, profile), converter.IsAudioEnabled(device, profile), converter.IsAudioNormalized(device, profile),
                 converter.GetAudioVolume(device, profile), converter.HasAudioFilter(device, profile), converter.GetAudioCodec(device, profile),
                 converter.GetAudioProfile(device, profile), converter.GetAudioChannels(device, profile), converter.GetAudioChannelMode(device, profile),
-                converter.GetEntryField(af, aq), converter.GetAudioDelay(device, profile), converter.GetAudioLanguage(device, profile));
+                converter.GetBitrateForQuality(af, aq), converter.GetAudioDelay(device, profile), converter.GetAudioLanguage(device, profile));
         }
 
         /// <summary>
@@ -1157,8 +1157,8 @@ namespace Zalnetra
 
         private void RefreshFileLists()
         {
-            if (sourceFolderBox.Text != "") { converter.StartEntry(sourceFolderBox.Text); }
-            if (targetFolderBox.Text != "") { converter.StopEntry(targetFolderBox.Text); }
+            if (sourceFolderBox.Text != "") { converter.LoadSourceFolder(sourceFolderBox.Text); }
+            if (targetFolderBox.Text != "") { converter.LoadTargetFolder(targetFolderBox.Text); }
         }
 
         /// <summary>
@@ -1170,7 +1170,7 @@ namespace Zalnetra
             if (converter.IsSupportedFile(e.Uri.AbsolutePath))
             {
                 e.Cancel = true;
-                converter.SetEntryPair(e.Uri.ToString(), extension);
+                converter.StartDownload(e.Uri.ToString(), extension);
             }
         }
         #endregion

@@ -273,7 +273,7 @@ namespace Zalnetra
 
 			startupArg = "";
 
-			// With no arguments the source path stays the empty string, so SetSourcePath always
+			// With no arguments the device stays the empty string, so LoadDevice always
 			// receives a non-null value.
 			if (args.Length == 0)
 			{
@@ -289,7 +289,7 @@ namespace Zalnetra
 
 			converter = new Zalnetra.Core.ConversionController (this);
 
-			converter.SetSourcePath (startupArg);
+			converter.LoadDevice (startupArg);
 
 			isReady = false;
 
@@ -334,7 +334,7 @@ namespace Zalnetra
 		{
 			try
 			{
-				converter.SetCropRegion(Top, Left, Width, Height, fileNameColumn.Width);
+				converter.SaveWindowLayout(Top, Left, Width, Height, fileNameColumn.Width);
 			}
 			catch (Exception ex)
 			{
@@ -381,12 +381,12 @@ namespace Zalnetra
 			
 			sourceFolderBox.Text = defaultFolderBox.Text;
 			if (sourceFolderBox.Text != "") {
-				converter.StartEntry (sourceFolderBox.Text);
+				converter.LoadSourceFolder (sourceFolderBox.Text);
 			}
 			
 			targetFolderBox.Text = outputFolderBox.Text;
 			if (targetFolderBox.Text != "") {
-				converter.StopEntry (targetFolderBox.Text);
+				converter.LoadTargetFolder (targetFolderBox.Text);
 			}
 			
 		}
@@ -555,14 +555,14 @@ namespace Zalnetra
 		}
 		
 		/// <summary>
-		/// Entries are cleared only when the user confirms with Yes.
+		/// The conversion is aborted only when the user confirms with Yes.
 		/// </summary>
 		void ConfirmAbort (object sender, EventArgs e)
 		{
 			DialogResult dialogResult = MessageBox.Show("Are you sure?", "Abort Conversion", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
 			
 			if (dialogResult == DialogResult.Yes) {
-				converter.ClearEntries();
+				converter.AbortConversion();
 			}
 		}
 		
@@ -596,7 +596,7 @@ namespace Zalnetra
 		
 		void FormatChanged (object sender, EventArgs e)
 		{
-			converter.RemoveByName(formatCombo.Text);
+			converter.SetConversionOutput(formatCombo.Text);
 		}
 
 		
@@ -888,7 +888,7 @@ namespace Zalnetra
 				inputFileNameBox.Text = Path.GetFileName(inputDialog.FileName);
 				outputPathBox.Text = defaultFolderBox.Text;
 				baseNameBox.Text = Path.GetFileNameWithoutExtension(inputDialog.FileName);
-				converter.SelectByName(inputDialog.FileName);
+				converter.ShowVideoInfo(inputDialog.FileName);
 			}
 		}
 		

@@ -64,7 +64,7 @@ namespace Zalnetra.Tests
 		public void WizardSubmitConvertsWavToMp3()
 		{
 			Open();
-			converter.UpdateEntrySettings(Tone("tone.wav"), "MP3 Player", "VideoWizard", "", "");
+			converter.ConvertFile(Tone("tone.wav"), "MP3 Player", "VideoWizard", "", "");
 			WaitIdle();
 
 			Assert.Equal("mp3,44100,2,128000", Probe(Home + "/EvteNor/Audio/tone.mp3"));
@@ -97,15 +97,15 @@ namespace Zalnetra.Tests
 		public void QueueButtonsFollowTheSelectionAndAbortWhenIdleDoesNothing()
 		{
 			Open();
-			converter.ClearEntries();
+			converter.AbortConversion();
 			ListView rows = Field<ListView>(form, "fileList");
 			// Mono keeps a selection only in a list that has its window.
 			Assert.NotEqual(IntPtr.Zero, rows.Handle);
 			foreach (string name in new string[] { "a.wav", "b.wav", "c.wav" })
-				converter.ReplaceEntry(Home + "/EvteNor/in/" + name, "MP3 Player", "VideoWizard", "", "");
+				converter.AddToQueue(Home + "/EvteNor/in/" + name, "MP3 Player", "VideoWizard", "", "");
 			rows.Items[1].Selected = true;
 
-			converter.ResetConversion();
+			converter.ConvertQueue();
 			Assert.Equal(new[] { false, true, true }, QueueButtons());
 			Click(form, "RemoveSelectedItems");
 			Assert.Equal(new[] { false, false, false }, QueueButtons());
@@ -138,8 +138,8 @@ namespace Zalnetra.Tests
 		public void MissingInputFailsAndTheQueueGoesOnUntilEmpty()
 		{
 			Open();
-			converter.UpdateEntrySettings(Home + "/EvteNor/in/missing.wav", "MP3 Player", "VideoWizard", "", "");
-			converter.ReplaceEntry(Tone("next.wav"), "MP3 Player", "VideoWizard", "", "");
+			converter.ConvertFile(Home + "/EvteNor/in/missing.wav", "MP3 Player", "VideoWizard", "", "");
+			converter.AddToQueue(Tone("next.wav"), "MP3 Player", "VideoWizard", "", "");
 			WaitIdle();
 
 			Assert.Contains("Conversion failed: " + Home + "/EvteNor/in/missing.wav", Log());
@@ -155,18 +155,18 @@ namespace Zalnetra.Tests
 			string tone		= Tone("tone.wav");
 			string output	= Home + "/EvteNor/out/new/named.m4a";
 
-			converter.UpdateEntrySettings(tone, "Mobile Phone", "Voice", "named", Home + "\\EvteNor\\out\\new");
+			converter.ConvertFile(tone, "Mobile Phone", "Voice", "named", Home + "\\EvteNor\\out\\new");
 			WaitIdle();
 			Assert.StartsWith("aac,22050,1,", Probe(output));
 
 			File.WriteAllText(output, "kept");
-			converter.UpdateEntrySettings(tone, "Mobile Phone", "Voice", "named", Home + "/EvteNor/out/new");
+			converter.ConvertFile(tone, "Mobile Phone", "Voice", "named", Home + "/EvteNor/out/new");
 			WaitIdle();
 			Assert.Equal("kept", File.ReadAllText(output));
 			Assert.Contains("Conversion failed: " + tone, Log());
 
 			app.GetProgramSettings().GetOutputOptions().GetOutputSettings().SetOverwrite(true);
-			converter.UpdateEntrySettings(tone, "Mobile Phone", "Voice", "named", Home + "/EvteNor/out/new");
+			converter.ConvertFile(tone, "Mobile Phone", "Voice", "named", Home + "/EvteNor/out/new");
 			WaitIdle();
 			Assert.StartsWith("aac,22050,1,", Probe(output));
 			form.Dispose();

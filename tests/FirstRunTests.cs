@@ -52,7 +52,7 @@ namespace Zalnetra.Tests
 			MainForm form = new MainForm(new string[0]);
 			File.WriteAllText(UserSettings + "/Profiles/PSP.xml", "mine");
 			File.Delete(UserSettings + "/Profiles/Wii.xml");
-			Call(App(form), "moveDevice");
+			Call(App(form), "copyUserFiles");
 			Assert.Equal("mine", File.ReadAllText(UserSettings + "/Profiles/PSP.xml"));
 			Assert.True(File.Exists(UserSettings + "/Profiles/Wii.xml"));
 			form.Dispose();
@@ -64,7 +64,7 @@ namespace Zalnetra.Tests
 			MainForm form = new MainForm(new string[0]);
 			Assert.Equal(UserSettings + "/", ((string)Call(App(form), "getSettingsFullPath", "Settings\\Program.xml")).Replace('\\', '/'));
 			File.Delete(UserSettings + "/Settings/Program.xml");
-			Assert.Equal(form.GetSelectedStatus(), Call(App(form), "getSettingsFullPath", "Settings\\Program.xml"));
+			Assert.Equal(form.GetInstallFolder(), Call(App(form), "getSettingsFullPath", "Settings\\Program.xml"));
 			form.Dispose();
 		}
 

@@ -26,15 +26,15 @@ namespace Zalnetra.Tests
 			Click(form, "SubmitTargetPath");
 			Assert.Equal(new[] { "a", "b", "c" }, pcList.Items.Cast<ListViewItem>().Select(i => i.Text));
 
-			converter.SetEntryTitle(pc, 1, "bee");
+			converter.RenameSourceFile(pc, 1, "bee");
 			Assert.True(File.Exists(pc + "/bee.m4a"));
-			converter.SetEntriesTo(pc, device, new[] { 0 });
-			converter.AddEntriesTo(pc, device, new[] { 2 });
+			converter.CopyToDeviceSilently(pc, device, new[] { 0 });
+			converter.CopyToDevice(pc, device, new[] { 2 });
 			Assert.Equal(new[] { "a", "bee" }, pcList.Items.Cast<ListViewItem>().Select(i => i.Text));
 			Assert.Equal(new[] { "a", "c" }, deviceList.Items.Cast<ListViewItem>().Select(i => i.Text));
 			Assert.False(File.Exists(pc + "/c.wav"));
 
-			converter.AddEntryIds(device, new[] { 0 });
+			converter.DeleteTargetFiles(device, new[] { 0 });
 			Assert.False(File.Exists(device + "/a.mp3"));
 			Assert.Equal(new[] { "c" }, deviceList.Items.Cast<ListViewItem>().Select(i => i.Text));
 			form.Dispose();
@@ -56,10 +56,10 @@ namespace Zalnetra.Tests
 			File.WriteAllText(pc + "/a.mp3", "a");
 			MainForm form = new MainForm(new string[0]);
 			ConversionController converter = Field<ConversionController>(form, "converter");
-			converter.StartEntry(pc);
+			converter.LoadSourceFolder(pc);
 
-			converter.SetEntriesTo(pc, Home + "/missing", new[] { 0 });
-			converter.AddEntriesTo(pc, Home + "/missing", new[] { 0 });
+			converter.CopyToDeviceSilently(pc, Home + "/missing", new[] { 0 });
+			converter.CopyToDevice(pc, Home + "/missing", new[] { 0 });
 			Assert.True(File.Exists(pc + "/a.mp3"));
 			Assert.False(Directory.Exists(Home + "/missing"));
 			form.Dispose();

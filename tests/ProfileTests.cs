@@ -64,7 +64,7 @@ namespace Zalnetra.Tests
 
 			form = Start(Psp);
 			Assert.Contains("Test2", Field<ComboBox>(form, "qualityCombo").Items.Cast<object>());
-			Field<ConversionController>(form, "converter").RenameEntry(Psp, "Test2");
+			Field<ConversionController>(form, "converter").RemoveProfile(Psp, "Test2");
 			Assert.False(File("PSP").ContainsKey("Test2"));
 			form.Dispose();
 		}
@@ -121,8 +121,8 @@ namespace Zalnetra.Tests
 		{
 			MainForm form = Start(Psp);
 			ConversionController converter = Field<ConversionController>(form, "converter");
-			Assert.True(converter.TryUpdateEntry(Psp, "320"));
-			Assert.True(converter.TryUpdateEntry(Psp, "Original"));
+			Assert.True(converter.IsBitrateValid(Psp, "320"));
+			Assert.True(converter.IsBitrateValid(Psp, "Original"));
 			LibraryStore editor = Open(form, "AddProfile", "VideoWizard");
 			Save(editor, "Loud", "MP3", "321");
 			Assert.Equal("Bitrate must be 320 or less", Text(editor, "errorLabel"));

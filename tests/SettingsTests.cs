@@ -54,8 +54,8 @@ namespace Zalnetra.Tests
 		{
 			MainForm form = new MainForm(new string[0]);
 			ConversionController converter = Field<ConversionController>(form, "converter");
-			converter.SetCropRegion(10, 20, 900, 700, 300);
-			converter.SetCropRegion(-32000, -32000, 160, 28, 250);
+			converter.SaveWindowLayout(10, 20, 900, 700, 300);
+			converter.SaveWindowLayout(-32000, -32000, 160, 28, 250);
 			form.Dispose();
 
 			form = new MainForm(new string[0]);

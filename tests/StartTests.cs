@@ -14,7 +14,7 @@ namespace Zalnetra.Tests
 			MainForm form = new MainForm(new string[0]);
 
 			ComboBox devices = Field<ComboBox>(form, "powerVideoCombo");
-			Assert.Equal(DeviceCatalog.GetStaticNames().Length, devices.Items.Count);
+			Assert.Equal(DeviceCatalog.GetDeviceKeys().Length, devices.Items.Count);
 			Assert.Contains("Xbox 360", Field<ComboBox>(form, "presetCombo").Items.Cast<object>());
 			Assert.Equal(Home + "\\EvteNor\\Audio", Field<TextBox>(form, "defaultFolderBox").Text);
 			Assert.Equal(Home + "\\EvteNor\\Downloads", Field<TextBox>(form, "outputPrefixBox").Text);
@@ -24,10 +24,10 @@ namespace Zalnetra.Tests
 		[Fact]
 		public void DeviceKeysAndDisplayNamesMapBothWays()
 		{
-			Assert.Equal("PS3 (PlayStation 3)", DeviceCatalog.EncodePath("PS3"));
-			Assert.Equal("PS3", DeviceCatalog.NormalizePath("PS3 (PlayStation 3)"));
-			Assert.Equal("Toaster", DeviceCatalog.NormalizePath("Toaster"));
-			Assert.Equal("Toaster", DeviceCatalog.EncodePath("Toaster"));
+			Assert.Equal("PS3 (PlayStation 3)", DeviceCatalog.GetDisplayName("PS3"));
+			Assert.Equal("PS3", DeviceCatalog.GetDeviceKey("PS3 (PlayStation 3)"));
+			Assert.Equal("Toaster", DeviceCatalog.GetDeviceKey("Toaster"));
+			Assert.Equal("Toaster", DeviceCatalog.GetDisplayName("Toaster"));
 		}
 
 		[Fact]

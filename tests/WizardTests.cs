@@ -26,7 +26,7 @@ namespace Zalnetra.Tests
 			GeckoWebBrowser browser = Field<GeckoWebBrowser>(form, "wizardBrowser");
 			RichTextBox log = Field<RichTextBox>(form, "logBox");
 			Field<TabControl>(form, "wizardModeTabs").SelectedTab = Field<TabPage>(form, "normalPage");
-			Field<ConversionController>(form, "converter").SelectByName(file);
+			Field<ConversionController>(form, "converter").ShowVideoInfo(file);
 			for (int i = 0; i < 250 && browser.Url.ToString() == "about:blank" && log.Text == ""; i++)
 			{
 				Application.DoEvents();
@@ -89,9 +89,9 @@ namespace Zalnetra.Tests
 			browser.DocumentTitle = "VideoWizard - Normal - 5";
 
 			AppController app = Field<AppController>(Field<ConversionController>(form, "converter"), "filesManager");
-			string file = "Profiles\\" + DeviceCatalog.NormalizePath(devices.Text) + ".xml";
+			string file = "Profiles\\" + DeviceCatalog.GetDeviceKey(devices.Text) + ".xml";
 			AudioConversion stored = (AudioConversion)ProfileList.loadProfileList((string)Call(app, "getSettingsFullPath", file), file)["VideoWizard"];
-			foreach (AudioConversion profile in new AudioConversion[] { app.GetProfile(DeviceCatalog.NormalizePath(devices.Text), "VideoWizard"), stored })
+			foreach (AudioConversion profile in new AudioConversion[] { app.GetProfile(DeviceCatalog.GetDeviceKey(devices.Text), "VideoWizard"), stored })
 			{
 				Assert.Equal("MP3", profile.GetFormat());
 				Assert.Equal(192, profile.GetQuality());

@@ -65,30 +65,30 @@ namespace Zalnetra.Core
 		}
 
 		/// <summary>
-		/// Order matters here. loadConverters fills deviceHolder and may create the per-user copies
-		/// first. loadDevices and loadSettings then resolve their paths against those copies, and
+		/// Order matters here. loadDeviceSettings fills deviceHolder and may create the per-user copies
+		/// first. loadProfiles and loadSettings then resolve their paths against those copies, and
 		/// loadSettings reads deviceHolder.
 		/// </summary>
 		private void loadDefaultSettingsToInterface()
 		{
-			loadConverters();
-			loadDevices();
+			loadDeviceSettings();
+			loadProfiles();
 			loadSettings();
 		}
 
 		private void loadDevicesToInterface()
 		{
-			String[] deviceFilesInDirectory = DeviceCatalog.GetStaticNames();
+			String[] deviceFilesInDirectory = DeviceCatalog.GetDeviceKeys();
 
 			foreach(String file in deviceFilesInDirectory)
 			{
-				if(FileOperations.FileExists(zalnetraGUI.GetFormStatus() + "\\Icons\\" + file + ".ico") == true)
-					zalnetraGUI.ShowError( DeviceCatalog.EncodePath(file) );
+				if(FileOperations.FileExists(zalnetraGUI.GetInstallFolder() + "\\Icons\\" + file + ".ico") == true)
+					zalnetraGUI.AddDevice( DeviceCatalog.GetDisplayName(file) );
 			}
 
 		}
 
-		private void loadConverters()
+		private void loadDeviceSettings()
 		{
 			// This can return null. Every later step in this method is skipped in that case.
 			this.deviceHolder		= DeviceList.loadDeviceList	( getSettingsFullPath ( "Settings\\Device.xml" )	, "Settings\\Device.xml" );
@@ -103,7 +103,7 @@ namespace Zalnetra.Core
 				
 				foreach(Zalnetra.Settings.DeviceSettings tempD in currentDevices)
 				{
-					// A current device with an empty display name, or one not in the list at all,
+					// A current device with no device chosen, or one not in the list at all,
 					// triggers the first-run copy. An empty currentDevice on its own never does.
 					if(tempD.GetId() == currentDevice)
 					{
@@ -111,8 +111,8 @@ namespace Zalnetra.Core
 
 						if(tempD.GetDevice() == "")
 						{
-							moveDevice();
-							zalnetraGUI.ResetProgress();
+							copyUserFiles();
+							zalnetraGUI.ShowFirstRun();
 							break;
 						}
 					}
@@ -121,20 +121,20 @@ namespace Zalnetra.Core
 				// An empty currentDevice means no device was chosen, so no copy is needed for it.
 				if(foundMatch == false && currentDevice != "")
 				{
-					moveDevice();
-					zalnetraGUI.ResetProgress();
+					copyUserFiles();
+					zalnetraGUI.ShowFirstRun();
 				}
 
 			}
 		}
 
-		private void loadDevices()
+		private void loadProfiles()
 		{
-			String[] deviceFilesInDirectory = DeviceCatalog.GetStaticNames();
+			String[] deviceFilesInDirectory = DeviceCatalog.GetDeviceKeys();
 
 			foreach(String file in deviceFilesInDirectory)
 			{
-				if(FileOperations.FileExists(zalnetraGUI.GetFormStatus() + "\\Icons\\" + file + ".ico") == true)
+				if(FileOperations.FileExists(zalnetraGUI.GetInstallFolder() + "\\Icons\\" + file + ".ico") == true)
 				{
 					// Only devices whose icon exists in the install folder get their profile file
 					// read.
@@ -180,9 +180,9 @@ namespace Zalnetra.Core
 			Zalnetra.Settings.DeviceSettings[] currentDevices = new Zalnetra.Settings.DeviceSettings[deviceHolder.Count];
 			deviceHolder.Values.CopyTo(currentDevices,0);
 
-			String displayName = currentDevice;
-			// This is the fallback icon whenever a device has no icon name of its own.
-			String iconName =  "VideoWizard";
+			String deviceName = currentDevice;
+			// This is the fallback profile whenever a device has no default profile of its own.
+			String profileName =  "VideoWizard";
 
 			if(currentDevice != "")
 			{
@@ -190,17 +190,17 @@ namespace Zalnetra.Core
 				{
 					if(tempD.GetId() == currentDevice)
 					{
-						displayName = tempD.GetDevice();
-						iconName = tempD.GetProfile();
+						deviceName = tempD.GetDevice();
+						profileName = tempD.GetProfile();
 				
-						// The display name falls back to the device key, and the icon falls back
-						// to the default.
-						if(displayName == "")
-							displayName = tempD.GetId();
+						// The device falls back to the current-device id, and the profile falls
+						// back to the default.
+						if(deviceName == "")
+							deviceName = tempD.GetId();
 
-						if(iconName == "")
+						if(profileName == "")
 						{
-							iconName = "VideoWizard";
+							profileName = "VideoWizard";
 						}
 
 						break;
@@ -211,19 +211,19 @@ namespace Zalnetra.Core
 			{
 				// With no device chosen, the first entry in Hashtable order is shown. That order
 				// is not the file order.
-				displayName		= currentDevices[0].GetDevice();
-				iconName		= currentDevices[0].GetProfile();
+				deviceName		= currentDevices[0].GetDevice();
+				profileName		= currentDevices[0].GetProfile();
 
-				if(displayName == "")
-					displayName = currentDevices[0].GetId();
+				if(deviceName == "")
+					deviceName = currentDevices[0].GetId();
 
-				if(iconName == "")
+				if(profileName == "")
 				{
-					iconName = "VideoWizard";
+					profileName = "VideoWizard";
 				}
 			}
 		
-			zalnetraGUI.ApplyProfile(displayName, iconName, interfaceSettings);
+			zalnetraGUI.ShowSettings(deviceName, profileName, interfaceSettings);
 		}
 
 		#endregion
@@ -235,12 +235,12 @@ namespace Zalnetra.Core
 		/// folder. A file that already exists is never overwritten, so the user's edited settings
 		/// and profiles survive each call.
 		/// </summary>
-		private void moveDevice()
+		private void copyUserFiles()
 		{
 			string devicePath			= "\\EvteNor\\AudioConverterApp2";
 			string filesLocation		= (Environment.GetFolderPath(Environment.SpecialFolder.Personal));
 			string conversionLocation	= (Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData));
-			string programLocation		= zalnetraGUI.GetFormStatus();
+			string programLocation		= zalnetraGUI.GetInstallFolder();
 
 			//Create new application data directory for new converter
 			foreach(string requiredDirectory in new string[] {  filesLocation + "\\EvteNor", 
@@ -292,7 +292,7 @@ namespace Zalnetra.Core
 			if(FileOperations.FileExists(settingsPath + filePath) == true)
 				return settingsPath;
 			else
-				return zalnetraGUI.GetFormStatus();
+				return zalnetraGUI.GetInstallFolder();
 		}
 
 		#endregion
@@ -313,7 +313,7 @@ namespace Zalnetra.Core
 			Zalnetra.Conversion.Audio.AudioProgress currentConversion = conversionQueue.GetItem(0);
 			conversionQueue.RemoveAt(0);
 
-			zalnetraGUI.ShowCompleted();
+			zalnetraGUI.RemoveFirstQueueItem();
 
 			audioConverter = new ConversionJob( zalnetraGUI, this, currentConversion );
 
@@ -331,12 +331,12 @@ namespace Zalnetra.Core
 				return false;
 		}
 
-		public void AddConversion(int index, string itemName, string itemProfile, string status)
+		public void InsertConversion(int index, string file, string device, string profile)
 		{
-			conversionQueue.Insert(index, itemName, itemProfile, status);
+			conversionQueue.Insert(index, file, device, profile);
 		}
 
-		public void ResumeConversion()
+		public void AbortConversion()
 		{
 			if ( audioConverter == null )
 				return;
@@ -355,17 +355,17 @@ namespace Zalnetra.Core
 			audioConverter.SetOutputMode(displayStatus);
 		}
 
-		public void SelectConversion(int queueIndex)
+		public void RemoveConversion(int queueIndex)
 		{
 			conversionQueue.RemoveAt(queueIndex);
 		}
 		
-		public void RemoveConversion(int queueIndex)
+		public void MoveConversionUp(int queueIndex)
 		{
 			conversionQueue.MoveUp(queueIndex);
 		}
 
-		public void DequeueConversion(int queueIndex)
+		public void MoveConversionDown(int queueIndex)
 		{
 			conversionQueue.MoveDown(queueIndex);
 		}
@@ -374,9 +374,9 @@ namespace Zalnetra.Core
 		#endregion
 
 		#region File Loading
-		public bool IsWindowVisible()
+		public bool IsOverwriteChecked()
 		{
-			return zalnetraGUI.IsFormVisible();
+			return zalnetraGUI.IsOverwriteChecked();
 		}
 
 		public void ShowVideoInfo(String location)
@@ -510,11 +510,11 @@ namespace Zalnetra.Core
 		{
 			if(audioConverter == null)
 			{
-				audioConverter = new ConversionJob(zalnetraGUI, this, new Zalnetra.Conversion.Audio.AudioProgress(inputLocation,getCurrentDeviceDisplayName(),GetDeviceFormat()));
+				audioConverter = new ConversionJob(zalnetraGUI, this, new Zalnetra.Conversion.Audio.AudioProgress(inputLocation,getCurrentDeviceName(),GetDeviceProfile()));
 			}
 			else
 			{
-				Zalnetra.Conversion.Audio.AudioProgress tempInfo = conversionQueue.Add(inputLocation,getCurrentDeviceDisplayName(),GetDeviceFormat());
+				Zalnetra.Conversion.Audio.AudioProgress tempInfo = conversionQueue.Add(inputLocation,getCurrentDeviceName(),GetDeviceProfile());
 				zalnetraGUI.ShowAudioProgress(tempInfo);
 			}
 		}
@@ -529,13 +529,13 @@ namespace Zalnetra.Core
 
 			if(audioConverter == null)
 			{
-				audioConverter = new ConversionJob(zalnetraGUI, this, new Zalnetra.Conversion.Audio.AudioProgress(inputLocation[0],getCurrentDeviceDisplayName(),GetDeviceFormat()));
+				audioConverter = new ConversionJob(zalnetraGUI, this, new Zalnetra.Conversion.Audio.AudioProgress(inputLocation[0],getCurrentDeviceName(),GetDeviceProfile()));
 				location = 1;
 			}
 
 			for(int i = location; i < inputLocation.Length; i++)
 			{
-				Zalnetra.Conversion.Audio.AudioProgress tempInfo = conversionQueue.Add(inputLocation[i],getCurrentDeviceDisplayName(),GetDeviceFormat());
+				Zalnetra.Conversion.Audio.AudioProgress tempInfo = conversionQueue.Add(inputLocation[i],getCurrentDeviceName(),GetDeviceProfile());
 				zalnetraGUI.ShowAudioProgress(tempInfo);
 			}
 		}
@@ -544,17 +544,17 @@ namespace Zalnetra.Core
 		/// Same split as QueueConversion, but with explicit encoding options instead of the current
 		/// device's.
 		/// </summary>
-		public void QueueConversionWithOptions(string inputLocation, string channels, string sampleRate, string quality, string format)
+		public void QueueConversionWithOptions(string inputLocation, string device, string profile, string outputName, string outputFolder)
 		{
 			if(audioConverter == null)
 			{
-				audioConverter = new ConversionJob(zalnetraGUI, this, new Zalnetra.Conversion.Audio.AudioProgress(inputLocation,channels,sampleRate,quality,format));
+				audioConverter = new ConversionJob(zalnetraGUI, this, new Zalnetra.Conversion.Audio.AudioProgress(inputLocation,device,profile,outputName,outputFolder));
 				return;
 			}
 			else
 			{
 
-				Zalnetra.Conversion.Audio.AudioProgress tempInfo = conversionQueue.Add(inputLocation,channels,sampleRate,quality,format);
+				Zalnetra.Conversion.Audio.AudioProgress tempInfo = conversionQueue.Add(inputLocation,device,profile,outputName,outputFolder);
 				zalnetraGUI.ShowAudioProgress(tempInfo);
 			}
 		}
@@ -562,9 +562,9 @@ namespace Zalnetra.Core
 		/// <summary>
 		/// This always queues, even when idle. EnsureConverter starts the queue afterwards.
 		/// </summary>
-		public void EnqueueConversion(string inputLocation, string channels, string sampleRate, string quality, string format)
+		public void EnqueueConversion(string inputLocation, string device, string profile, string outputName, string outputFolder)
 		{
-			Zalnetra.Conversion.Audio.AudioProgress tempInfo = conversionQueue.Add(inputLocation,channels,sampleRate,quality,format);
+			Zalnetra.Conversion.Audio.AudioProgress tempInfo = conversionQueue.Add(inputLocation,device,profile,outputName,outputFolder);
 			zalnetraGUI.ShowAudioProgress(tempInfo);
 		}
 
@@ -633,7 +633,7 @@ namespace Zalnetra.Core
 				if(keyList[i].StartsWith(deviceName + "|"))
 				{
 					string tempProfileName = ((Zalnetra.Conversion.Audio.AudioConversion)profileHolder[keyList[i]]).GetName();
-					zalnetraGUI.ShowStatus(tempProfileName, format);
+					zalnetraGUI.ShowProfile(tempProfileName, format);
 				}
 			}
 		}
@@ -642,13 +642,13 @@ namespace Zalnetra.Core
 		{
 			string[] temp = EncoderFlowList.GetFlows();
 
-			zalnetraGUI.AddToLibrary(temp);
+			zalnetraGUI.AddDecoders(temp);
 		}
 
 		/// <summary>
 		/// If the encoder's code matches none of the cases below, the list stays AAC-LC plus MP3.
 		/// </summary>
-		public void ShowCodecs(string selectedEncoder)
+		public void ShowCodecs(string deviceName)
 		{
 			string[] newList = new String[] {"AAC-LC", "MP3"};
 			String[] AACOnly = new String[1];
@@ -682,7 +682,7 @@ namespace Zalnetra.Core
 			AACandMP3andWMAandWAV[2] = "WAV";
 			AACandMP3andWMAandWAV[3] = "WMA";
 
-			string tempEnc = DeviceCatalog.GetCodecSet(selectedEncoder);
+			string tempEnc = DeviceCatalog.GetCodecSet(deviceName);
 
 			if(tempEnc == "AAC-LC")
 				newList = AACOnly;
@@ -702,14 +702,14 @@ namespace Zalnetra.Core
 			if(tempEnc == "AAC_MP3_WAV_WMA")
 				newList = AACandMP3andWMAandWAV;
 
-			zalnetraGUI.AddPathsToLibrary(newList);
+			zalnetraGUI.AddFormats(newList);
 		}
 
 		/// <summary>
 		/// WAV offers only "Original" for bitrate. AAC-LC switches the mode to VBR and WMA to ABR,
 		/// and everything else stays CBR.
 		/// </summary>
-		public void ShowEncoderSettings(string selectedEncoder, string format)
+		public void ShowEncoderSettings(string deviceName, string format)
 		{
 			String[] modeList			= new String[]{"CBR"};
 			string[] rateList			= new String[]{"Original"};
@@ -726,10 +726,10 @@ namespace Zalnetra.Core
 			if(format == "WAV")
 				bitRateList = rateList;
 
-			zalnetraGUI.AddFoldersToLibrary(modeList);
-			zalnetraGUI.RemoveFromLibrary(bitRateList);
-			zalnetraGUI.RemovePathsFromLibrary(channelList);
-			zalnetraGUI.RemoveFoldersFromLibrary(sampleRateList);
+			zalnetraGUI.AddModes(modeList);
+			zalnetraGUI.AddBitrates(bitRateList);
+			zalnetraGUI.AddChannelModes(channelList);
+			zalnetraGUI.AddSampleRates(sampleRateList);
 		}
 
 		#endregion
@@ -836,7 +836,7 @@ namespace Zalnetra.Core
 		/// </summary>
 		public void LoadLibrary(string filePath)
 		{
-			zalnetraGUI.RefreshLibraryView();
+			zalnetraGUI.ClearPcFiles();
 
 			libraryListFiles	= new Zalnetra.Library.Audio.AudioLibrary();
 
@@ -853,21 +853,21 @@ namespace Zalnetra.Core
 					string[] makeAndModel	= FileOperations.GetLibraryRow(currentFile);
 					Zalnetra.Library.Audio.AudioTrack tempItem = libraryListFiles.Add(currentFile, makeAndModel[0], makeAndModel[1]);
 
-					zalnetraGUI.ShowLibraryTrack(tempItem);
+					zalnetraGUI.AddPcFile(tempItem);
 				}
 			}
 		}
 		
-		public void LoadSecondaryLibrary(string deviceName)
+		public void LoadSecondaryLibrary(string deviceFolder)
 		{
-			zalnetraGUI.ShowLibraryList();
+			zalnetraGUI.ClearDeviceFiles();
 			
 			libraryListOutputs	= new Zalnetra.Library.Audio.AudioLibrary();
 
-			if(FileOperations.FolderExists(deviceName) == false)
+			if(FileOperations.FolderExists(deviceFolder) == false)
 				return;
 
-			string[] libraryFilesInDirectory	= FileOperations.GetFiles(deviceName);
+			string[] libraryFilesInDirectory	= FileOperations.GetFiles(deviceFolder);
 
 			foreach(string currentFile in libraryFilesInDirectory)
 			{
@@ -876,7 +876,7 @@ namespace Zalnetra.Core
 					string[] makeAndModel	= FileOperations.GetLibraryRow(currentFile);
 					Zalnetra.Library.Audio.AudioTrack tempItem = libraryListOutputs.Add(currentFile, makeAndModel[0], makeAndModel[1]);
 
-					zalnetraGUI.UpdateLibraryTrack(tempItem);
+					zalnetraGUI.AddDeviceFile(tempItem);
 				}
 			}
 		}
@@ -939,7 +939,7 @@ namespace Zalnetra.Core
 			string[]	renamedSongList = new string[renamedSongs.Count];
 			renamedSongs.CopyTo(renamedSongList, 0);
 
-			zalnetraGUI.ContainsLibraryPaths(actualSongList, renamedSongList);
+			zalnetraGUI.MoveFiles(actualSongList, renamedSongList);
 
 			if(isOutput)
 			{
@@ -974,7 +974,7 @@ namespace Zalnetra.Core
 			string[]	deleteList = new string[songsToMove.Count];
 			songsToMove.CopyTo(deleteList, 0);
 					
-			zalnetraGUI.HasLibraryPaths(deleteList);
+			zalnetraGUI.DeleteFiles(deleteList);
 
 			if(isOutput)
 				LoadSecondaryLibrary(libraryLocation);
@@ -1016,9 +1016,9 @@ namespace Zalnetra.Core
 			moveTo.CopyTo(moveSongList, 0);
 
 			if(moveFromOutput)
-				zalnetraGUI.ContainsLibraryPaths(actualSongList, moveSongList);
+				zalnetraGUI.MoveFiles(actualSongList, moveSongList);
 			else
-				zalnetraGUI.CanMergeLibraryPaths(actualSongList, moveSongList);
+				zalnetraGUI.CopyFiles(actualSongList, moveSongList);
 
 			if(moveFromOutput)
 				LoadLibrary(fileLocation);
@@ -1059,9 +1059,9 @@ namespace Zalnetra.Core
 			moveTo.CopyTo(moveSongList, 0);
 
 			if(copyFromOutput)
-				zalnetraGUI.ContainsLibraryPaths(actualSongList, moveSongList);
+				zalnetraGUI.MoveFiles(actualSongList, moveSongList);
 			else
-				zalnetraGUI.CanMergeLibraryPaths(actualSongList, moveSongList);
+				zalnetraGUI.CopyFiles(actualSongList, moveSongList);
 
 			if(copyFromOutput)
 				LoadSecondaryLibrary(songLocation);
@@ -1122,17 +1122,17 @@ namespace Zalnetra.Core
 
 		#region Device Changes
 
-		public void UpdateDevice(string optionalDeviceName, string isShown)
+		public void UpdateDevice(string device, string profile)
 		{
 
-			UpdateDevice(currentDevice, optionalDeviceName, isShown);
+			UpdateDevice(currentDevice, device, profile);
 		}
 
 		/// <summary>
-		/// Updates the entry whose key matches and saves. If none matches, a new entry is added
-		/// under its display name.
+		/// Updates the entry whose id matches and saves. If none matches, a new entry is added
+		/// under its device.
 		/// </summary>
-		public void UpdateDevice(string currentDevice, string optionalDeviceName, string isShown)
+		public void UpdateDevice(string id, string device, string profile)
 		{
 			bool saveChanges = false;
 
@@ -1145,12 +1145,12 @@ namespace Zalnetra.Core
 
 				foreach(Zalnetra.Settings.DeviceSettings tempSetting in currentHolder)
 				{
-					if(tempSetting.GetId() == currentDevice)
+					if(tempSetting.GetId() == id)
 					{
 						matchingWasFound = true;
 
-						tempSetting.SetDevice(optionalDeviceName);
-						tempSetting.SetProfile(isShown);
+						tempSetting.SetDevice(device);
+						tempSetting.SetProfile(profile);
 
 						saveChanges = true;
 
@@ -1162,7 +1162,7 @@ namespace Zalnetra.Core
 				{
 					Zalnetra.Settings.DeviceSettings tempSetting;
 
-					tempSetting = new Zalnetra.Settings.DeviceSettings(currentDevice, optionalDeviceName, isShown);
+					tempSetting = new Zalnetra.Settings.DeviceSettings(id, device, profile);
 
 					this.deviceHolder.Add(tempSetting.GetDevice(), tempSetting);
 					saveChanges = true;
@@ -1201,9 +1201,9 @@ namespace Zalnetra.Core
 		}
 
 		/// <summary>
-		/// Falls back to the raw device key when no display name is set.
+		/// Falls back to the current-device id when no device is set.
 		/// </summary>
-		private String getCurrentDeviceDisplayName()
+		private String getCurrentDeviceName()
 		{
 			Zalnetra.Settings.DeviceSettings[] data		= new Zalnetra.Settings.DeviceSettings[deviceHolder.Count];
 			this.deviceHolder.Values.CopyTo(data,0);
@@ -1225,9 +1225,9 @@ namespace Zalnetra.Core
 		}
 
 		/// <summary>
-		/// Returns the current device's icon name, or "VideoWizard" when it has none.
+		/// Returns the current device's default profile, or "VideoWizard" when it has none.
 		/// </summary>
-		public String GetDeviceFormat()
+		public String GetDeviceProfile()
 		{
 
 			Zalnetra.Settings.DeviceSettings[] data		= new Zalnetra.Settings.DeviceSettings[deviceHolder.Count];
@@ -1268,7 +1268,7 @@ namespace Zalnetra.Core
 		}
 
 		/// <summary>
-		/// Matches on display name only. If nothing matches, currentDevice is left unchanged.
+		/// Matches on the stored device only. If nothing matches, currentDevice is left unchanged.
 		/// </summary>
 		public void SelectDeviceByName(string displayName)
 		{

@@ -6,9 +6,9 @@ using Zalnetra.Library.Audio;
 
 namespace Zalnetra.Core {
 	/// <summary>
-	/// Links the main form to the file manager, the queue and the library. Most members forward one
-	/// call, and several apply DeviceCatalog.NormalizePath to device or file paths first, so they
-	/// match how those paths are stored.
+	/// Links the main form to the app controller, the first-run window and the profile editor. Most
+	/// members forward one call, and several apply DeviceCatalog.GetDeviceKey to device names first,
+	/// so they match how those devices are stored.
 	/// </summary>
 	public class ConversionController {
 		
@@ -23,8 +23,8 @@ namespace Zalnetra.Core {
 		#endregion
 		
 		/// <summary>
-		/// The queue and library are not created here. They must be supplied through SetQueue and
-		/// SetLibrary before the members that use them are called.
+		/// The first-run window and the profile editor are not created here. They must be supplied
+		/// through RegisterFileQueue and SetProfileEditor before the members that use them are called.
 		/// </summary>
 		public ConversionController(MainForm mainForm) {
 			this.mainForm = mainForm;
@@ -34,67 +34,67 @@ namespace Zalnetra.Core {
 		}
 		
 		
-		public void SetSourcePath(string fileInput) {
-			filesManager.LoadDevice(fileInput);
+		public void LoadDevice(string device) {
+			filesManager.LoadDevice(device);
 		}
 		
-		public void SetQueue(FileQueue s) {
+		public void RegisterFileQueue(FileQueue s) {
 			mainScheduler = s;
 		}
 		
 		
-		public void SetLibrary(LibraryStore l) {
+		public void SetProfileEditor(LibraryStore l) {
 			mainLibrary = l;
 		}
 		
 		
 		/// <summary>
-		/// The three QueuePathKind methods differ only in the kind number (0, 1 or 2) passed with
-		/// the normalized path.
+		/// The three profile loaders differ only in the kind number (0, 1 or 2) passed with the
+		/// device key.
 		/// </summary>
-		public void QueuePathKindZero(string fileInput) {
+		public void LoadPowerProfiles(string device) {
 			
-			fileInput = DeviceCatalog.NormalizePath(fileInput);
-			filesManager.ListProfilesForDevice(fileInput, 0);
+			device = DeviceCatalog.GetDeviceKey(device);
+			filesManager.ListProfilesForDevice(device, 0);
 		}
 		
-		public void QueuePathKindOne(string fileInput) {
+		public void LoadOutputProfiles(string device) {
 			
-			fileInput = DeviceCatalog.NormalizePath(fileInput);
-			filesManager.ListProfilesForDevice(fileInput, 1);
+			device = DeviceCatalog.GetDeviceKey(device);
+			filesManager.ListProfilesForDevice(device, 1);
 		}
 		
-		public void QueuePathKindTwo(string fileInput) {
+		public void LoadProfiles(string device) {
 			
-			fileInput = DeviceCatalog.NormalizePath(fileInput);
-			filesManager.ListProfilesForDevice(fileInput, 2);
+			device = DeviceCatalog.GetDeviceKey(device);
+			filesManager.ListProfilesForDevice(device, 2);
 		}
 		
 		/// <summary>
 		/// Returns false without queuing while no queue has been set, so callers can tell a dropped
 		/// item apart from a queued one.
 		/// </summary>
-		public bool TryQueueItem(string fileInput) {
+		public bool AddDeviceChoice(string device) {
 			
 			if (mainScheduler == null) {
 				return false;
 			}
-			mainScheduler.Enqueue(fileInput);
+			mainScheduler.AddDevice(device);
 			return true;
 		}
 		
 		
-		public void AddFile(string deviceName, string inputFile, string outputFormat) {
-			filesManager.UpdateDevice(deviceName, inputFile, outputFormat);
+		public void ChooseDevice(string id, string device, string profile) {
+			filesManager.UpdateDevice(id, device, profile);
 			// Passing null settings refreshes only the input and output type fields; the form's
 			// output path and command stay as they are.
-			FinishConversion(inputFile, outputFormat, null);
+			ShowDevice(device, profile, null);
 		}
 		
-		public void AddFileWithSettings(
-				string deviceName, string inputFile, string outputFormat, string outputPath, string command) {
+		public void ChooseDeviceWithSettings(
+				string id, string device, string profile, string outputPath, string command) {
 			
-			filesManager.UpdateDevice(deviceName, inputFile, outputFormat);
+			filesManager.UpdateDevice(id, device, profile);
 			// The output path and command are written into the shared program settings and saved.
 			// Only after that is the form refreshed from that same object, so the form shows what
 			// was stored.
@@ -104,11 +104,11 @@ namespace Zalnetra.Core {
 			settings.GetOutputOptions().GetProcessSettings().SetCommand(command);
 			
 			filesManager.SaveProgramSettings();
-			FinishConversion(inputFile, outputFormat, settings);
+			ShowDevice(device, profile, settings);
 		}
 		
 		
-		public string[] GetStoredNames() {
+		public string[] GetDeviceNames() {
 			return filesManager.GetDeviceNames();
 		}
 		
@@ -116,18 +116,18 @@ namespace Zalnetra.Core {
 			return filesManager.GetCurrentDevice();
 		}
 		
-		public string[] GetStaticNames() {
-			return DeviceCatalog.GetStaticNames();
+		public string[] GetDeviceKeys() {
+			return DeviceCatalog.GetDeviceKeys();
 		}
 		
 		
-		public string NormalizePath(string filePath) {
-			return DeviceCatalog.NormalizePath(filePath);
+		public string GetDeviceKey(string displayName) {
+			return DeviceCatalog.GetDeviceKey(displayName);
 		}
 		
 		
-		public string EncodePath(string filePath) {
-			return DeviceCatalog.EncodePath(filePath);
+		public string GetDisplayName(string key) {
+			return DeviceCatalog.GetDisplayName(key);
 		}
 		
 		
@@ -151,100 +151,100 @@ namespace Zalnetra.Core {
 		}
 		
 		
-		public void UpdateEntry(
-				int dbIndex, string artist, string title, string album) {
+		public void InsertConversion(
+				int index, string file, string device, string profile) {
 			
-			filesManager.AddConversion(dbIndex, artist, title, album);
+			filesManager.InsertConversion(index, file, device, profile);
 		}
 		
 		
-		public void RemoveEntry(int dbIndex) {
-			filesManager.SelectConversion(dbIndex);
+		public void RemoveEntry(int index) {
+			filesManager.RemoveConversion(index);
 		}
 		
 		
-		public void MoveEntryUp(int dbIndex) {
-			filesManager.RemoveConversion(dbIndex);
+		public void MoveEntryUp(int index) {
+			filesManager.MoveConversionUp(index);
 		}
 		
 		
-		public void MoveEntryDown(int dbIndex) {
-			filesManager.DequeueConversion(dbIndex);
+		public void MoveEntryDown(int index) {
+			filesManager.MoveConversionDown(index);
 		}
 		
 		
-		public void ClearEntries() {
-			filesManager.ResumeConversion();
+		public void AbortConversion() {
+			filesManager.AbortConversion();
 		}
 		
 		
-		public void RemoveByName(string fileInput) {
-			filesManager.SetConversionOutput(fileInput);
+		public void SetConversionOutput(string displayStatus) {
+			filesManager.SetConversionOutput(displayStatus);
 		}
 		
 		
-		public void SelectByName(string entryName) {
-			filesManager.ShowVideoInfo(entryName);
+		public void ShowVideoInfo(string file) {
+			filesManager.ShowVideoInfo(file);
 		}
 		
 		
-		public string GetEntryValue(string fileInput, string option) {
-			return filesManager.GetCodecName(fileInput, option);
+		public string GetCodecName(string quality, string format) {
+			return filesManager.GetCodecName(quality, format);
 		}
 		
 		
-		public string GetEntryField(string fileInput, string option) {
-			return filesManager.GetBitrateForQuality(fileInput, option);
+		public string GetBitrateForQuality(string format, string quality) {
+			return filesManager.GetBitrateForQuality(format, quality);
 		}
 		
 		
-		public bool HasEntry(string fileInput) {
-			return filesManager.UsesAlternateDecoder(fileInput);
+		public bool UsesAlternateDecoder(string decoder) {
+			return filesManager.UsesAlternateDecoder(decoder);
 		}
 		
 		
-		public bool IsEntryActive(string fileInput) {
-			return filesManager.UsesAlternateDecoderOne(fileInput);
+		public bool UsesAlternateDecoderOne(string decoder) {
+			return filesManager.UsesAlternateDecoderOne(decoder);
 		}
 		
 		
-		public bool IsEntryReady(string fileInput) {
-			return filesManager.IsDecoderSupported(fileInput);
+		public bool IsDecoderSupported(string decoder) {
+			return filesManager.IsDecoderSupported(decoder);
 		}
 		
 		
-		public string GetEntryOutput(string entryValue) {
-			return filesManager.GetPreviewSeconds(entryValue);
+		public string GetPreviewSeconds(string selectedTime) {
+			return filesManager.GetPreviewSeconds(selectedTime);
 		}
 		
 		
-		public void SelectEntry(string entryName) {
-			filesManager.QueueConversion(entryName);
+		public void QueueFile(string file) {
+			filesManager.QueueConversion(file);
 		}
 		
 		
-		public void SetEntries(string[] entries) {
-			filesManager.QueueConversions(entries);
+		public void QueueFiles(string[] files) {
+			filesManager.QueueConversions(files);
 		}
 		
 		
 		/// <summary>
-		/// Both this method and ReplaceEntry normalize the file path before forwarding it with the
+		/// Both this method and AddToQueue normalize the file path before forwarding it with the
 		/// option, format and extra text.
 		/// </summary>
-		public void UpdateEntrySettings(string entryName, string fileInput, string option, string format, string extra) {
-			fileInput = DeviceCatalog.NormalizePath(fileInput);
-			filesManager.QueueConversionWithOptions(entryName, fileInput, option, format, extra);
+		public void ConvertFile(string file, string device, string profile, string outputName, string outputFolder) {
+			device = DeviceCatalog.GetDeviceKey(device);
+			filesManager.QueueConversionWithOptions(file, device, profile, outputName, outputFolder);
 		}
 		
 		
-		public void ReplaceEntry(string entryName, string fileInput, string option, string format, string extra) {
-			fileInput = DeviceCatalog.NormalizePath(fileInput);
-			filesManager.EnqueueConversion(entryName, fileInput, option, format, extra);
+		public void AddToQueue(string file, string device, string profile, string outputName, string outputFolder) {
+			device = DeviceCatalog.GetDeviceKey(device);
+			filesManager.EnqueueConversion(file, device, profile, outputName, outputFolder);
 		}
 		
 		
-		public void ResetConversion() {
+		public void ConvertQueue() {
 			filesManager.EnsureConverter();
 		}
 		
@@ -254,18 +254,18 @@ namespace Zalnetra.Core {
 		}
 		
 		
-		public void SetEntryPair(string downloadUrl, string downloadTarget) {
-			filesManager.StartDownload(downloadUrl, downloadTarget);
+		public void StartDownload(string url, string extension) {
+			filesManager.StartDownload(url, extension);
 		}
 		
 		
-		public void EnableEntry(int dbIndex) {
-			filesManager.CancelDownload(dbIndex);
+		public void CancelDownload(int index) {
+			filesManager.CancelDownload(index);
 		}
 		
 		
-		public void DisableEntry(int dbIndex) {
-			filesManager.RemoveDownload(dbIndex);
+		public void RemoveDownload(int index) {
+			filesManager.RemoveDownload(index);
 		}
 		
 		
@@ -273,9 +273,9 @@ namespace Zalnetra.Core {
 		/// The path is normalized before the option is passed on, as with the other path-keyed
 		/// calls.
 		/// </summary>
-		public void RenameEntry(string fileInput, string option) {
-			fileInput = DeviceCatalog.NormalizePath(fileInput);
-			filesManager.RemoveProfile(fileInput, option);
+		public void RemoveProfile(string device, string profile) {
+			device = DeviceCatalog.GetDeviceKey(device);
+			filesManager.RemoveProfile(device, profile);
 		}
 		
 		
@@ -302,7 +302,7 @@ namespace Zalnetra.Core {
 			// other text, including "Original", stays 0. GetAudioChannelMode maps these numbers
 			// back to the same labels.
 			int modeValue = 0;
-			deviceName = DeviceCatalog.NormalizePath(deviceName);
+			deviceName = DeviceCatalog.GetDeviceKey(deviceName);
 			
 			// "Original" is stored as 0 so that int.Parse can read it. GetAudioChannels and
 			// GetAudioQuality turn 0 back into "Original". For example, "Original" becomes 0 and
@@ -354,7 +354,7 @@ namespace Zalnetra.Core {
 				string language) {
 			
 			int modeValue = 0;
-			deviceName = DeviceCatalog.NormalizePath(deviceName);
+			deviceName = DeviceCatalog.GetDeviceKey(deviceName);
 			
 			if (channels == "Original") {
 				channels = "0";
@@ -394,7 +394,7 @@ namespace Zalnetra.Core {
 		
 		public bool HasAudioConversion(string deviceName, string profileName) {
 			
-			deviceName = DeviceCatalog.NormalizePath(deviceName);
+			deviceName = DeviceCatalog.GetDeviceKey(deviceName);
 			// GetProfile returns null when a device has no profile with this name. Callers can use
 			// this check before the getters below, because those getters dereference the result
 			// directly.
@@ -405,20 +405,20 @@ namespace Zalnetra.Core {
 		}
 		
 		
-		public void ClearAudioConversions() {
+		public void ShowEncoderFlows() {
 			filesManager.ShowEncoderFlows();
 		}
 		
 		
-		public void RemoveAudioConversion(string deviceName) {
-			deviceName = DeviceCatalog.NormalizePath(deviceName);
+		public void ShowCodecs(string deviceName) {
+			deviceName = DeviceCatalog.GetDeviceKey(deviceName);
 			filesManager.ShowCodecs(deviceName);
 		}
 		
 		
-		public void RenameAudioConversion(string deviceName, string option) {
-			deviceName = DeviceCatalog.NormalizePath(deviceName);
-			filesManager.ShowEncoderSettings(deviceName, option);
+		public void ShowEncoderSettings(string deviceName, string format) {
+			deviceName = DeviceCatalog.GetDeviceKey(deviceName);
+			filesManager.ShowEncoderSettings(deviceName, format);
 		}
 		
 		
@@ -428,7 +428,7 @@ namespace Zalnetra.Core {
 		/// </summary>
 		public string GetAudioFormat(string deviceName, string profileName) {
 			
-			deviceName = DeviceCatalog.NormalizePath(deviceName);
+			deviceName = DeviceCatalog.GetDeviceKey(deviceName);
 			AudioConversion conversion = filesManager.GetProfile(deviceName, profileName);
 			return conversion.GetFormat();
 		}
@@ -436,7 +436,7 @@ namespace Zalnetra.Core {
 		
 		public string GetAudioBitrate(string deviceName, string profileName) {
 			
-			deviceName = DeviceCatalog.NormalizePath(deviceName);
+			deviceName = DeviceCatalog.GetDeviceKey(deviceName);
 			AudioConversion conversion = filesManager.GetProfile(deviceName, profileName);
 			return conversion.GetBitrate().ToString();
 		}
@@ -444,7 +444,7 @@ namespace Zalnetra.Core {
 		
 		public string GetAudioSampleRate(string deviceName, string profileName) {
 			
-			deviceName = DeviceCatalog.NormalizePath(deviceName);
+			deviceName = DeviceCatalog.GetDeviceKey(deviceName);
 			AudioConversion conversion = filesManager.GetProfile(deviceName, profileName);
 			return conversion.GetSampleRate().ToString();
 		}
@@ -452,7 +452,7 @@ namespace Zalnetra.Core {
 		
 		public bool IsAudioEnabled(string deviceName, string profileName) {
 			
-			deviceName = DeviceCatalog.NormalizePath(deviceName);
+			deviceName = DeviceCatalog.GetDeviceKey(deviceName);
 			AudioConversion conversion = filesManager.GetProfile(deviceName, profileName);
 			return conversion.IsEnabled();
 		}
@@ -460,7 +460,7 @@ namespace Zalnetra.Core {
 		
 		public bool IsAudioNormalized(string deviceName, string profileName) {
 			
-			deviceName = DeviceCatalog.NormalizePath(deviceName);
+			deviceName = DeviceCatalog.GetDeviceKey(deviceName);
 			AudioConversion conversion = filesManager.GetProfile(deviceName, profileName);
 			return conversion.IsNormalized();
 		}
@@ -468,7 +468,7 @@ namespace Zalnetra.Core {
 		
 		public string GetAudioVolume(string deviceName, string profileName) {
 			
-			deviceName = DeviceCatalog.NormalizePath(deviceName);
+			deviceName = DeviceCatalog.GetDeviceKey(deviceName);
 			AudioConversion conversion = filesManager.GetProfile(deviceName, profileName);
 			return conversion.GetVolume().ToString();
 		}
@@ -476,7 +476,7 @@ namespace Zalnetra.Core {
 		
 		public bool HasAudioFilter(string deviceName, string profileName) {
 			
-			deviceName = DeviceCatalog.NormalizePath(deviceName);
+			deviceName = DeviceCatalog.GetDeviceKey(deviceName);
 			AudioConversion conversion = filesManager.GetProfile(deviceName, profileName);
 			return conversion.HasFilter();
 		}
@@ -484,7 +484,7 @@ namespace Zalnetra.Core {
 		
 		public string GetAudioCodec(string deviceName, string profileName) {
 			
-			deviceName = DeviceCatalog.NormalizePath(deviceName);
+			deviceName = DeviceCatalog.GetDeviceKey(deviceName);
 			AudioConversion conversion = filesManager.GetProfile(deviceName, profileName);
 			return conversion.GetCodec();
 		}
@@ -492,7 +492,7 @@ namespace Zalnetra.Core {
 		
 		public string GetAudioProfile(string deviceName, string profileName) {
 			
-			deviceName = DeviceCatalog.NormalizePath(deviceName);
+			deviceName = DeviceCatalog.GetDeviceKey(deviceName);
 			AudioConversion conversion = filesManager.GetProfile(deviceName, profileName);
 			return conversion.GetProfile();
 		}
@@ -500,7 +500,7 @@ namespace Zalnetra.Core {
 		
 		public string GetAudioChannels(string deviceName, string profileName) {
 			
-			deviceName = DeviceCatalog.NormalizePath(deviceName);
+			deviceName = DeviceCatalog.GetDeviceKey(deviceName);
 			AudioConversion conversion = filesManager.GetProfile(deviceName, profileName);
 			
 			// A channel count of 0 means "keep the source", and it is shown as "Original",
@@ -515,7 +515,7 @@ namespace Zalnetra.Core {
 		
 		public string GetAudioChannelMode(string deviceName, string profileName) {
 			
-			deviceName = DeviceCatalog.NormalizePath(deviceName);
+			deviceName = DeviceCatalog.GetDeviceKey(deviceName);
 			AudioConversion conversion = filesManager.GetProfile(deviceName, profileName);
 			
 			if (conversion.GetChannelMode() == 1) {
@@ -531,7 +531,7 @@ namespace Zalnetra.Core {
 		
 		public string GetAudioQuality(string deviceName, string profileName) {
 			
-			deviceName = DeviceCatalog.NormalizePath(deviceName);
+			deviceName = DeviceCatalog.GetDeviceKey(deviceName);
 			AudioConversion conversion = filesManager.GetProfile(deviceName, profileName);
 			
 			// A quality of 0 is shown as "Original" for the same round trip as the channels field.
@@ -545,7 +545,7 @@ namespace Zalnetra.Core {
 		
 		public string GetAudioDelay(string deviceName, string profileName) {
 			
-			deviceName = DeviceCatalog.NormalizePath(deviceName);
+			deviceName = DeviceCatalog.GetDeviceKey(deviceName);
 			AudioConversion conversion = filesManager.GetProfile(deviceName, profileName);
 			return conversion.GetDelay().ToString();
 		}
@@ -553,83 +553,83 @@ namespace Zalnetra.Core {
 		
 		public string GetAudioLanguage(string deviceName, string profileName) {
 			
-			deviceName = DeviceCatalog.NormalizePath(deviceName);
+			deviceName = DeviceCatalog.GetDeviceKey(deviceName);
 			AudioConversion conversion = filesManager.GetProfile(deviceName, profileName);
 			return conversion.GetLanguage();
 		}
 		
 		
-		public bool TryUpdateEntry(string deviceName, string option) {
+		public bool IsBitrateValid(string deviceName, string bitrate) {
 			
 			// The device name is normalized before validation, so it is checked under the same key
 			// used for stored profiles.
-			deviceName = DeviceCatalog.NormalizePath(deviceName);
-			return filesManager.IsBitrateValid(deviceName, option);
+			deviceName = DeviceCatalog.GetDeviceKey(deviceName);
+			return filesManager.IsBitrateValid(deviceName, bitrate);
 		}
 		
 		
-		public void StartEntry(string libraryPath) {
+		public void LoadSourceFolder(string libraryPath) {
 			filesManager.LoadLibrary(libraryPath);
 		}
 		
 		
-		public void StopEntry(string libraryPath) {
+		public void LoadTargetFolder(string libraryPath) {
 			filesManager.LoadSecondaryLibrary(libraryPath);
 		}
 		
 		
-		public string GetEntryTitle(int tabIndex) {
-			return filesManager.GetTrackName(false, tabIndex);
+		public string GetSourceFilePath(int index) {
+			return filesManager.GetTrackName(false, index);
 		}
 		
-		public string GetEntryPath(int tabIndex) {
-			return filesManager.GetTrackName(true, tabIndex);
-		}
-		
-		
-		public void SetEntryTitle(string fileOutput, int tabIndex, string templateFileText) {
-			filesManager.MoveTrackFile(false, fileOutput, tabIndex, templateFileText);
+		public string GetTargetFilePath(int index) {
+			return filesManager.GetTrackName(true, index);
 		}
 		
 		
-		public void SetEntryPath(string fileOutput, int tabIndex, string templateFileText) {
-			filesManager.MoveTrackFile(true, fileOutput, tabIndex, templateFileText);
+		public void RenameSourceFile(string folder, int index, string name) {
+			filesManager.MoveTrackFile(false, folder, index, name);
 		}
 		
 		
-		public void SetEntryIds(string fileOutputLocation, int[] tabLocations) {
-			filesManager.RemoveTracks(false, fileOutputLocation, tabLocations);
+		public void RenameTargetFile(string folder, int index, string name) {
+			filesManager.MoveTrackFile(true, folder, index, name);
 		}
 		
 		
-		public void AddEntryIds(string fileOutputLocation, int[] tabLocations) {
-			filesManager.RemoveTracks(true, fileOutputLocation, tabLocations);
+		public void DeleteSourceFiles(string folder, int[] indexes) {
+			filesManager.RemoveTracks(false, folder, indexes);
 		}
 		
 		
-		public void AddEntriesBatch(string fileOutputDir, string fileOutput, int[] tabLocations) {
-			filesManager.CopySecondaryTracks(true, fileOutputDir, fileOutput, tabLocations);
+		public void DeleteTargetFiles(string folder, int[] indexes) {
+			filesManager.RemoveTracks(true, folder, indexes);
 		}
 		
 		
-		public void SetEntriesBatch(string fileOutputDir, string fileOutput, int[] tabLocations) {
-			filesManager.CopySecondaryTracks(false, fileOutputDir, fileOutput, tabLocations);
+		public void CopyToPc(string deviceFolder, string pcFolder, int[] indexes) {
+			filesManager.CopySecondaryTracks(true, deviceFolder, pcFolder, indexes);
 		}
 		
 		
-		public void AddEntriesTo(string fileOutput, string fileOutputDir, int[] tabLocations) {
-			filesManager.CopyLibraryTracks(true, fileOutput, fileOutputDir, tabLocations);
+		public void CopyToPcSilently(string deviceFolder, string pcFolder, int[] indexes) {
+			filesManager.CopySecondaryTracks(false, deviceFolder, pcFolder, indexes);
 		}
 		
 		
-		public void SetEntriesTo(string fileOutput, string fileOutputDir, int[] tabLocations) {
-			filesManager.CopyLibraryTracks(false, fileOutput, fileOutputDir, tabLocations);
+		public void CopyToDevice(string pcFolder, string deviceFolder, int[] indexes) {
+			filesManager.CopyLibraryTracks(true, pcFolder, deviceFolder, indexes);
 		}
 		
-		public void ApplySettings(
+		
+		public void CopyToDeviceSilently(string pcFolder, string deviceFolder, int[] indexes) {
+			filesManager.CopyLibraryTracks(false, pcFolder, deviceFolder, indexes);
+		}
+		
+		public void UpdateSettings(
 				string outputName, 
-				string devicePath, 
-				string deviceName, 
+				string device, 
+				string profile, 
 				string outputPath, 
 				string outputFolder, 
 				bool overwrite, 
@@ -644,7 +644,7 @@ namespace Zalnetra.Core {
 				string artworkHeight, 
 				bool showWindow) {
 			
-			devicePath = DeviceCatalog.NormalizePath(devicePath);
+			device = DeviceCatalog.GetDeviceKey(device);
 			
 			// An empty clip length is treated as 0 before int.Parse, which would otherwise throw
 			// on "". Other non-numeric text still throws, and this happens before any setting is
@@ -675,31 +675,31 @@ namespace Zalnetra.Core {
 			
 			// The device path and name are updated before saving, so that the save covers both the
 			// device and the program settings.
-			filesManager.UpdateDevice(devicePath, deviceName);
+			filesManager.UpdateDevice(device, profile);
 			filesManager.SaveProgramSettings();
 		}
 		
 		
-		public void SetCropRegion(int volumeParameter, int volumeValue, int volumeIncrement, int volumeIterations, int updateMode) {
+		public void SaveWindowLayout(int top, int left, int width, int height, int columnWidth) {
 			
 			ProfileSettings localSetting = filesManager.GetProgramSettings();
 			
-			// -32000 acts as a "leave volume unchanged" marker: all four volume fields are skipped
-			// together. The update mode is still set and the settings are still saved.
-			if (volumeParameter != -32000) {
-				localSetting.GetAudioSettings().GetVolumeSettings().SetVolumeParameter(volumeParameter);
-				localSetting.GetAudioSettings().GetVolumeSettings().SetVolumeValue(volumeValue);
-				localSetting.GetAudioSettings().GetVolumeSettings().SetVolumeIncrement(volumeIncrement);
-				localSetting.GetAudioSettings().GetVolumeSettings().SetVolumeIterations(volumeIterations);
+			// -32000 is the position of a minimized window: the four layout values are skipped
+			// together. The column width is still set and the settings are still saved.
+			if (top != -32000) {
+				localSetting.GetAudioSettings().GetVolumeSettings().SetVolumeParameter(top);
+				localSetting.GetAudioSettings().GetVolumeSettings().SetVolumeValue(left);
+				localSetting.GetAudioSettings().GetVolumeSettings().SetVolumeIncrement(width);
+				localSetting.GetAudioSettings().GetVolumeSettings().SetVolumeIterations(height);
 			}
 			
-			localSetting.GetAudioSettings().GetUpdateSettings().SetUpdateMode(updateMode);
+			localSetting.GetAudioSettings().GetUpdateSettings().SetUpdateMode(columnWidth);
 			
 			filesManager.SaveProgramSettings();
 		}
 		
 		
-		public string GetStatusText() {
+		public string SelectSingleDevice() {
 			return filesManager.SelectSingleDevice();
 		}
 		
@@ -709,33 +709,33 @@ namespace Zalnetra.Core {
 		}
 		
 		
-		public void ShowError(string text) {
-			mainForm.AddDeviceProfile(text);
+		public void AddDevice(string text) {
+			mainForm.AddDevice(text);
 		}
 		
 		
 		/// <summary>
 		/// Only kinds 0, 1 and 2 reach a status area; any other value is ignored without error.
 		/// </summary>
-		public void ShowStatus(string text, int kind) {
+		public void ShowProfile(string text, int kind) {
 			if (kind == 0) {
-				mainForm.ShowPrimaryStatus(text);
+				mainForm.AddPowerProfile(text);
 			}
 			if (kind == 1) {
-				mainForm.ShowSecondaryStatus(text);
+				mainForm.AddDefaultProfile(text);
 			}
 			if (kind == 2) {
-				mainForm.ShowTertiaryStatus(text);
+				mainForm.AddListedProfile(text);
 			}
 		}
 		
 		
-		public void ResetProgress() {
-			mainForm.ShowOptions();
+		public void ShowFirstRun() {
+			mainForm.ShowFirstRun();
 		}
 		
 		
-		public void SetBusy(bool enabled) {
+		public void SetFormEnabled(bool enabled) {
 			mainForm.SetFormEnabled(enabled);
 		}
 		
@@ -746,18 +746,18 @@ namespace Zalnetra.Core {
 		/// </summary>
 		public void LoadSettingsFor(string deviceName) {
 			filesManager.SelectDeviceByName(deviceName);
-			string deviceFormat = filesManager.GetDeviceFormat();
-			ApplyProfile(deviceName, deviceFormat, filesManager.GetProgramSettings());
+			string deviceFormat = filesManager.GetDeviceProfile();
+			ShowSettings(deviceName, deviceFormat, filesManager.GetProgramSettings());
 			mainForm.SetCurrentDevice(filesManager.GetCurrentDevice());
 		}
 		
 		
-		public void SetMessageText(string text) {
+		public void SetStatusText(string text) {
 			mainForm.SetStatusText(text);
 		}
 		
 		
-		public void SetProgressLabel(string text) {
+		public void SetStatusLabel(string text) {
 			mainForm.SetStatusLabel(text);
 		}
 		
@@ -767,32 +767,32 @@ namespace Zalnetra.Core {
 		}
 		
 		
-		public void SetTimeLabel(string text) {
+		public void SetElapsedText(string text) {
 			mainForm.SetElapsedText(text);
 		}
 		
 		
-		public void SetSizeLabel(string text) {
+		public void SetRemainingText(string text) {
 			mainForm.SetRemainingText(text);
 		}
 		
 		
-		public void SetRateLabel(string text) {
+		public void SetSizeText(string text) {
 			mainForm.SetSizeText(text);
 		}
 		
 		
-		public void SetFormatLabel(string text) {
+		public void SetBitrateText(string text) {
 			mainForm.SetBitrateText(text);
 		}
 		
 		
-		public void SetChannelLabel(string text) {
+		public void SetFrameText(string text) {
 			mainForm.SetFrameText(text);
 		}
 		
 		
-		public void ClearDisplay() {
+		public void AppendConversionStats() {
 			mainForm.AppendConversionStats();
 		}
 		
@@ -813,8 +813,8 @@ namespace Zalnetra.Core {
 		}
 		
 		
-		public bool IsFormVisible() {
-			return mainForm.IsFeatureEnabled();
+		public bool IsOverwriteChecked() {
+			return mainForm.IsOverwriteChecked();
 		}
 		
 		
@@ -823,27 +823,27 @@ namespace Zalnetra.Core {
 		}
 		
 		
-		public void ShowCompleted() {
+		public void RemoveFirstQueueItem() {
 			mainForm.RemoveFirstQueueItem();
 		}
 		
 		
-		public void ShowFileInfo(string mainOption, string extensionOption, string inputFile, 
-				string outputDir, string outputFormat, string outputText, string extraText) {
+		public void ShowFileInfo(string container, string videoCodec, string audioCodec, 
+				string length, string width, string height, string aspect) {
 			
-			mainForm.NavigateConversionStep(mainOption, extensionOption, inputFile, outputDir, outputFormat, outputText, extraText);
+			mainForm.NavigateConversionStep(container, videoCodec, audioCodec, length, width, height, aspect);
 		}
 		
 		
-		public void ShowDownloadInfo(DownloadItem libraryItem) {
-			mainForm.AddDownload(libraryItem.GetPercent(), libraryItem.GetArtist(), 
-					libraryItem.GetAlbum(), libraryItem.GetTrack(), libraryItem.GetDate(), libraryItem.GetSize(), libraryItem.GetFileType());
+		public void ShowDownloadInfo(DownloadItem item) {
+			mainForm.AddDownload(item.GetPercent(), item.GetArtist(), 
+					item.GetAlbum(), item.GetTrack(), item.GetDate(), item.GetSize(), item.GetFileType());
 		}
 		
 		
-		public void UpdateDownloadInfo(int dbIndex, DownloadItem libraryItem) {
-			mainForm.UpdateDownload(dbIndex, libraryItem.GetPercent(), libraryItem.GetArtist(), 
-					libraryItem.GetAlbum(), libraryItem.GetTrack(), libraryItem.GetDate(), libraryItem.GetSize(), libraryItem.GetFileType());
+		public void UpdateDownloadInfo(int index, DownloadItem item) {
+			mainForm.UpdateDownload(index, item.GetPercent(), item.GetArtist(), 
+					item.GetAlbum(), item.GetTrack(), item.GetDate(), item.GetSize(), item.GetFileType());
 		}
 		
 		
@@ -868,47 +868,47 @@ namespace Zalnetra.Core {
 		
 		
 		/// <summary>
-		/// The library helpers below handle one entry at a time in array order. They need
-		/// SetLibrary to have been called, and an empty array does nothing.
+		/// The editor's list fillers below add one entry at a time in array order. They need
+		/// SetProfileEditor to have been called, and an empty array does nothing.
 		/// </summary>
-		public void AddToLibrary(string[] files) {
-			foreach (string file in files) {
-				mainLibrary.AddFile(file);
+		public void AddDecoders(string[] decoders) {
+			foreach (string decoder in decoders) {
+				mainLibrary.AddDecoder(decoder);
 			}
 		}
 		
 		
-		public void AddPathsToLibrary(string[] paths) {
-			foreach (string path in paths) {
-				mainLibrary.AddPath(path);
+		public void AddFormats(string[] formats) {
+			foreach (string format in formats) {
+				mainLibrary.AddFormat(format);
 			}
 		}
 		
 		
-		public void AddFoldersToLibrary(string[] folders) {
-			foreach (string folder in folders) {
-				mainLibrary.AddFolder(folder);
+		public void AddModes(string[] modes) {
+			foreach (string mode in modes) {
+				mainLibrary.AddMode(mode);
 			}
 		}
 		
 		
-		public void RemoveFromLibrary(string[] files) {
-			foreach (string file in files) {
-				mainLibrary.RemoveFile(file);
+		public void AddBitrates(string[] bitrates) {
+			foreach (string bitrate in bitrates) {
+				mainLibrary.AddBitrate(bitrate);
 			}
 		}
 		
 		
-		public void RemovePathsFromLibrary(string[] paths) {
-			foreach (string path in paths) {
-				mainLibrary.RemovePath(path);
+		public void AddChannelModes(string[] channelModes) {
+			foreach (string channelMode in channelModes) {
+				mainLibrary.AddChannelMode(channelMode);
 			}
 		}
 		
 		
-		public void RemoveFoldersFromLibrary(string[] folders) {
-			foreach (string folder in folders) {
-				mainLibrary.RemoveFolder(folder);
+		public void AddSampleRates(string[] sampleRates) {
+			foreach (string sampleRate in sampleRates) {
+				mainLibrary.AddSampleRate(sampleRate);
 			}
 		}
 		
@@ -928,43 +928,43 @@ namespace Zalnetra.Core {
 		}
 		
 		
-		public void RefreshLibraryView() {
-			mainForm.RefreshLibrary();
+		public void ClearPcFiles() {
+			mainForm.ClearPcFiles();
 		}
 		
 		
-		public void ShowLibraryTrack(AudioTrack track) {
-			mainForm.AddLibraryTrack(track.GetIndex(), track.GetArtist(), track.GetTitle());
+		public void AddPcFile(AudioTrack track) {
+			mainForm.AddPcFile(track.GetIndex(), track.GetArtist(), track.GetTitle());
 		}
 		
 		
-		public void ShowLibraryList() {
-			mainForm.ShowLibrary();
+		public void ClearDeviceFiles() {
+			mainForm.ClearDeviceFiles();
 		}
 		
 		
-		public void UpdateLibraryTrack(AudioTrack track) {
-			mainForm.UpdateLibraryTrack(track.GetIndex(), track.GetArtist(), track.GetTitle());
+		public void AddDeviceFile(AudioTrack track) {
+			mainForm.AddDeviceFile(track.GetIndex(), track.GetArtist(), track.GetTitle());
 		}
 		
 		
-		public bool HasLibraryPaths(string[] paths) {
-			return mainForm.HasLibraryPaths(paths);
+		public bool DeleteFiles(string[] paths) {
+			return mainForm.DeleteFiles(paths);
 		}
 		
 		
-		public bool ContainsLibraryPaths(string[] paths, string[] otherPaths) {
-			return mainForm.ContainsLibraryPaths(paths, otherPaths);
+		public bool MoveFiles(string[] paths, string[] otherPaths) {
+			return mainForm.MoveFiles(paths, otherPaths);
 		}
 		
 		
-		public bool CanMergeLibraryPaths(string[] paths, string[] otherPaths) {
-			return mainForm.CanMergeLibraryPaths(paths, otherPaths);
+		public bool CopyFiles(string[] paths, string[] otherPaths) {
+			return mainForm.CopyFiles(paths, otherPaths);
 		}
 		
 		
-		public void ShowDetails(string title, string downloadPath, string details, string text) {
-			mainForm.ShowMessage(title, downloadPath, details, text);
+		public void ShowDetails(string title, string message, string buttons, string icon) {
+			mainForm.ShowMessage(title, message, buttons, icon);
 		}
 		
 		public string GetFormText() {
@@ -977,12 +977,12 @@ namespace Zalnetra.Core {
 		/// </summary>
 		public string GetFormPath() {
 			string selectedPath = mainForm.GetSelectedPath();
-			selectedPath = DeviceCatalog.NormalizePath(selectedPath);
+			selectedPath = DeviceCatalog.GetDeviceKey(selectedPath);
 			return selectedPath;
 		}
 		
-		public string GetFormStatus() {
-			return mainForm.GetSelectedStatus();
+		public string GetInstallFolder() {
+			return mainForm.GetInstallFolder();
 		}
 		
 		
@@ -991,19 +991,19 @@ namespace Zalnetra.Core {
 		}
 		
 		
-		public void ApplyProfile(string inputFile, string outputFormat, ProfileSettings settings) {
+		public void ShowSettings(string device, string profile, ProfileSettings settings) {
 			
 			// The input path is encoded once and that one value fills the main, primary and
 			// secondary input-type fields, so all three stay identical.
-			string inputType = DeviceCatalog.EncodePath(inputFile);
+			string displayName = DeviceCatalog.GetDisplayName(device);
 			
 			mainForm.SetVolumeParameter(settings.GetAudioSettings().GetVolumeSettings().GetVolumeParameter());
 			mainForm.SetVolumeValue(settings.GetAudioSettings().GetVolumeSettings().GetVolumeValue());
 			mainForm.SetVolumeIncrement(settings.GetAudioSettings().GetVolumeSettings().GetVolumeIncrement());
 			mainForm.SetVolumeIterations(settings.GetAudioSettings().GetVolumeSettings().GetVolumeIterations());
 			mainForm.SetUpdateMode(settings.GetAudioSettings().GetUpdateSettings().GetUpdateMode());
-			mainForm.SetInputType(inputType);
-			mainForm.SetOutputType(outputFormat);
+			mainForm.SetInputType(displayName);
+			mainForm.SetOutputType(profile);
 			mainForm.SetOutputFolder(settings.GetOutputOptions().GetOutputSettings().GetOutputFolder());
 			mainForm.SetOutputName(settings.GetOutputOptions().GetOutputSettings().GetOutputName());
 			mainForm.SetOutputPath(settings.GetOutputOptions().GetOutputSettings().GetOutputPath());
@@ -1014,10 +1014,10 @@ namespace Zalnetra.Core {
 			mainForm.SetTempPath(settings.GetOutputOptions().GetTempSettings().GetTempPath());
 			mainForm.SetKeepTemp(settings.GetOutputOptions().GetTempSettings().GetKeepTemp());
 			mainForm.SetCommand(settings.GetOutputOptions().GetProcessSettings().GetCommand());
-			mainForm.SetPrimaryInputType(inputType);
-			mainForm.SetPrimaryOutputType(outputFormat);
-			mainForm.SetSecondaryInputType(inputType);
-			mainForm.SetSecondaryOutputType(outputFormat);
+			mainForm.SetPrimaryInputType(displayName);
+			mainForm.SetPrimaryOutputType(profile);
+			mainForm.SetSecondaryInputType(displayName);
+			mainForm.SetSecondaryOutputType(profile);
 			mainForm.SetArtworkDownload(settings.GetAudioSettings().GetArtworkSettings().GetArtworkDownload().IsEnabled());
 			mainForm.SetArtworkWidth(settings.GetAudioSettings().GetArtworkSettings().GetArtworkSize().GetWidth());
 			mainForm.SetArtworkHeight(settings.GetAudioSettings().GetArtworkSettings().GetArtworkSize().GetHeight());
@@ -1028,16 +1028,16 @@ namespace Zalnetra.Core {
 		}
 		
 		
-		public void FinishConversion(string inputFile, string outputFormat, ProfileSettings settings) {
+		public void ShowDevice(string device, string profile, ProfileSettings settings) {
 			
-			string inputType = DeviceCatalog.EncodePath(inputFile);
+			string displayName = DeviceCatalog.GetDisplayName(device);
 			
-			mainForm.SetInputType(inputType);
-			mainForm.SetOutputType(outputFormat);
-			mainForm.SetPrimaryInputType(inputType);
-			mainForm.SetPrimaryOutputType(outputFormat);
-			mainForm.SetSecondaryInputType(inputType);
-			mainForm.SetSecondaryOutputType(outputFormat);
+			mainForm.SetInputType(displayName);
+			mainForm.SetOutputType(profile);
+			mainForm.SetPrimaryInputType(displayName);
+			mainForm.SetPrimaryOutputType(profile);
+			mainForm.SetSecondaryInputType(displayName);
+			mainForm.SetSecondaryOutputType(profile);
 			
 			// Settings are optional here. Without them, only the type fields and the output
 			// refresh are applied.

@@ -12,17 +12,17 @@ namespace Zalnetra.Settings
 		static readonly string[] displayNames	= { "PSP (PlayStation Portable)", "PS3 (PlayStation 3)", "Wii", "Xbox 360", "Mobile Phone", "MP3 Player" };
 		static readonly string[] codecSets		= { "AAC_MP3_WAV", "AAC_MP3_WAV_WMA", "MP3", "AAC_MP3_WMA", "AAC_MP3", "MP3" };
 
-		public static string[] GetStaticNames()	{ return (string[])keys.Clone(); }
+		public static string[] GetDeviceKeys()	{ return (string[])keys.Clone(); }
 
 		/// <summary>Device key to display name; any other text passes unchanged.</summary>
-		public static string EncodePath(string key)
+		public static string GetDisplayName(string key)
 		{
 			int index = Array.IndexOf(keys, key);
 			return index < 0 ? key : displayNames[index];
 		}
 
 		/// <summary>Display name to device key; any other text passes unchanged.</summary>
-		public static string NormalizePath(string displayName)
+		public static string GetDeviceKey(string displayName)
 		{
 			int index = Array.IndexOf(displayNames, displayName);
 			return index < 0 ? displayName : keys[index];

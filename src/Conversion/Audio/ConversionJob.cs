@@ -95,7 +95,7 @@ namespace Zalnetra.Conversion.Audio
 			}
 			if (process != null)
 			{
-				ui.Post(delegate { gui.SetMessageText("Converting " + Path.GetFileName(file)); });
+				ui.Post(delegate { gui.SetStatusText("Converting " + Path.GetFileName(file)); });
 				Follow();
 				process.WaitForExit();
 			}
@@ -138,11 +138,11 @@ namespace Zalnetra.Conversion.Audio
 				ui.Post(delegate
 				{
 					gui.SetProgressValue(percent);
-					gui.SetProgressLabel(match.Groups[2].Value);
-					gui.SetTimeLabel(Clock(elapsed));
-					gui.SetSizeLabel(remaining);
-					gui.SetRateLabel(match.Groups[1].Value);
-					gui.SetFormatLabel(match.Groups[3].Value);
+					gui.SetStatusLabel(match.Groups[2].Value);
+					gui.SetElapsedText(Clock(elapsed));
+					gui.SetRemainingText(remaining);
+					gui.SetSizeText(match.Groups[1].Value);
+					gui.SetBitrateText(match.Groups[3].Value);
 				});
 			}
 		}
@@ -161,7 +161,7 @@ namespace Zalnetra.Conversion.Audio
 		{
 			ui.Post(delegate
 			{
-				gui.ClearDisplay();
+				gui.AppendConversionStats();
 				gui.ShowNoActiveConversion();
 				app.StartNextConversion();
 			});
