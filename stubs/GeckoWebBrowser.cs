@@ -50,5 +50,5 @@ namespace Skybound.Gecko
 	}
 }
 
-// The embedded browser's second namespace, named by MainForm.2.cs.
+// The embedded browser's second namespace, named by MainForm.Callbacks.cs.
 namespace Gecko { }
