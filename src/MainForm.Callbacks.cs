@@ -240,26 +240,25 @@ namespace Zalnetra
         private void CopyLogToClipboard(object sender, System.EventArgs e)
         {
             if (logBox.Text == "") { return; }
-            string logText = logBox.Text;
-            string soutput2 = "";
-            string sline1 = "";
-            using (StringReader reader = new StringReader(logText))
+            string copiedText = "";
+            string line = "";
+            using (StringReader reader = new StringReader(logBox.Text))
             {
-                while ((sline1 = reader.ReadLine()) != null)
+                while ((line = reader.ReadLine()) != null)
                 {
                     // Lines starting with "frame=" are per-frame progress output and are dropped,
                     // so the copied text keeps only the summary lines. For a log of "a",
                     // "frame=1", "b" the clipboard receives "a" and "b", each followed by a
                     // newline.
-                    if (!sline1.StartsWith("frame="))
+                    if (!line.StartsWith("frame="))
                     {
-                        soutput2 += sline1 + Environment.NewLine;
+                        copiedText += line + Environment.NewLine;
                     }
                 }
             }
             // A log made only of "frame=" lines leaves nothing to copy.
-            if (soutput2 == "") { return; }
-            Clipboard.SetText(soutput2);
+            if (copiedText == "") { return; }
+            Clipboard.SetText(copiedText);
         }
 
         private void ClearLog(object sender, System.EventArgs e)
@@ -671,14 +670,14 @@ namespace Zalnetra
 
         public void AddDevice(string deviceName)
         {
-            string[] devicesResArray;
+            string[] fileManagerDevices;
             int i;
-            devicesResArray = new string[] { "PSP (PlayStation Portable)", "PS3 (PlayStation 3)", "Wii", "Xbox 360" };
+            fileManagerDevices = new string[] { "PSP (PlayStation Portable)", "PS3 (PlayStation 3)", "Wii", "Xbox 360" };
             // Any device from this list makes the extra output button visible; other devices only
             // add their name to the three combos.
-            for (i = 0; i < devicesResArray.Length; i++)
+            for (i = 0; i < fileManagerDevices.Length; i++)
             {
-                if (deviceName == devicesResArray[i])
+                if (deviceName == fileManagerDevices[i])
                 {
                     outputToolButton.Visible = true;
                 }

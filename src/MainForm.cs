@@ -512,14 +512,14 @@ namespace Zalnetra
 			// is rethrown.
 			if (File.Exists(ExeDir + "/" + ExeName))
 			{
-	  			Process objTemp = new Process ();
-                objTemp.StartInfo.FileName = ExeName;
-                objTemp.StartInfo.WorkingDirectory = ExeDir;
-                objTemp.StartInfo.Arguments = "-" + GetVersion();
+	  			Process downloader = new Process ();
+                downloader.StartInfo.FileName = ExeName;
+                downloader.StartInfo.WorkingDirectory = ExeDir;
+                downloader.StartInfo.Arguments = "-" + GetVersion();
                 
                 try
                 {
-                    objTemp.Start();
+                    downloader.Start();
                 }
                 catch(Exception)
                 {
@@ -528,7 +528,7 @@ namespace Zalnetra
                  	MessageBoxButtons buttons = MessageBoxButtons.OK;
 				 	MessageBox.Show(message, caption, buttons, MessageBoxIcon.Warning);
                 }
-                objTemp.Dispose();
+                downloader.Dispose();
 			}
 			else
 			{

@@ -138,7 +138,7 @@ namespace Zalnetra.Core
 				{
 					// Only devices whose icon exists in the install folder get their profile file
 					// read.
-					Hashtable tempItems = ProfileList.loadProfileList( getSettingsFullPath("Profiles\\" + file + ".xml"), "Profiles\\" + file + ".xml" );;
+					Hashtable tempItems = ProfileList.loadProfileList( getSettingsFullPath("Profiles\\" + file + ".xml"), "Profiles\\" + file + ".xml" );
 
 					if(tempItems != null)
 					{
@@ -160,8 +160,7 @@ namespace Zalnetra.Core
 
 		private void loadSettings()
 		{
-			Settings		tempSettings	= Settings.loadSettings ( getSettingsFullPath ( "Settings\\Program.xml" ), "Settings\\Program.xml" );
-			interfaceSettings				= tempSettings.getSettings();
+			interfaceSettings				= Settings.loadSettings ( getSettingsFullPath ( "Settings\\Program.xml" ), "Settings\\Program.xml" ).getSettings();
 
 			// An empty download folder is taken as first run. Both folders default under Documents
 			// and are saved at once, so this branch runs only until a path is stored.
@@ -514,8 +513,7 @@ namespace Zalnetra.Core
 			}
 			else
 			{
-				Zalnetra.Conversion.Audio.AudioProgress tempInfo = conversionQueue.Add(inputLocation,getCurrentDeviceName(),GetDeviceProfile());
-				zalnetraGUI.ShowAudioProgress(tempInfo);
+				zalnetraGUI.ShowAudioProgress(conversionQueue.Add(inputLocation,getCurrentDeviceName(),GetDeviceProfile()));
 			}
 		}
 
@@ -535,14 +533,13 @@ namespace Zalnetra.Core
 
 			for(int i = location; i < inputLocation.Length; i++)
 			{
-				Zalnetra.Conversion.Audio.AudioProgress tempInfo = conversionQueue.Add(inputLocation[i],getCurrentDeviceName(),GetDeviceProfile());
-				zalnetraGUI.ShowAudioProgress(tempInfo);
+				zalnetraGUI.ShowAudioProgress(conversionQueue.Add(inputLocation[i],getCurrentDeviceName(),GetDeviceProfile()));
 			}
 		}
 
 		/// <summary>
-		/// Same split as QueueConversion, but with explicit encoding options instead of the current
-		/// device's.
+		/// Same split as QueueConversion, but with an explicit device, profile and output instead of
+		/// the current device's.
 		/// </summary>
 		public void QueueConversionWithOptions(string inputLocation, string device, string profile, string outputName, string outputFolder)
 		{
@@ -554,8 +551,7 @@ namespace Zalnetra.Core
 			else
 			{
 
-				Zalnetra.Conversion.Audio.AudioProgress tempInfo = conversionQueue.Add(inputLocation,device,profile,outputName,outputFolder);
-				zalnetraGUI.ShowAudioProgress(tempInfo);
+				zalnetraGUI.ShowAudioProgress(conversionQueue.Add(inputLocation,device,profile,outputName,outputFolder));
 			}
 		}
 
@@ -564,8 +560,7 @@ namespace Zalnetra.Core
 		/// </summary>
 		public void EnqueueConversion(string inputLocation, string device, string profile, string outputName, string outputFolder)
 		{
-			Zalnetra.Conversion.Audio.AudioProgress tempInfo = conversionQueue.Add(inputLocation,device,profile,outputName,outputFolder);
-			zalnetraGUI.ShowAudioProgress(tempInfo);
+			zalnetraGUI.ShowAudioProgress(conversionQueue.Add(inputLocation,device,profile,outputName,outputFolder));
 		}
 
 		/// <summary>
@@ -593,14 +588,12 @@ namespace Zalnetra.Core
 		}
 		public void RegisterDownload(Zalnetra.Download.DownloadItem downloadItem)
 		{
-			int listIndex = downloadQueue.IndexOf(downloadItem);
-			zalnetraGUI.UpdateDownloadInfo(listIndex, downloadItem);
+			zalnetraGUI.UpdateDownloadInfo(downloadQueue.IndexOf(downloadItem), downloadItem);
 		}
 
 		public void CancelDownload(int itemIndex)
 		{
-			Zalnetra.Download.DownloadItem tempItem	=	downloadQueue.GetItem(itemIndex);
-			tempItem.SetStatus("Cancelled");
+			downloadQueue.GetItem(itemIndex).SetStatus("Cancelled");
 		}
 
 		public void RemoveDownload(int itemIndex)
@@ -622,11 +615,11 @@ namespace Zalnetra.Core
 
 			profileHolder.Keys.CopyTo(keyList,0);
 		
-			System.Collections.ArrayList	comparer		= new System.Collections.ArrayList();
+			System.Collections.ArrayList	sortedKeys		= new System.Collections.ArrayList();
 
-			comparer.AddRange(keyList);
-			comparer.Sort();
-			keyList			= (string[])comparer.ToArray(typeof(string));
+			sortedKeys.AddRange(keyList);
+			sortedKeys.Sort();
+			keyList			= (string[])sortedKeys.ToArray(typeof(string));
 
 			for(int i = 0; i < profileHolder.Count; i++)
 			{
@@ -640,9 +633,7 @@ namespace Zalnetra.Core
 
 		public void ShowEncoderFlows()
 		{
-			string[] temp = EncoderFlowList.GetFlows();
-
-			zalnetraGUI.AddDecoders(temp);
+			zalnetraGUI.AddDecoders(EncoderFlowList.GetFlows());
 		}
 
 		/// <summary>
@@ -682,24 +673,24 @@ namespace Zalnetra.Core
 			AACandMP3andWMAandWAV[2] = "WAV";
 			AACandMP3andWMAandWAV[3] = "WMA";
 
-			string tempEnc = DeviceCatalog.GetCodecSet(deviceName);
+			string codecSet = DeviceCatalog.GetCodecSet(deviceName);
 
-			if(tempEnc == "AAC-LC")
+			if(codecSet == "AAC-LC")
 				newList = AACOnly;
 
-			if(tempEnc == "MP3")
+			if(codecSet == "MP3")
 				newList = MP3Only;
 
-			if(tempEnc == "AAC_MP3")
+			if(codecSet == "AAC_MP3")
 				newList = AACandMP3;
 
-			if(tempEnc == "AAC_MP3_WAV")
+			if(codecSet == "AAC_MP3_WAV")
 				newList = AACandMP3andWAV;
 
-			if(tempEnc == "AAC_MP3_WMA")
+			if(codecSet == "AAC_MP3_WMA")
 				newList = AACandMP3andWMA;
 
-			if(tempEnc == "AAC_MP3_WAV_WMA")
+			if(codecSet == "AAC_MP3_WAV_WMA")
 				newList = AACandMP3andWMAandWAV;
 
 			zalnetraGUI.AddFormats(newList);
@@ -815,12 +806,12 @@ namespace Zalnetra.Core
 		/// </summary>
 		public bool IsBitrateValid(string format, string bitrate)
 		{
-			int bitRate		= 0;
+			int value		= 0;
 
 			if(bitrate != "Original")
-				bitRate		= int.Parse(bitrate);
+				value		= int.Parse(bitrate);
 
-			if(bitRate > 320)
+			if(value > 320)
 				return false;
 			else
 				return true;
@@ -850,8 +841,8 @@ namespace Zalnetra.Core
 				if(IsSupportedAudioFile(currentFile) == true)
 				{
 					// The result needs at least two entries, since [0] and [1] are both passed on.
-					string[] makeAndModel	= FileOperations.GetLibraryRow(currentFile);
-					Zalnetra.Library.Audio.AudioTrack tempItem = libraryListFiles.Add(currentFile, makeAndModel[0], makeAndModel[1]);
+					string[] row	= FileOperations.GetLibraryRow(currentFile);
+					Zalnetra.Library.Audio.AudioTrack tempItem = libraryListFiles.Add(currentFile, row[0], row[1]);
 
 					zalnetraGUI.AddPcFile(tempItem);
 				}
@@ -873,8 +864,8 @@ namespace Zalnetra.Core
 			{
 				if(IsSupportedAudioFile(currentFile) == true)
 				{
-					string[] makeAndModel	= FileOperations.GetLibraryRow(currentFile);
-					Zalnetra.Library.Audio.AudioTrack tempItem = libraryListOutputs.Add(currentFile, makeAndModel[0], makeAndModel[1]);
+					string[] row	= FileOperations.GetLibraryRow(currentFile);
+					Zalnetra.Library.Audio.AudioTrack tempItem = libraryListOutputs.Add(currentFile, row[0], row[1]);
 
 					zalnetraGUI.AddDeviceFile(tempItem);
 				}
@@ -916,7 +907,7 @@ namespace Zalnetra.Core
 		/// </summary>
 		public void MoveTrackFile(bool isOutput, string libraryLocation, int itemIndex, string displayName)
 		{
-			System.Collections.ArrayList actualSongs		= new System.Collections.ArrayList();;
+			System.Collections.ArrayList actualSongs		= new System.Collections.ArrayList();
 			System.Collections.ArrayList renamedSongs		= new System.Collections.ArrayList();
 
 			Zalnetra.Library.Audio.AudioTrack tempItem;
@@ -927,7 +918,6 @@ namespace Zalnetra.Core
 				tempItem = libraryListFiles.GetTrack(itemIndex);
 
 			string songPath			= FileOperations.GetFolder(tempItem.GetFile());						
-			FileOperations.GetFileNameWithoutExtension(tempItem.GetFile());
 			string songExtension	= FileOperations.GetExtension(tempItem.GetFile());
 
 			actualSongs.Add(tempItem.GetFile());
@@ -957,7 +947,7 @@ namespace Zalnetra.Core
 		/// </summary>
 		public void RemoveTracks(bool isOutput, string libraryLocation, int[] songIndex)
 		{
-			System.Collections.ArrayList songsToMove		= new System.Collections.ArrayList();;
+			System.Collections.ArrayList songsToMove		= new System.Collections.ArrayList();
 
 			for(int i = 0; i < songIndex.Length; i++)
 			{
@@ -1106,17 +1096,17 @@ namespace Zalnetra.Core
 		/// </summary>
 		public double GetVolumeScale()
 		{
-			double stallTime	= 3.3;
+			double volumeScale	= 3.3;
 
 			try
 			{
-				stallTime = double.Parse( interfaceSettings.GetOutputOptions().GetScaleSettings().GetVolumeScale());
+				volumeScale = double.Parse( interfaceSettings.GetOutputOptions().GetScaleSettings().GetVolumeScale());
 			}
 			catch(Exception)
 			{
 			}
 
-			return stallTime;
+			return volumeScale;
 		}
 		#endregion
 
