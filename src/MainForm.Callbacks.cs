@@ -15,19 +15,19 @@ namespace Zalnetra
         
         private void SubmitWizardClick(object sender, System.EventArgs e)
         {
-            converter.ConvertFile(inputPathLabel.Text, presetCombo.Text, "VideoWizard", baseNameBox.Text, outputPathBox.Text);
+            converter.ConvertFile(inputPathLabel.Text, deviceCombo.Text, "VideoWizard", baseNameBox.Text, outputPathBox.Text);
             BeginConversion("CN");
             ResetAndNavigate("normal");
         }
 
-        private void OnConverterSelected(object sender, System.EventArgs e)
+        private void OnPowerDeviceSelected(object sender, System.EventArgs e)
         {
             if (converter != null)
             {
-                powerAudioCombo.Items.Clear();
-                // The chosen device's profiles are loaded into the power audio combo after it is
+                powerProfileCombo.Items.Clear();
+                // The chosen device's profiles are loaded into the power profile combo after it is
                 // cleared, so the list never mixes devices.
-                converter.LoadPowerProfiles(powerVideoCombo.SelectedItem.ToString());
+                converter.LoadPowerProfiles(powerDeviceCombo.SelectedItem.ToString());
             }
         }
 
@@ -39,16 +39,16 @@ namespace Zalnetra
             fileDialog.Multiselect = false;
             if (fileDialog.ShowDialog() == DialogResult.OK)
             {
-                loadingPathBox.Text = fileDialog.FileName;
-                loadingUrlBox.Text = defaultFolderBox.Text;
-                loadingNoteBox.Text = Path.GetFileNameWithoutExtension(fileDialog.FileName);
+                powerFileBox.Text = fileDialog.FileName;
+                powerFolderBox.Text = audioFolderBox.Text;
+                powerNameBox.Text = Path.GetFileNameWithoutExtension(fileDialog.FileName);
                 wizardBrowser.Navigate("http://www.audioconverter.example/software/audioconverter2/" + GetSiteFolder() + "/videowizard/power/2.php" + GetWizardQuery());
             }
         }
 
         private void NormalizeOutputFolder(object sender, System.EventArgs e)
         {
-            loadingUrlBox.Text = CleanPath(loadingUrlBox.Text);
+            powerFolderBox.Text = CleanPath(powerFolderBox.Text);
         }
 
         private void BrowseSourceFiles(object sender, System.EventArgs e)
@@ -73,22 +73,22 @@ namespace Zalnetra
                 
                 BeginConversion("CPOC");
                 ResetAndNavigate("power");
-                // When the wizard page is blank after navigation, the options tab is shown instead
+                // When the wizard page is blank after navigation, the progress tab is shown instead
                 // so the user still sees the conversion.
-                if (wizardBrowser.Url.ToString() == "about:blank") { browserTabs.SelectedTab = optionsPage; }
+                if (wizardBrowser.Url.ToString() == "about:blank") { convertTabs.SelectedTab = progressPage; }
             }
         }
         
         private void QueuePowerConversion(object sender, System.EventArgs e)
         {
-            // The power path box empty means no single file was picked, so there is nothing to add
+            // The power file box empty means no single file was picked, so there is nothing to add
             // to the queue.
-            if (loadingPathBox.Text == "")
+            if (powerFileBox.Text == "")
             {
                 ShowError(2222, "", null);
                 return;
             }
-            converter.AddToQueue(loadingPathBox.Text, powerVideoCombo.Text, powerAudioCombo.Text, loadingNoteBox.Text, loadingUrlBox.Text);
+            converter.AddToQueue(powerFileBox.Text, powerDeviceCombo.Text, powerProfileCombo.Text, powerNameBox.Text, powerFolderBox.Text);
             BeginConversion("CPQ");
             ResetAndNavigate("power");
         }
@@ -97,9 +97,9 @@ namespace Zalnetra
         {
             // With no single file picked, the queued files are converted instead; an empty queue
             // as well is reported as error 2223.
-            if (loadingPathBox.Text == "")
+            if (powerFileBox.Text == "")
             {
-                if (fileList.Items.Count == 0)
+                if (queueList.Items.Count == 0)
                 {
                     ShowError(2223, "", null);
                     return;
@@ -107,34 +107,34 @@ namespace Zalnetra
                 converter.ConvertQueue();
                 BeginConversion("CPCQ");
                 ResetAndNavigate("power");
-                if (wizardBrowser.Url.ToString() == "about:blank") { browserTabs.SelectedTab = optionsPage; }
+                if (wizardBrowser.Url.ToString() == "about:blank") { convertTabs.SelectedTab = progressPage; }
                 return;
             }
-            converter.ConvertFile(loadingPathBox.Text, powerVideoCombo.Text, powerAudioCombo.Text, loadingNoteBox.Text, loadingUrlBox.Text);
+            converter.ConvertFile(powerFileBox.Text, powerDeviceCombo.Text, powerProfileCombo.Text, powerNameBox.Text, powerFolderBox.Text);
             BeginConversion("CPC");
             ResetAndNavigate("power");
-            if (wizardBrowser.Url.ToString() == "about:blank") { browserTabs.SelectedTab = optionsPage; }
+            if (wizardBrowser.Url.ToString() == "about:blank") { convertTabs.SelectedTab = progressPage; }
         }
 
-        private void ShowSetupTab(object sender, System.EventArgs e)
+        private void ShowNormalWizard(object sender, System.EventArgs e)
         {
             wizardModeTabs.SelectedTab = normalPage;
         }
         
         private void OpenDownloadedFile(object sender, System.EventArgs e)
         {
-            if (batchList.Items.Count == 0) { return; }
-            if (batchList.SelectedItems.Count == 1)
+            if (downloadList.Items.Count == 0) { return; }
+            if (downloadList.SelectedItems.Count == 1)
             {
                 // Column 4 holds the download percentage; only an item showing exactly "100%" is
                 // opened.
-                if (batchList.SelectedItems[0].SubItems[4].Text == "100%")
+                if (downloadList.SelectedItems[0].SubItems[4].Text == "100%")
                 {
                     System.Diagnostics.Process process = new System.Diagnostics.Process();
                     // The file is launched by name with the download folder as working directory,
                     // so column 0 is expected to hold a bare file name relative to that folder.
-                    process.StartInfo.FileName = batchList.SelectedItems[0].SubItems[0].Text;
-                    process.StartInfo.WorkingDirectory = outputPrefixBox.Text;
+                    process.StartInfo.FileName = downloadList.SelectedItems[0].SubItems[0].Text;
+                    process.StartInfo.WorkingDirectory = downloadFolderBox.Text;
                     try
                     {
                         process.Start();
@@ -154,13 +154,13 @@ namespace Zalnetra
 
         private void RemoveDownloadItem(object sender, System.EventArgs e)
         {
-            if (batchList.Items.Count == 0) { return; }
-            if (batchList.SelectedItems.Count == 1)
+            if (downloadList.Items.Count == 0) { return; }
+            if (downloadList.SelectedItems.Count == 1)
             {
                 // An item may be removed when it shows "100%", when its status is anything other
                 // than "Downloading..." (for example "Cancelled"), or when it has no percentage
                 // yet.
-                if (batchList.SelectedItems[0].SubItems[4].Text == "100%" || batchList.SelectedItems[0].SubItems[3].Text != "Downloading..." || batchList.SelectedItems[0].SubItems[4].Text == "")
+                if (downloadList.SelectedItems[0].SubItems[4].Text == "100%" || downloadList.SelectedItems[0].SubItems[3].Text != "Downloading..." || downloadList.SelectedItems[0].SubItems[4].Text == "")
                 {
                     int index;
                     try
@@ -168,8 +168,8 @@ namespace Zalnetra
                         // The index is read before removal, because after Remove the item no
                         // longer has a position; the converter is then told to drop the entry at
                         // that same position so both lists stay aligned.
-                        index = batchList.SelectedItems[0].Index;
-                        batchList.Items.Remove(batchList.SelectedItems[0]);
+                        index = downloadList.SelectedItems[0].Index;
+                        downloadList.Items.Remove(downloadList.SelectedItems[0]);
                         converter.RemoveDownload(index);
                     }
                     catch (Exception)
@@ -177,7 +177,7 @@ namespace Zalnetra
                         MessageBox.Show("The file could not be removed from the list. Please try re-selecting it and performing the operation again.", "Cannot Remove File", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         return;
                     }
-                    batchList.Invalidate();
+                    downloadList.Invalidate();
                     return;
                 }
                 else
@@ -189,10 +189,10 @@ namespace Zalnetra
 
         private void CancelDownloadItem(object sender, System.EventArgs e)
         {
-            if (batchList.Items.Count == 0) { return; }
-            if (batchList.SelectedItems.Count == 1)
+            if (downloadList.Items.Count == 0) { return; }
+            if (downloadList.SelectedItems.Count == 1)
             {
-                if (batchList.SelectedItems[0].SubItems[4].Text == "100%")
+                if (downloadList.SelectedItems[0].SubItems[4].Text == "100%")
                 {
                     MessageBox.Show("File has already completed downloading.", "Audioro", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     return;
@@ -201,8 +201,8 @@ namespace Zalnetra
                 {
                     // Only the status column changes here; the row stays in the list so its index
                     // still matches the converter's download entry.
-                    int index = batchList.SelectedItems[0].Index;
-                    batchList.SelectedItems[0].SubItems[3].Text = "Cancelled";
+                    int index = downloadList.SelectedItems[0].Index;
+                    downloadList.SelectedItems[0].SubItems[3].Text = "Cancelled";
                     converter.CancelDownload(index);
                 }
             }
@@ -212,7 +212,7 @@ namespace Zalnetra
         {
             try
             {
-                System.Diagnostics.Process.Start(outputPrefixBox.Text);
+                System.Diagnostics.Process.Start(downloadFolderBox.Text);
             }
             catch (Exception)
             {
@@ -224,17 +224,17 @@ namespace Zalnetra
         {
             // The rows are visited from the last one up, so a removal leaves the indices of the
             // rows still to visit unchanged; the list index and the converter index stay in step.
-            int count = batchList.Items.Count;
+            int count = downloadList.Items.Count;
             if (count == 0) { return; }
             for (int i = count - 1; i >= 0; i--)
             {
-                if (batchList.Items[i].SubItems[4].Text == "100%" || batchList.Items[i].SubItems[3].Text != "Downloading..." || batchList.Items[i].SubItems[4].Text == "")
+                if (downloadList.Items[i].SubItems[4].Text == "100%" || downloadList.Items[i].SubItems[3].Text != "Downloading..." || downloadList.Items[i].SubItems[4].Text == "")
                 {
-                    batchList.Items.RemoveAt(i);
+                    downloadList.Items.RemoveAt(i);
                     converter.RemoveDownload(i);
                 }
             }
-            batchList.Invalidate();
+            downloadList.Invalidate();
         }
 
         private void CopyLogToClipboard(object sender, System.EventArgs e)
@@ -268,43 +268,43 @@ namespace Zalnetra
 
         private void SubmitSourcePath(object sender, System.EventArgs e)
         {
-            sourceFolderBox.Text = CleanPath(sourceFolderBox.Text);
-            if (sourceFolderBox.Text != "") { converter.LoadSourceFolder(sourceFolderBox.Text); }
+            pcFolderBox.Text = CleanPath(pcFolderBox.Text);
+            if (pcFolderBox.Text != "") { converter.LoadSourceFolder(pcFolderBox.Text); }
         }
 
         private void SubmitTargetPath(object sender, System.EventArgs e)
         {
-            targetFolderBox.Text = CleanPath(targetFolderBox.Text);
-            if (targetFolderBox.Text != "") { converter.LoadTargetFolder(targetFolderBox.Text); }
+            deviceFolderBox.Text = CleanPath(deviceFolderBox.Text);
+            if (deviceFolderBox.Text != "") { converter.LoadTargetFolder(deviceFolderBox.Text); }
         }
 
         private void SelectPcFile(object sender, System.EventArgs e)
         {
-            if (resultList.SelectedItems.Count != 1) { return; }
-            resultNameBox.Text = resultList.SelectedItems[0].Text;
-            targetPathLabel.Text = "PC";
+            if (pcList.SelectedItems.Count != 1) { return; }
+            renameBox.Text = pcList.SelectedItems[0].Text;
+            selectedSideLabel.Text = "PC";
             // The list index is stored as text in this label and read back with int.Parse when a
             // rename is applied, so the label must hold a plain integer whenever the side label
             // reads "PC" or "Device".
-            sourceFolderLabel.Text = resultList.SelectedItems[0].Index.ToString();
+            selectedIndexLabel.Text = pcList.SelectedItems[0].Index.ToString();
         }
 
         private void SelectDeviceFile(object sender, System.EventArgs e)
         {
-            if (queueList.SelectedItems.Count != 1) { return; }
-            resultNameBox.Text = queueList.SelectedItems[0].Text;
+            if (deviceList.SelectedItems.Count != 1) { return; }
+            renameBox.Text = deviceList.SelectedItems[0].Text;
             // The side label records which list the selection came from; ApplySelectedFileChange
             // renames in the PC folder or the device folder accordingly.
-            targetPathLabel.Text = "Device";
-            sourceFolderLabel.Text = queueList.SelectedItems[0].Index.ToString();
+            selectedSideLabel.Text = "Device";
+            selectedIndexLabel.Text = deviceList.SelectedItems[0].Index.ToString();
         }
 
         private void ApplySelectedFileChange(object sender, System.EventArgs e)
         {
             // Didn't select anything
-            if (targetPathLabel.Text == "DeviceN" || sourceFolderLabel.Text == "IndexN") { return; }
-            if (targetPathLabel.Text == "PC") { converter.RenameSourceFile(sourceFolderBox.Text, int.Parse(sourceFolderLabel.Text), resultNameBox.Text); }
-            if (targetPathLabel.Text == "Device") { converter.RenameTargetFile(targetFolderBox.Text, int.Parse(sourceFolderLabel.Text), resultNameBox.Text); }
+            if (selectedSideLabel.Text == "DeviceN" || selectedIndexLabel.Text == "IndexN") { return; }
+            if (selectedSideLabel.Text == "PC") { converter.RenameSourceFile(pcFolderBox.Text, int.Parse(selectedIndexLabel.Text), renameBox.Text); }
+            if (selectedSideLabel.Text == "Device") { converter.RenameTargetFile(deviceFolderBox.Text, int.Parse(selectedIndexLabel.Text), renameBox.Text); }
         }
 
         private void OpenSelectedFile(object sender, System.EventArgs e)
@@ -312,15 +312,15 @@ namespace Zalnetra
             bool pcSelected = false;
             bool deviceSelected = false;
 
-            if (resultList.SelectedItems.Count == 1) { pcSelected = true; }
-            if (queueList.SelectedItems.Count == 1) { deviceSelected = true; }
+            if (pcList.SelectedItems.Count == 1) { pcSelected = true; }
+            if (deviceList.SelectedItems.Count == 1) { deviceSelected = true; }
             // Exactly one list must have exactly one selected item; a selection in both lists is
             // ambiguous and is ignored.
             if ((!pcSelected && !deviceSelected) || (pcSelected && deviceSelected)) { return; }
 
             string filePath = "";
-            if (pcSelected) { filePath = converter.GetSourceFilePath(resultList.SelectedItems[0].Index); }
-            if (deviceSelected) { filePath = converter.GetTargetFilePath(queueList.SelectedItems[0].Index); }
+            if (pcSelected) { filePath = converter.GetSourceFilePath(pcList.SelectedItems[0].Index); }
+            if (deviceSelected) { filePath = converter.GetTargetFilePath(deviceList.SelectedItems[0].Index); }
 
             // An empty path from the converter means no file could be resolved for that index, so
             // nothing is launched.
@@ -346,137 +346,137 @@ namespace Zalnetra
         {
             bool pcSelected = true;
             bool deviceSelected = true;
-            if (resultList.SelectedItems.Count == 0) { pcSelected = false; }
-            if (queueList.SelectedItems.Count == 0) { deviceSelected = false; }
+            if (pcList.SelectedItems.Count == 0) { pcSelected = false; }
+            if (deviceList.SelectedItems.Count == 0) { deviceSelected = false; }
             if (!pcSelected && !deviceSelected) { return; }
             // Selections in both lists are cleared rather than guessing which folder to delete
             // from.
             if (pcSelected && deviceSelected)
             {
-                resultList.SelectedItems.Clear();
-                queueList.SelectedItems.Clear();
+                pcList.SelectedItems.Clear();
+                deviceList.SelectedItems.Clear();
                 MessageBox.Show("Please re-select file to delete again", "Delete Files", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 return;
             }
             // Indexes are gathered from the selected list items and handed over as a batch, so
             // they must match the converter's own ordering of that folder.
-            if (pcSelected) { int[] indexes = new int[resultList.SelectedItems.Count]; for (int i = 0; i < resultList.SelectedItems.Count; i++) { indexes[i] = resultList.SelectedItems[i].Index; } converter.DeleteSourceFiles(sourceFolderBox.Text, indexes); }
-            if (deviceSelected) { int[] indexes = new int[queueList.SelectedItems.Count]; for (int i = 0; i < queueList.SelectedItems.Count; i++) { indexes[i] = queueList.SelectedItems[i].Index; } converter.DeleteTargetFiles(targetFolderBox.Text, indexes);}
+            if (pcSelected) { int[] indexes = new int[pcList.SelectedItems.Count]; for (int i = 0; i < pcList.SelectedItems.Count; i++) { indexes[i] = pcList.SelectedItems[i].Index; } converter.DeleteSourceFiles(pcFolderBox.Text, indexes); }
+            if (deviceSelected) { int[] indexes = new int[deviceList.SelectedItems.Count]; for (int i = 0; i < deviceList.SelectedItems.Count; i++) { indexes[i] = deviceList.SelectedItems[i].Index; } converter.DeleteTargetFiles(deviceFolderBox.Text, indexes);}
             RefreshFileLists();
         }
         
-        private void CopyDeviceFilesToPc(object sender, System.EventArgs e)
+        private void MoveDeviceFilesToPc(object sender, System.EventArgs e)
         {
-            if (targetFolderBox.Text == "") { return; }
-            if (queueList.SelectedItems.Count == 0) { return; }
-            int[] indexes = new int[queueList.SelectedItems.Count]; 
-            for (int i = 0; i < queueList.SelectedItems.Count; i++) 
+            if (deviceFolderBox.Text == "") { return; }
+            if (deviceList.SelectedItems.Count == 0) { return; }
+            int[] indexes = new int[deviceList.SelectedItems.Count]; 
+            for (int i = 0; i < deviceList.SelectedItems.Count; i++) 
             { 
-                indexes[i] = queueList.SelectedItems[i].Index; 
+                indexes[i] = deviceList.SelectedItems[i].Index; 
             }
-            converter.CopyToPc(targetFolderBox.Text, sourceFolderBox.Text, indexes);
-            // The lists are refreshed after a copy so that new files appear; the silent variants
-            // below skip this refresh.
+            converter.MoveToPc(deviceFolderBox.Text, pcFolderBox.Text, indexes);
+            // The lists are refreshed after a move so that both sides show it; after a copy the
+            // converter reloads only the list it copied to.
             RefreshFileLists();
         }
 
-        private void CopyDeviceFilesSilently(object sender, System.EventArgs e)
+        private void CopyDeviceFilesToPc(object sender, System.EventArgs e)
         {
-            if (targetFolderBox.Text == "") { return; }
-            if (queueList.SelectedItems.Count == 0) { return; }
-            int[] indexes = new int[queueList.SelectedItems.Count];
-            for (int i = 0; i < queueList.SelectedItems.Count; i++)
+            if (deviceFolderBox.Text == "") { return; }
+            if (deviceList.SelectedItems.Count == 0) { return; }
+            int[] indexes = new int[deviceList.SelectedItems.Count];
+            for (int i = 0; i < deviceList.SelectedItems.Count; i++)
             {
-                indexes[i] = queueList.SelectedItems[i].Index;
+                indexes[i] = deviceList.SelectedItems[i].Index;
             }
-            converter.CopyToPcSilently(targetFolderBox.Text, sourceFolderBox.Text, indexes);
+            converter.CopyToPc(deviceFolderBox.Text, pcFolderBox.Text, indexes);
+        }
+
+        private void MovePcFilesToDevice(object sender, System.EventArgs e)
+        {
+            if (deviceFolderBox.Text == "") { return; }
+            if (pcList.SelectedItems.Count == 0) { return; }
+            int[] indexes = new int[pcList.SelectedItems.Count]; 
+            for (int i = 0; i < pcList.SelectedItems.Count; i++) 
+            { 
+                indexes[i] = pcList.SelectedItems[i].Index; 
+            }
+            converter.MoveToDevice(pcFolderBox.Text, deviceFolderBox.Text, indexes);
+            RefreshFileLists();
         }
 
         private void CopyPcFilesToDevice(object sender, System.EventArgs e)
         {
-            if (targetFolderBox.Text == "") { return; }
-            if (resultList.SelectedItems.Count == 0) { return; }
-            int[] indexes = new int[resultList.SelectedItems.Count]; 
-            for (int i = 0; i < resultList.SelectedItems.Count; i++) 
-            { 
-                indexes[i] = resultList.SelectedItems[i].Index; 
-            }
-            converter.CopyToDevice(sourceFolderBox.Text, targetFolderBox.Text, indexes);
-            RefreshFileLists();
-        }
-
-        private void CopyPcFilesToDeviceSilently(object sender, System.EventArgs e)
-        {
-            if (targetFolderBox.Text == "") { return; }
-            if (resultList.SelectedItems.Count == 0) { return; }
-            int[] indexes = new int[resultList.SelectedItems.Count];
-            for (int i = 0; i < resultList.SelectedItems.Count; i++)
+            if (deviceFolderBox.Text == "") { return; }
+            if (pcList.SelectedItems.Count == 0) { return; }
+            int[] indexes = new int[pcList.SelectedItems.Count];
+            for (int i = 0; i < pcList.SelectedItems.Count; i++)
             {
-                indexes[i] = resultList.SelectedItems[i].Index;
+                indexes[i] = pcList.SelectedItems[i].Index;
             }
-            converter.CopyToDeviceSilently(sourceFolderBox.Text, targetFolderBox.Text, indexes);
+            converter.CopyToDevice(pcFolderBox.Text, deviceFolderBox.Text, indexes);
         }
 
         private void SaveConfiguration(object sender, System.EventArgs e)
         {
-            converter.UpdateSettings(defaultFolderBox.Text, presetCombo.Text, channelCombo.Text, outputFolderBox.Text, sampleRateCombo.Text, stereoCheck.Checked, outputPrefixBox.Text, normalizeCheck.Checked, codecCombo.Text, settingsCheck.Checked, settingsPathBox.Text, settingsNameBox.Text, multiThreadCheck.Checked, wizardSourceCombo.Text, modeCombo.Text, minimizeToTrayCheck.Checked);
+            converter.UpdateSettings(audioFolderBox.Text, deviceCombo.Text, defaultProfileCombo.Text, outputFolderBox.Text, outputFormatFolderCombo.Text, overwriteFilesCheck.Checked, downloadFolderBox.Text, keepTempCheck.Checked, commandCombo.Text, limitLengthCheck.Checked, lengthStartBox.Text, lengthBox.Text, artworkCheck.Checked, wizardStepsCombo.Text, wizardModeCombo.Text, minimizeToTrayCheck.Checked);
             ReloadSettings();
         }
 
-        private void OnOutputProfileChanged(object sender, System.EventArgs e)
+        private void OnDeviceSelected(object sender, System.EventArgs e)
         {
             if (converter != null)
             {
-                channelCombo.Items.Clear();
-                // The output profile combo is cleared before loading, so only the selected
+                defaultProfileCombo.Items.Clear();
+                // The default profile combo is cleared before loading, so only the selected
                 // device's profiles are listed.
-                converter.LoadOutputProfiles(presetCombo.SelectedItem.ToString());
+                converter.LoadOutputProfiles(deviceCombo.SelectedItem.ToString());
             }
         }
 
-        private void NormalizeTitle(object sender, System.EventArgs e)
+        private void NormalizeAudioFolder(object sender, System.EventArgs e)
         {
-            defaultFolderBox.Text = CleanPath(defaultFolderBox.Text);
+            audioFolderBox.Text = CleanPath(audioFolderBox.Text);
         }
 
-        private void ApplyNameToTarget(object sender, System.EventArgs e)
+        private void NormalizeDeviceFolder(object sender, System.EventArgs e)
         {
             outputFolderBox.Text = CleanPath(outputFolderBox.Text);
-            targetFolderBox.Text = outputFolderBox.Text;
-            if (targetFolderBox.Text != "") { converter.LoadTargetFolder(targetFolderBox.Text); }
+            deviceFolderBox.Text = outputFolderBox.Text;
+            if (deviceFolderBox.Text != "") { converter.LoadTargetFolder(deviceFolderBox.Text); }
         }
 
-        private void NormalizeWorkingFolder(object sender, System.EventArgs e)
+        private void NormalizeDownloadFolder(object sender, System.EventArgs e)
         {
-            outputPrefixBox.Text = CleanPath(outputPrefixBox.Text);
+            downloadFolderBox.Text = CleanPath(downloadFolderBox.Text);
         }
 
         private void SaveConfigurationFromMenu(object sender, System.EventArgs e)
         {
-            converter.UpdateSettings(defaultFolderBox.Text, presetCombo.Text, channelCombo.Text, outputFolderBox.Text, sampleRateCombo.Text, stereoCheck.Checked, outputPrefixBox.Text, normalizeCheck.Checked, codecCombo.Text, settingsCheck.Checked, settingsPathBox.Text, settingsNameBox.Text, multiThreadCheck.Checked, wizardSourceCombo.Text, modeCombo.Text, minimizeToTrayCheck.Checked);
+            converter.UpdateSettings(audioFolderBox.Text, deviceCombo.Text, defaultProfileCombo.Text, outputFolderBox.Text, outputFormatFolderCombo.Text, overwriteFilesCheck.Checked, downloadFolderBox.Text, keepTempCheck.Checked, commandCombo.Text, limitLengthCheck.Checked, lengthStartBox.Text, lengthBox.Text, artworkCheck.Checked, wizardStepsCombo.Text, wizardModeCombo.Text, minimizeToTrayCheck.Checked);
             ReloadSettings();
         }
 
-        private void OnProfileSelected(object sender, System.EventArgs e)
+        private void OnProfileDeviceSelected(object sender, System.EventArgs e)
         {
             if (converter != null)
             {
-                qualityCombo.Items.Clear();
-                converter.LoadProfiles(profileCombo.SelectedItem.ToString());
+                profileCombo.Items.Clear();
+                converter.LoadProfiles(profileDeviceCombo.SelectedItem.ToString());
             }
         }
 
         private void AddProfile(object sender, System.EventArgs e)
         {
-            // isReady marks that a profile editor is already open; only one editor is allowed at a
+            // isEditorOpen marks that a profile editor is already open; only one editor is allowed at a
             // time.
-            if (!isReady)
+            if (!isEditorOpen)
             {
-                LibraryStore editor = new LibraryStore(converter, profileCombo.Text, qualityCombo.Text, true, false);
+                LibraryStore editor = new LibraryStore(converter, profileDeviceCombo.Text, profileCombo.Text, true, false);
                 converter.SetProfileEditor(editor);
                 editor.FormClosed += OnEditorClosed;
                 editor.Show();
-                isReady = true;
+                isEditorOpen = true;
             }
             else
             {
@@ -486,12 +486,12 @@ namespace Zalnetra
 
         private void EditProfile(object sender, System.EventArgs e)
         {
-            if (!isReady) {
-                LibraryStore editor = new LibraryStore(converter, profileCombo.Text, qualityCombo.Text, false, false);
+            if (!isEditorOpen) {
+                LibraryStore editor = new LibraryStore(converter, profileDeviceCombo.Text, profileCombo.Text, false, false);
                 converter.SetProfileEditor(editor);
                 editor.FormClosed += OnEditorClosed;
                 editor.Show();
-                isReady = true;
+                isEditorOpen = true;
             } else {
                 MessageBox.Show("You may only Add/Edit one profile at a time.", "Cannot Add/Edit Profile", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             }
@@ -503,107 +503,107 @@ namespace Zalnetra
         /// </summary>
         private void OnEditorClosed(object sender, FormClosedEventArgs e)
         {
-            isReady = false;
-            object power = powerAudioCombo.SelectedItem, output = channelCombo.SelectedItem, saved = qualityCombo.SelectedItem;
-            System.Collections.ArrayList listed = new System.Collections.ArrayList(qualityCombo.Items);
-            if (powerVideoCombo.SelectedItem != null) { OnConverterSelected(null, null); powerAudioCombo.SelectedItem = power; }
-            if (presetCombo.SelectedItem != null) { OnOutputProfileChanged(null, null); channelCombo.SelectedItem = output; }
-            if (profileCombo.SelectedItem != null) { OnProfileSelected(null, null); qualityCombo.SelectedItem = saved; }
-            foreach (object name in qualityCombo.Items) { if (!listed.Contains(name)) { qualityCombo.SelectedItem = name; } }
+            isEditorOpen = false;
+            object power = powerProfileCombo.SelectedItem, output = defaultProfileCombo.SelectedItem, saved = profileCombo.SelectedItem;
+            System.Collections.ArrayList listed = new System.Collections.ArrayList(profileCombo.Items);
+            if (powerDeviceCombo.SelectedItem != null) { OnPowerDeviceSelected(null, null); powerProfileCombo.SelectedItem = power; }
+            if (deviceCombo.SelectedItem != null) { OnDeviceSelected(null, null); defaultProfileCombo.SelectedItem = output; }
+            if (profileDeviceCombo.SelectedItem != null) { OnProfileDeviceSelected(null, null); profileCombo.SelectedItem = saved; }
+            foreach (object name in profileCombo.Items) { if (!listed.Contains(name)) { profileCombo.SelectedItem = name; } }
         }
 
         private void DeleteProfile(object sender, System.EventArgs e)
         {
             // The last remaining profile of a device cannot be deleted.
-            if (qualityCombo.Items.Count == 1) { MessageBox.Show("There must be at least 1 profile present.", "Cannot Delete Profile", MessageBoxButtons.OK, MessageBoxIcon.Exclamation); return; }
+            if (profileCombo.Items.Count == 1) { MessageBox.Show("There must be at least 1 profile present.", "Cannot Delete Profile", MessageBoxButtons.OK, MessageBoxIcon.Exclamation); return; }
             // The "VideoWizard" profile is always kept, because the wizard submit converts with
             // that profile name.
-            if (qualityCombo.Text == "VideoWizard") { MessageBox.Show("The VideoWizard profile is required. You may not delete it", "Cannot Delete Profile", MessageBoxButtons.OK, MessageBoxIcon.Exclamation); return; }
-            DialogResult dr = MessageBox.Show("Are you sure you want to delete the profile: " + qualityCombo.SelectedItem.ToString(), "Delete Profile", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+            if (profileCombo.Text == "VideoWizard") { MessageBox.Show("The VideoWizard profile is required. You may not delete it", "Cannot Delete Profile", MessageBoxButtons.OK, MessageBoxIcon.Exclamation); return; }
+            DialogResult dr = MessageBox.Show("Are you sure you want to delete the profile: " + profileCombo.SelectedItem.ToString(), "Delete Profile", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
             if (dr == DialogResult.No) { return; }
-            converter.RemoveProfile(profileCombo.SelectedItem.ToString(), qualityCombo.SelectedItem.ToString());
+            converter.RemoveProfile(profileDeviceCombo.SelectedItem.ToString(), profileCombo.SelectedItem.ToString());
             string selectedPowerProfile;
             int powerIndex;
             // When the edited device is also the one shown in the power combos, the deleted
             // profile is removed there too. If it was the last item, the index steps back one; for
             // example, deleting index 2 of 3 items leaves 2 items and selects index 1.
-            if (profileCombo.Text == powerVideoCombo.Text)
+            if (profileDeviceCombo.Text == powerDeviceCombo.Text)
             {
-                selectedPowerProfile = powerAudioCombo.Text;
-                powerIndex = powerAudioCombo.Items.IndexOf(qualityCombo.SelectedItem);
-                powerAudioCombo.Items.RemoveAt(powerIndex);
-                if (powerAudioCombo.Items.Count == powerIndex) { powerIndex--; }
+                selectedPowerProfile = powerProfileCombo.Text;
+                powerIndex = powerProfileCombo.Items.IndexOf(profileCombo.SelectedItem);
+                powerProfileCombo.Items.RemoveAt(powerIndex);
+                if (powerProfileCombo.Items.Count == powerIndex) { powerIndex--; }
                 // The selection moves only if the deleted profile was the selected one; otherwise
                 // the current choice stays.
-                if (qualityCombo.Text == selectedPowerProfile) { powerAudioCombo.SelectedIndex = powerIndex; }
+                if (profileCombo.Text == selectedPowerProfile) { powerProfileCombo.SelectedIndex = powerIndex; }
             }
             string selectedOutputProfile;
             int outputIndex;
-            if (profileCombo.Text == presetCombo.Text)
+            if (profileDeviceCombo.Text == deviceCombo.Text)
             {
-                selectedOutputProfile = channelCombo.Text;
-                outputIndex = channelCombo.Items.IndexOf(qualityCombo.SelectedItem);
-                channelCombo.Items.RemoveAt(outputIndex);
-                if (channelCombo.Items.Count == outputIndex) { outputIndex--; }
-                if (qualityCombo.Text == selectedOutputProfile)
+                selectedOutputProfile = defaultProfileCombo.Text;
+                outputIndex = defaultProfileCombo.Items.IndexOf(profileCombo.SelectedItem);
+                defaultProfileCombo.Items.RemoveAt(outputIndex);
+                if (defaultProfileCombo.Items.Count == outputIndex) { outputIndex--; }
+                if (profileCombo.Text == selectedOutputProfile)
                 {
-                    channelCombo.SelectedIndex = outputIndex;
+                    defaultProfileCombo.SelectedIndex = outputIndex;
                     // The saved settings are rewritten only when the deleted profile was the
                     // default output profile, so the stored setting never names a removed profile.
-                    converter.UpdateSettings(defaultFolderBox.Text, presetCombo.Text, channelCombo.Text, outputFolderBox.Text, sampleRateCombo.Text, stereoCheck.Checked, outputPrefixBox.Text, normalizeCheck.Checked, codecCombo.Text, settingsCheck.Checked, settingsPathBox.Text, settingsNameBox.Text, multiThreadCheck.Checked, wizardSourceCombo.Text, modeCombo.Text, minimizeToTrayCheck.Checked);
+                    converter.UpdateSettings(audioFolderBox.Text, deviceCombo.Text, defaultProfileCombo.Text, outputFolderBox.Text, outputFormatFolderCombo.Text, overwriteFilesCheck.Checked, downloadFolderBox.Text, keepTempCheck.Checked, commandCombo.Text, limitLengthCheck.Checked, lengthStartBox.Text, lengthBox.Text, artworkCheck.Checked, wizardStepsCombo.Text, wizardModeCombo.Text, minimizeToTrayCheck.Checked);
                 }
             }
             // The index is looked up before RemoveAt so the neighbouring item can be selected
             // afterwards.
-            int profileIndex = qualityCombo.Items.IndexOf(qualityCombo.SelectedItem);
-            qualityCombo.Items.RemoveAt(profileIndex);
-            if (qualityCombo.Items.Count == profileIndex) { profileIndex--; }
-            qualityCombo.SelectedIndex = profileIndex;
+            int profileIndex = profileCombo.Items.IndexOf(profileCombo.SelectedItem);
+            profileCombo.Items.RemoveAt(profileIndex);
+            if (profileCombo.Items.Count == profileIndex) { profileIndex--; }
+            profileCombo.SelectedIndex = profileIndex;
         }
 
         private void ToggleLengthOptions(object sender, System.EventArgs e)
         {
-            if (settingsCheck.Checked == true)
+            if (limitLengthCheck.Checked == true)
             {
-                settingsPathBox.Enabled = true;
-                settingsNameBox.Enabled = true;
-                settingsPathBox.Enabled = true;
+                lengthStartBox.Enabled = true;
+                lengthBox.Enabled = true;
+                lengthStartBox.Enabled = true;
             }
-            if (settingsCheck.Checked == false)
+            if (limitLengthCheck.Checked == false)
             {
-                settingsPathBox.Text = "";
-                settingsNameBox.Text = "";
-                settingsPathBox.Enabled = false;
-                settingsNameBox.Enabled = false;
-                settingsPathBox.Enabled = false;
+                lengthStartBox.Text = "";
+                lengthBox.Text = "";
+                lengthStartBox.Enabled = false;
+                lengthBox.Enabled = false;
+                lengthStartBox.Enabled = false;
             }
         }
 
         private void NormalizeLengthField(object sender, System.EventArgs e)
         {
-            settingsPathBox.Text = CleanPath(settingsPathBox.Text);
+            lengthStartBox.Text = CleanPath(lengthStartBox.Text);
         }
 
         private void SaveSettings(object sender, System.EventArgs e)
         {
-            converter.UpdateSettings(defaultFolderBox.Text, presetCombo.Text, channelCombo.Text, outputFolderBox.Text, sampleRateCombo.Text, stereoCheck.Checked, outputPrefixBox.Text, normalizeCheck.Checked, codecCombo.Text, settingsCheck.Checked, settingsPathBox.Text, settingsNameBox.Text, multiThreadCheck.Checked, wizardSourceCombo.Text, modeCombo.Text, minimizeToTrayCheck.Checked);
+            converter.UpdateSettings(audioFolderBox.Text, deviceCombo.Text, defaultProfileCombo.Text, outputFolderBox.Text, outputFormatFolderCombo.Text, overwriteFilesCheck.Checked, downloadFolderBox.Text, keepTempCheck.Checked, commandCombo.Text, limitLengthCheck.Checked, lengthStartBox.Text, lengthBox.Text, artworkCheck.Checked, wizardStepsCombo.Text, wizardModeCombo.Text, minimizeToTrayCheck.Checked);
             ReloadSettings();
         }
 
-        private void HandleBrowserTitle(object sender, System.EventArgs e)
+        private void OnLoadingTitleChanged(object sender, System.EventArgs e)
         {
             // The branches key off page titles set by the loaded pages: banner and interstitial
             // pages force the loading tab, and the interstitial hides the toolbar until a later
             // page restores it.
-            if (helpBrowser.DocumentTitle.StartsWith("Banners"))
+            if (loadingBrowser.DocumentTitle.StartsWith("Banners"))
             {
                 if (mainTabs.SelectedTab != loadingTab) { mainTabs.SelectedTab = loadingTab; }
             }
-            else if (helpBrowser.DocumentTitle.StartsWith("Interstitial"))
+            else if (loadingBrowser.DocumentTitle.StartsWith("Interstitial"))
             {
                 homeButton.Visible = false;
                 convertToolButton.Visible = false;
-                presetsToolButton.Visible = false;
+                settingsToolButton.Visible = false;
                 helpToolButton.Visible = false;
                 statusToolLabel.Text = "Your Conversion has Started - Click Ad or Scroll to the Bottom to Close Page";
                 statusToolLabel.Visible = true;
@@ -622,34 +622,34 @@ namespace Zalnetra
                 statusToolLabel.Text = "Click Ad";
                 homeButton.Visible = true;
                 convertToolButton.Visible = true;
-                presetsToolButton.Visible = true;
+                settingsToolButton.Visible = true;
                 helpToolButton.Visible = true;
                 // A title of "Close:Convert…" tells the app to leave the page and return to the
                 // convert tab; the exact suffix chooses which inner tab is shown.
-                if (helpBrowser.DocumentTitle.StartsWith("Close:Convert"))
+                if (loadingBrowser.DocumentTitle.StartsWith("Close:Convert"))
                 {
-                    if (helpBrowser.DocumentTitle == "Close:ConvertProgress") { browserTabs.SelectedTab = optionsPage; }
-                    if (helpBrowser.DocumentTitle == "Close:ConvertVideoFile") { browserTabs.SelectedTab = wizardPage; }
+                    if (loadingBrowser.DocumentTitle == "Close:ConvertProgress") { convertTabs.SelectedTab = progressPage; }
+                    if (loadingBrowser.DocumentTitle == "Close:ConvertVideoFile") { convertTabs.SelectedTab = wizardPage; }
                     mainTabs.SelectedTab = convertPage;
                     ClearToolbarChecks();
                     convertToolButton.Checked = true;
                     // The page is blanked after handling so the same close title is not acted on
                     // again.
-                    helpBrowser.Navigate("about:blank");
+                    loadingBrowser.Navigate("about:blank");
                 }
             }
         }
         
         public void ShowFirstRun()
         {
-            FileQueue queueForm = new FileQueue(converter);
-            converter.RegisterFileQueue(queueForm);
-            foreach (object device in presetCombo.Items) { converter.AddDeviceChoice(device.ToString()); }
-            // The main form stays disabled until SetFormEnabled(true) is called, so the queue form
+            FileQueue firstRunForm = new FileQueue(converter);
+            converter.RegisterFileQueue(firstRunForm);
+            foreach (object device in deviceCombo.Items) { converter.AddDeviceChoice(device.ToString()); }
+            // The main form stays disabled until SetFormEnabled(true) is called, so the first-run form
             // must re-enable it when it closes. Both wait for the main window to show: under Mono a
             // window shown earlier lies beneath it, and a form disabled before Application.Run is
             // never enabled again.
-            Shown += (s, e) => { queueForm.Show(this); this.Enabled = false; };
+            Shown += (s, e) => { firstRunForm.Show(this); this.Enabled = false; };
         }
 
         public void SetFormEnabled(bool value)
@@ -661,7 +661,7 @@ namespace Zalnetra
         {
             AboutForm aboutForm = new AboutForm(converter);
             aboutForm.Show();
-            // As with the options form, the main window stays disabled until re-enabled by a call
+            // As with the first-run form, the main window stays disabled until re-enabled by a call
             // to SetFormEnabled.
             this.Enabled = false;
         }
@@ -673,18 +673,18 @@ namespace Zalnetra
             string[] fileManagerDevices;
             int i;
             fileManagerDevices = new string[] { "PSP (PlayStation Portable)", "PS3 (PlayStation 3)", "Wii", "Xbox 360" };
-            // Any device from this list makes the extra output button visible; other devices only
+            // Any device from this list makes the File Manager button visible; other devices only
             // add their name to the three combos.
             for (i = 0; i < fileManagerDevices.Length; i++)
             {
                 if (deviceName == fileManagerDevices[i])
                 {
-                    outputToolButton.Visible = true;
+                    fileManagerToolButton.Visible = true;
                 }
             }
-            powerVideoCombo.Items.Add(deviceName);
-            profileCombo.Items.Add(deviceName);
-            presetCombo.Items.Add(deviceName);
+            powerDeviceCombo.Items.Add(deviceName);
+            profileDeviceCombo.Items.Add(deviceName);
+            deviceCombo.Items.Add(deviceName);
         }
 
         public void ShowMessage(string title, string message, string buttons, string icon)
@@ -705,7 +705,7 @@ namespace Zalnetra
 
         public void SetStatusText(string value)
         {
-            inputNameLabel.Text = value;
+            statusLabel.Text = value;
         }
 
         public void SetProgress(int value)
@@ -724,59 +724,59 @@ namespace Zalnetra
             // A zero value clears the percentage text instead of showing "0%".
             if (progressBar.Value == 0)
             {
-                titleLabel.Text = "";
+                percentLabel.Text = "";
             }
             else
             {
-                titleLabel.Text = progressBar.Value.ToString() + "%";
+                percentLabel.Text = progressBar.Value.ToString() + "%";
             }
 
         }
 
-        public void SetStatusLabel(string value)
+        public void SetPositionText(string value)
         {
-            trimStartLabel.Text = value;
+            positionLabel.Text = value;
         }
 
         public void SetElapsedText(string value)
         {
-            trimEndLabel.Text = value;
+            elapsedLabel.Text = value;
         }
 
         public void SetRemainingText(string value)
         {
-            frameRateLabel.Text = value;
+            remainingLabel.Text = value;
         }
 
         public void SetSizeText(string value)
         {
-            rotationLabel.Text = value;
+            sizeLabel.Text = value;
         }
 
         public void SetBitrateText(string value)
         {
-            resolutionLabel.Text = value;
+            bitrateLabel.Text = value;
         }
 
         public void SetFrameText(string value)
         {
-            cropLabel.Text = value;
+            frameLabel.Text = value;
         }
 
         public void AppendConversionStats()
         {
             WriteLog("Conversion Stats");
-            WriteLog(sizeLabel.Text + " " + trimEndLabel.Text);
-            WriteLog(bitrateLabel.Text + " " + frameRateLabel.Text);
-            WriteLog(formatLabel.Text + " " + rotationLabel.Text);
-            WriteLog(durationLabel.Text + " " + resolutionLabel.Text);
-            WriteLog(aspectLabel.Text + " " + cropLabel.Text);
+            WriteLog(elapsedCaption.Text + " " + elapsedLabel.Text);
+            WriteLog(remainingCaption.Text + " " + remainingLabel.Text);
+            WriteLog(sizeCaption.Text + " " + sizeLabel.Text);
+            WriteLog(bitrateCaption.Text + " " + bitrateLabel.Text);
+            WriteLog(frameCaption.Text + " " + frameLabel.Text);
         }
 
         public void AddQueueItem(string fileName)
         {
             ListViewItem item = new ListViewItem(new string[]{ fileName });
-            fileList.Items.Add(item);
+            queueList.Items.Add(item);
             UpdateQueueButtons(null, EventArgs.Empty);
         }
 
@@ -784,7 +784,7 @@ namespace Zalnetra
         {
             // This assumes the queue list is not empty, because RemoveAt(0) on an empty list
             // throws.
-            fileList.Items.RemoveAt(0);
+            queueList.Items.RemoveAt(0);
             UpdateQueueButtons(null, EventArgs.Empty);
         }
 
@@ -792,68 +792,68 @@ namespace Zalnetra
         {
             // The version and length are sent on every wizard step; the chosen skip mode decides
             // which step page opens and which panels are shown as already done.
-            string query = "?version=" + supportLabel.Text;
+            string query = "?version=" + versionLabel.Text;
             query += ("&length=" + length);
             if (wizardModeTabs.SelectedTab == normalPage)
             {
-                if (wizardSourceCombo.Text == "Show All Steps")
+                if (wizardStepsCombo.Text == "Show All Steps")
                 {
                     query += ("&con=" + container + "&vco=" + videoCodec + "&aco=" + audioCodec + "&res=" + width + "x" + height + "&asp=" + aspect);
                     wizardBrowser.Navigate("http://www.audioconverter.example/software/audioconverter2/" + GetSiteFolder() + "/videowizard/normal/2.php" + query);
                 }
-                else if (wizardSourceCombo.Text == "Skip Step 2")
+                else if (wizardStepsCombo.Text == "Skip Step 2")
                 {
                     // "&skip=O" opens step 3 directly and marks step two's panel as shown.
                     query += "&skip=O";
                     wizardBrowser.Navigate("http://www.audioconverter.example/software/audioconverter2/" + GetSiteFolder() + "/videowizard/normal/3.php" + query);
-                    videoPanel.BackColor = Color.Transparent;
+                    stepOnePanel.BackColor = Color.Transparent;
                     stepTwoPanel.Visible = true;
                 }
-                else if (wizardSourceCombo.Text == "Skip Steps 2 and 3")
+                else if (wizardStepsCombo.Text == "Skip Steps 2 and 3")
                 {
                     query += "&skip=OT";
                     wizardBrowser.Navigate("http://www.audioconverter.example/software/audioconverter2/" + GetSiteFolder() + "/videowizard/normal/4.php" + query);
-                    videoPanel.BackColor = Color.Transparent;
+                    stepOnePanel.BackColor = Color.Transparent;
                     stepTwoPanel.Visible = true;
-                    audioPanel.Visible = true;
+                    stepThreePanel.Visible = true;
                 }
             }
         }
 
         public void AddPowerProfile(string profileName)
         {
-            powerAudioCombo.Items.Add(profileName);
+            powerProfileCombo.Items.Add(profileName);
         }
 
         public void AddDefaultProfile(string profileName)
         {
-            channelCombo.Items.Add(profileName);
+            defaultProfileCombo.Items.Add(profileName);
         }
 
         public void AddListedProfile(string profileName)
         {
-            qualityCombo.Items.Add(profileName);
+            profileCombo.Items.Add(profileName);
         }
 
-        public void SetInputType(string value) { presetCombo.SelectedItem = value; }
-        public void SetOutputType(string value) { channelCombo.SelectedItem = value; }
-        public void SetPrimaryInputType(string value) { powerVideoCombo.SelectedItem = value; }
-        public void SetPrimaryOutputType(string value) { powerAudioCombo.SelectedItem = value; }
-        public void SetSecondaryInputType(string value) { profileCombo.SelectedItem = value; }
-        public void SetSecondaryOutputType(string value) { qualityCombo.SelectedItem = value; }
-        public void SetOutputFolder(string value) { sampleRateCombo.Text = value; }
-        public void SetOutputName(string value) { defaultFolderBox.Text = value; }
+        public void SetDefaultDevice(string value) { deviceCombo.SelectedItem = value; }
+        public void SetDefaultProfile(string value) { defaultProfileCombo.SelectedItem = value; }
+        public void SetPowerDevice(string value) { powerDeviceCombo.SelectedItem = value; }
+        public void SetPowerProfile(string value) { powerProfileCombo.SelectedItem = value; }
+        public void SetProfileDevice(string value) { profileDeviceCombo.SelectedItem = value; }
+        public void SetListedProfile(string value) { profileCombo.SelectedItem = value; }
+        public void SetOutputFolder(string value) { outputFormatFolderCombo.Text = value; }
+        public void SetOutputName(string value) { audioFolderBox.Text = value; }
         public void SetOutputPath(string value) { outputFolderBox.Text = value; }
-        public void SetOverwrite(bool value) { stereoCheck.Checked = value; }
-        public void SetClipEnabled(bool value) { settingsCheck.Checked = value; }
-        public void SetClipStart(string value) { settingsPathBox.Text = value; }
-        public void SetClipLength(string value) { settingsNameBox.Text = value; }
-        public void SetTempPath(string value) { outputPrefixBox.Text = value; }
-        public void SetKeepTemp(bool value) { normalizeCheck.Checked = value; }
-        public void SetCommand(string value) { codecCombo.Text = value; }
-        public void SetArtworkDownload(bool value) { multiThreadCheck.Checked = value; }
-        public void SetArtworkWidth(string value) { wizardSourceCombo.SelectedItem = value; }
-        public void SetArtworkHeight(string value) { modeCombo.SelectedItem = value; }
+        public void SetOverwrite(bool value) { overwriteFilesCheck.Checked = value; }
+        public void SetClipEnabled(bool value) { limitLengthCheck.Checked = value; }
+        public void SetClipStart(string value) { lengthStartBox.Text = value; }
+        public void SetClipLength(string value) { lengthBox.Text = value; }
+        public void SetTempPath(string value) { downloadFolderBox.Text = value; }
+        public void SetKeepTemp(bool value) { keepTempCheck.Checked = value; }
+        public void SetCommand(string value) { commandCombo.Text = value; }
+        public void SetArtworkDownload(bool value) { artworkCheck.Checked = value; }
+        public void SetArtworkWidth(string value) { wizardStepsCombo.SelectedItem = value; }
+        public void SetArtworkHeight(string value) { wizardModeCombo.SelectedItem = value; }
         public void SetShowWindow(bool value) { minimizeToTrayCheck.Checked = value; }
         public void SetVolumeParameter(int value) { Top = value; }
         public void SetVolumeValue(int value) { Left = value; }
@@ -883,12 +883,12 @@ namespace Zalnetra
 
         public string GetSelectedText()
         {
-            return channelCombo.Text;
+            return defaultProfileCombo.Text;
         }
 
         public string GetSelectedPath()
         {
-            return presetCombo.Text;
+            return deviceCombo.Text;
         }
 
         public string GetInstallFolder()
@@ -908,28 +908,28 @@ namespace Zalnetra
 
         public void ClearLibrary()
         {
-            resultList.Items.Clear();
-            queueList.Items.Clear();
+            pcList.Items.Clear();
+            deviceList.Items.Clear();
         }
 
         public void ClearPcFiles()
         {
-            resultList.Items.Clear();
+            pcList.Items.Clear();
         }
 
         public void AddPcFile(int index, string name, string info)
         {
-            resultList.Items.Add(new ListViewItem(new string[] { name, info }));
+            pcList.Items.Add(new ListViewItem(new string[] { name, info }));
         }
 
         public void ClearDeviceFiles()
         {
-            queueList.Items.Clear();
+            deviceList.Items.Clear();
         }
 
         public void AddDeviceFile(int index, string name, string info)
         {
-            queueList.Items.Add(new ListViewItem(new string[] { name, info }));
+            deviceList.Items.Add(new ListViewItem(new string[] { name, info }));
         }
 
         /// <summary>
@@ -978,7 +978,7 @@ namespace Zalnetra
         /// </summary>
         public void AddDownload(string percent, string address, string folder, string fileName, string status, string size, string fileType)
         {
-            batchList.Items.Add(new ListViewItem(new string[] { fileName, address, folder, status, percent, size, fileType }));
+            downloadList.Items.Add(new ListViewItem(new string[] { fileName, address, folder, status, percent, size, fileType }));
         }
 
         /// <summary>
@@ -986,14 +986,14 @@ namespace Zalnetra
         /// </summary>
         public void UpdateDownload(int index, string percent, string address, string folder, string fileName, string status, string size, string fileType)
         {
-            if (index < 0 || index >= batchList.Items.Count) { return; }
+            if (index < 0 || index >= downloadList.Items.Count) { return; }
             string[] values = new string[] { fileName, address, folder, status, percent, size, fileType };
-            for (int i = 0; i < values.Length; i++) { batchList.Items[index].SubItems[i].Text = values[i]; }
+            for (int i = 0; i < values.Length; i++) { downloadList.Items[index].SubItems[i].Text = values[i]; }
         }
 
         public void SetDownloadFolder(string path)
         {
-            outputPrefixBox.Text = path;
+            downloadFolderBox.Text = path;
         }
 
         public void ShowDownloadName(string text)
@@ -1022,26 +1022,26 @@ namespace Zalnetra
         {
             if (mode == "normal")
             {
-                videoPanel.Visible = false;
+                stepOnePanel.Visible = false;
                 stepTwoPanel.Visible = false;
-                audioPanel.Visible = false;
+                stepThreePanel.Visible = false;
                 finalPanel.Visible = false;
                 inputFileNameBox.Text = "";
                 inputPathLabel.Text = "";
                 outputPathBox.Text = "";
                 baseNameBox.Text = "";
-                videoPanel.BackColor = Color.Transparent;
+                stepOnePanel.BackColor = Color.Transparent;
                 stepTwoPanel.BackColor = Color.Transparent;
-                audioPanel.BackColor = Color.Transparent;
+                stepThreePanel.BackColor = Color.Transparent;
                 finalPanel.BackColor = Color.Transparent;
                 wizardModeTabs.SelectedTab = normalPage;
             }
             if (mode == "power")
             {
-                loadingPathBox.Text = "";
-                loadingUrlBox.Text = "";
-                loadingNoteBox.Text = "";
-                wizardModeTabs.SelectedTab = powerTab;
+                powerFileBox.Text = "";
+                powerFolderBox.Text = "";
+                powerNameBox.Text = "";
+                wizardModeTabs.SelectedTab = powerPage;
             }
         }
 
@@ -1050,9 +1050,9 @@ namespace Zalnetra
             ResetUiForMode(mode);
             // The wizard start page follows the mode setting; a value other than Prompt, Normal or
             // Power leaves the browser where it is.
-            if (modeCombo.Text == "Prompt") { wizardBrowser.Navigate("http://www.audioconverter.example/software/audioconverter2/" + GetSiteFolder() + "/videowizard/index.php" + GetWizardQuery()); }
-            if (modeCombo.Text == "Normal") { wizardBrowser.Navigate("http://www.audioconverter.example/software/audioconverter2/" + GetSiteFolder() + "/videowizard/normal/1.php" + GetWizardQuery()); }
-            if (modeCombo.Text == "Power") { wizardBrowser.Navigate("http://www.audioconverter.example/software/audioconverter2/" + GetSiteFolder() + "/videowizard/power/1.php" + GetWizardQuery()); }
+            if (wizardModeCombo.Text == "Prompt") { wizardBrowser.Navigate("http://www.audioconverter.example/software/audioconverter2/" + GetSiteFolder() + "/videowizard/index.php" + GetWizardQuery()); }
+            if (wizardModeCombo.Text == "Normal") { wizardBrowser.Navigate("http://www.audioconverter.example/software/audioconverter2/" + GetSiteFolder() + "/videowizard/normal/1.php" + GetWizardQuery()); }
+            if (wizardModeCombo.Text == "Power") { wizardBrowser.Navigate("http://www.audioconverter.example/software/audioconverter2/" + GetSiteFolder() + "/videowizard/power/1.php" + GetWizardQuery()); }
         }
 
 
@@ -1064,7 +1064,7 @@ namespace Zalnetra
         private void ReloadSettings()
         {
             converter.SaveWindowLayout(Top, Left, Width, Height, fileNameColumn.Width);
-            converter.LoadSettingsFor(presetCombo.Text);
+            converter.LoadSettingsFor(deviceCombo.Text);
         }
 
         /// <summary>
@@ -1136,7 +1136,7 @@ namespace Zalnetra
         /// </summary>
         private void ApplyAudioChoice(string af, string aq)
         {
-            string device = presetCombo.Text;
+            string device = deviceCombo.Text;
             string profile = "VideoWizard";
             converter.SetAudioConversion(device, profile, profile, converter.GetCodecName(aq, af), converter.GetAudioBitrate(device, profile),
                 converter.GetAudioSampleRate(device, profile), converter.IsAudioEnabled(device, profile), converter.IsAudioNormalized(device, profile),
@@ -1151,13 +1151,13 @@ namespace Zalnetra
         private void BeginConversion(string code)
         {
             mainTabs.SelectedTab = convertPage;
-            browserTabs.SelectedTab = optionsPage;
+            convertTabs.SelectedTab = progressPage;
         }
 
         private void RefreshFileLists()
         {
-            if (sourceFolderBox.Text != "") { converter.LoadSourceFolder(sourceFolderBox.Text); }
-            if (targetFolderBox.Text != "") { converter.LoadTargetFolder(targetFolderBox.Text); }
+            if (pcFolderBox.Text != "") { converter.LoadSourceFolder(pcFolderBox.Text); }
+            if (deviceFolderBox.Text != "") { converter.LoadTargetFolder(deviceFolderBox.Text); }
         }
 
         /// <summary>
@@ -1180,7 +1180,7 @@ namespace Zalnetra
         {
             helpFormatCombo.SelectedIndex = 0;
             helpQualityCombo.SelectedIndex = 0;
-            wizardExtraButton.Visible = true;
+            wizardRefreshButton.Visible = true;
         }
 
 #endregion

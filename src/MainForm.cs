@@ -11,7 +11,7 @@ namespace Zalnetra
 	{
 		private Zalnetra.Core.ConversionController converter;
 
-	            bool isReady = false;
+	            bool isEditorOpen = false;
 
 	            string startupArg;
 
@@ -23,43 +23,43 @@ namespace Zalnetra
 		private System.ComponentModel.IContainer components;
 		private System.Windows.Forms.TabControl mainTabs;
 		private System.Windows.Forms.TabPage convertPage;
-		private System.Windows.Forms.TabControl browserTabs;
-		private System.Windows.Forms.TabPage optionsPage;
+		private System.Windows.Forms.TabControl convertTabs;
+		private System.Windows.Forms.TabPage progressPage;
 		private System.Windows.Forms.TabPage aboutPage;
 		private System.Windows.Forms.CheckBox autoUpdateCheck;
 		private System.Windows.Forms.Button aboutButton;
 		private System.Windows.Forms.RichTextBox logBox;
 		private System.Windows.Forms.GroupBox queueGroup;
-		private System.Windows.Forms.ListView fileList;
+		private System.Windows.Forms.ListView queueList;
 		private System.Windows.Forms.ColumnHeader fileNameColumn;
 		private System.Windows.Forms.CheckBox overwriteCheck;
-		private System.Windows.Forms.Label durationLabel;
-		private System.Windows.Forms.Label sizeLabel;
-		private System.Windows.Forms.Label bitrateLabel;
-		private System.Windows.Forms.Label formatLabel;
-		private System.Windows.Forms.ComboBox formatCombo;
+		private System.Windows.Forms.Label bitrateCaption;
+		private System.Windows.Forms.Label elapsedCaption;
+		private System.Windows.Forms.Label remainingCaption;
+		private System.Windows.Forms.Label sizeCaption;
+		private System.Windows.Forms.ComboBox outputCombo;
 		private System.Windows.Forms.Label progressLabel;
 		private System.Windows.Forms.ProgressBar progressBar;
 		private System.Windows.Forms.Button moveDownButton;
 		private System.Windows.Forms.Button removeButton;
 		private System.Windows.Forms.Button moveUpButton;
-		private System.Windows.Forms.GroupBox inputGroup;
-		private System.Windows.Forms.Label titleLabel;
-		private System.Windows.Forms.Label inputNameLabel;
+		private System.Windows.Forms.GroupBox conversionGroup;
+		private System.Windows.Forms.Label percentLabel;
+		private System.Windows.Forms.Label statusLabel;
 		private System.Windows.Forms.Label inputInfoLabel;
 		private System.Windows.Forms.Button browseInputButton;
 		private System.Windows.Forms.TabPage settingsTab;
-		private System.Windows.Forms.TabControl wizardTabs;
-		private System.Windows.Forms.TabPage presetsTab;
-		private System.Windows.Forms.GroupBox presetGroup;
-		private System.Windows.Forms.TableLayoutPanel presetLayout;
-		private System.Windows.Forms.Label presetLabel;
-		private System.Windows.Forms.Label presetNameLabel;
-		private System.Windows.Forms.ComboBox presetCombo;
-		private System.Windows.Forms.ComboBox channelCombo;
-		private System.Windows.Forms.ComboBox sampleRateCombo;
-		private System.Windows.Forms.Label sampleRateLabel;
-		private System.Windows.Forms.Button applyPresetButton;
+		private System.Windows.Forms.TabControl settingsTabs;
+		private System.Windows.Forms.TabPage devicesPage;
+		private System.Windows.Forms.GroupBox deviceGroup;
+		private System.Windows.Forms.TableLayoutPanel deviceLayout;
+		private System.Windows.Forms.Label deviceLabel;
+		private System.Windows.Forms.Label defaultProfileLabel;
+		private System.Windows.Forms.ComboBox deviceCombo;
+		private System.Windows.Forms.ComboBox defaultProfileCombo;
+		private System.Windows.Forms.ComboBox outputFormatFolderCombo;
+		private System.Windows.Forms.Label outputFormatFolderLabel;
+		private System.Windows.Forms.Button deviceSaveButton;
 		private System.Windows.Forms.Timer refreshTimer;
 		private System.Windows.Forms.TabPage browserTab;
 		private System.Windows.Forms.NotifyIcon trayIcon;
@@ -69,9 +69,9 @@ namespace Zalnetra
 		private System.Windows.Forms.ToolStrip mainToolbar;
 		private System.Windows.Forms.ToolStripButton homeButton;
 		private System.Windows.Forms.ToolStripButton convertToolButton;
-		private System.Windows.Forms.ToolStripButton presetsToolButton;
-		private System.Windows.Forms.GroupBox supportGroup;
-		private System.Windows.Forms.Label supportLabel;
+		private System.Windows.Forms.ToolStripButton settingsToolButton;
+		private System.Windows.Forms.GroupBox versionGroup;
+		private System.Windows.Forms.Label versionLabel;
 		private System.Windows.Forms.GroupBox linksGroup;
 		private System.Windows.Forms.LinkLabel donateLink;
 		private System.Windows.Forms.Label linksLabel;
@@ -86,40 +86,40 @@ namespace Zalnetra
 		private System.Windows.Forms.Label wizardLabel;
 		private System.Windows.Forms.TabControl wizardModeTabs;
 		private System.Windows.Forms.TabPage normalPage;
-		private System.Windows.Forms.Button normalStartButton;
+		private System.Windows.Forms.Button normalConvertButton;
 		private System.Windows.Forms.TableLayoutPanel normalLayout;
 		private System.Windows.Forms.TextBox inputFileNameBox;
 		private System.Windows.Forms.Label inputFileNameLabel;
 		private System.Windows.Forms.Label inputPathLabel;
 		private System.Windows.Forms.ToolStripButton helpToolButton;
-		private System.Windows.Forms.GroupBox normalOptionsGroup;
+		private System.Windows.Forms.GroupBox normalOutputGroup;
 		private System.Windows.Forms.Button browseFileButton;
-		private System.Windows.Forms.TableLayoutPanel optionsLayout;
-		private System.Windows.Forms.Label optionsLabel;
-		private System.Windows.Forms.TextBox outputPrefixBox;
-		private System.Windows.Forms.CheckBox normalizeCheck;
+		private System.Windows.Forms.TableLayoutPanel normalOutputLayout;
+		private System.Windows.Forms.Label normalFolderLabel;
+		private System.Windows.Forms.TextBox downloadFolderBox;
+		private System.Windows.Forms.CheckBox keepTempCheck;
 		private System.Windows.Forms.Label volumeLabel;
-		private System.Windows.Forms.CheckBox stereoCheck;
+		private System.Windows.Forms.CheckBox overwriteFilesCheck;
 		private System.Windows.Forms.Button chooseOutputButton;
-		private System.Windows.Forms.TextBox defaultFolderBox;
-		private System.Windows.Forms.Label defaultFolderLabel;
+		private System.Windows.Forms.TextBox audioFolderBox;
+		private System.Windows.Forms.Label audioFolderLabel;
 		private System.Windows.Forms.ToolStripSeparator toolbarSeparator;
-		private System.Windows.Forms.ToolStripButton normalToolButton;
-		private System.Windows.Forms.TabPage extrasPage;
-		private System.Windows.Forms.Button addFilesButton;
-		private System.Windows.Forms.Button addFolderButton;
-		private System.Windows.Forms.Button clearListButton;
-		private System.Windows.Forms.Button startButton;
+		private System.Windows.Forms.ToolStripButton downloaderToolButton;
+		private System.Windows.Forms.TabPage downloadsPage;
+		private System.Windows.Forms.Button openDownloadButton;
+		private System.Windows.Forms.Button openDownloadFolderButton;
+		private System.Windows.Forms.Button removeFinishedButton;
+		private System.Windows.Forms.Button removeDownloadButton;
 		private System.Windows.Forms.Button abortButton;
-		private System.Windows.Forms.ListView batchList;
-		private System.Windows.Forms.ColumnHeader batchNameColumn;
-		private System.Windows.Forms.ColumnHeader batchSizeColumn;
-		private System.Windows.Forms.ColumnHeader batchStatusColumn;
-		private System.Windows.Forms.ColumnHeader batchPathColumn;
-		private System.Windows.Forms.ColumnHeader batchDateColumn;
-		private System.Windows.Forms.ColumnHeader batchTypeColumn;
-		private System.Windows.Forms.ColumnHeader batchDurationColumn;
-		private System.Windows.Forms.GroupBox outputGroup;
+		private System.Windows.Forms.ListView downloadList;
+		private System.Windows.Forms.ColumnHeader downloadFileColumn;
+		private System.Windows.Forms.ColumnHeader downloadAddressColumn;
+		private System.Windows.Forms.ColumnHeader downloadFolderColumn;
+		private System.Windows.Forms.ColumnHeader downloadStatusColumn;
+		private System.Windows.Forms.ColumnHeader downloadProgressColumn;
+		private System.Windows.Forms.ColumnHeader downloadSizeColumn;
+		private System.Windows.Forms.ColumnHeader downloadTypeColumn;
+		private System.Windows.Forms.GroupBox foldersGroup;
 		private System.Windows.Forms.GroupBox helpGroup;
 		private System.Windows.Forms.Button closeHelpButton;
 		private System.Windows.Forms.Label helpLabel;
@@ -127,136 +127,136 @@ namespace Zalnetra
 		private System.Windows.Forms.TextBox baseNameBox;
 		private System.Windows.Forms.Label baseNameLabel;
 		private System.Windows.Forms.Button browseOutputButton;
-		private System.Windows.Forms.TableLayoutPanel advancedLayout;
+		private System.Windows.Forms.TableLayoutPanel timesLayout;
 		private System.Windows.Forms.TableLayoutPanel audioLayout;
-		private System.Windows.Forms.Label audioLabel;
+		private System.Windows.Forms.Label stepThreeLabel;
 		private System.Windows.Forms.TableLayoutPanel videoLayout;
 		private System.Windows.Forms.TableLayoutPanel detailsLayout;
-		private System.Windows.Forms.TableLayoutPanel trimLayout;
-		private System.Windows.Forms.Label trimStartLabel;
-		private System.Windows.Forms.Label trimEndLabel;
-		private System.Windows.Forms.Label frameRateLabel;
-		private System.Windows.Forms.Label resolutionLabel;
-		private System.Windows.Forms.Label aspectLabel;
-		private System.Windows.Forms.Label cropLabel;
-		private System.Windows.Forms.Label rotationLabel;
+		private System.Windows.Forms.TableLayoutPanel frameLayout;
+		private System.Windows.Forms.Label positionLabel;
+		private System.Windows.Forms.Label elapsedLabel;
+		private System.Windows.Forms.Label remainingLabel;
+		private System.Windows.Forms.Label bitrateLabel;
+		private System.Windows.Forms.Label frameCaption;
+		private System.Windows.Forms.Label frameLabel;
+		private System.Windows.Forms.Label sizeLabel;
 		private System.Windows.Forms.TableLayoutPanel effectsLayout;
-		private System.Windows.Forms.CheckBox advancedCheck;
-		private System.Windows.Forms.Panel videoPanel;
-		private System.Windows.Forms.Panel audioPanel;
+		private System.Windows.Forms.CheckBox detailsCheck;
+		private System.Windows.Forms.Panel stepOnePanel;
+		private System.Windows.Forms.Panel stepThreePanel;
 		private System.Windows.Forms.Label stepOneLabel;
 		private System.Windows.Forms.Label stepTwoLabel;
 		private System.Windows.Forms.Panel finalPanel;
 		private System.Windows.Forms.Label finalLabel;
-		private System.Windows.Forms.TabPage settingsPage;
-		private System.Windows.Forms.GroupBox settingsGroup;
-		private System.Windows.Forms.Button settingsApplyButton;
-		private System.Windows.Forms.TableLayoutPanel settingsLayout;
-		private System.Windows.Forms.TextBox settingsPathBox;
-		private System.Windows.Forms.TextBox settingsNameBox;
-		private System.Windows.Forms.Label settingsPathLabel;
-		private System.Windows.Forms.Label settingsNameLabel;
-		private System.Windows.Forms.CheckBox settingsCheck;
+		private System.Windows.Forms.TabPage settingsOptionsPage;
+		private System.Windows.Forms.GroupBox lengthGroup;
+		private System.Windows.Forms.Button lengthSaveButton;
+		private System.Windows.Forms.TableLayoutPanel lengthLayout;
+		private System.Windows.Forms.TextBox lengthStartBox;
+		private System.Windows.Forms.TextBox lengthBox;
+		private System.Windows.Forms.Label lengthStartLabel;
+		private System.Windows.Forms.Label lengthLabel;
+		private System.Windows.Forms.CheckBox limitLengthCheck;
 		private System.Windows.Forms.GroupBox profilesGroup;
-		private System.Windows.Forms.Button profileSaveButton;
-		private System.Windows.Forms.Button profileLoadButton;
+		private System.Windows.Forms.Button profileAddButton;
+		private System.Windows.Forms.Button profileEditButton;
 		private System.Windows.Forms.Button profileDeleteButton;
 		private System.Windows.Forms.TableLayoutPanel profileLayout;
-		private System.Windows.Forms.Label profileLabel;
+		private System.Windows.Forms.Label profileDeviceLabel;
 		private System.Windows.Forms.Label profileNameLabel;
+		private System.Windows.Forms.ComboBox profileDeviceCombo;
 		private System.Windows.Forms.ComboBox profileCombo;
-		private System.Windows.Forms.ComboBox qualityCombo;
-		private System.Windows.Forms.Button profileApplyButton;
-		private System.Windows.Forms.TabPage powerTab;
+		private System.Windows.Forms.Button profileSaveButton;
+		private System.Windows.Forms.TabPage powerPage;
 		private System.Windows.Forms.TableLayoutPanel powerLayout;
-		private System.Windows.Forms.Label powerLabel;
-		private System.Windows.Forms.Label powerOptionLabel;
-		private System.Windows.Forms.ComboBox powerVideoCombo;
-		private System.Windows.Forms.ComboBox powerAudioCombo;
+		private System.Windows.Forms.Label powerDeviceLabel;
+		private System.Windows.Forms.Label powerProfileLabel;
+		private System.Windows.Forms.ComboBox powerDeviceCombo;
+		private System.Windows.Forms.ComboBox powerProfileCombo;
 		private System.Windows.Forms.Panel stepTwoPanel;
 		private System.Windows.Forms.TableLayoutPanel powerButtonsLayout;
-		private System.Windows.Forms.Label powerStatusLabel;
-		private System.Windows.Forms.Label powerPathLabel;
+		private System.Windows.Forms.Label powerOutputLabel;
+		private System.Windows.Forms.Label powerFileLabel;
 		private System.Windows.Forms.Button powerBrowseButton;
 		private System.Windows.Forms.TextBox outputPathBox;
-		private System.Windows.Forms.Button powerStartButton;
+		private System.Windows.Forms.Button powerConvertButton;
 		private System.Windows.Forms.TabPage advancedTab;
-		private System.Windows.Forms.GroupBox devicesGroup;
+		private System.Windows.Forms.GroupBox wizardSettingsGroup;
 		private System.Windows.Forms.GroupBox codecsGroup;
 		private System.Windows.Forms.TableLayoutPanel codecsLayout;
-		private System.Windows.Forms.GroupBox threadsGroup;
-		private System.Windows.Forms.CheckBox multiThreadCheck;
-		private System.Windows.Forms.Label threadsLabel;
-		private System.Windows.Forms.ComboBox modeCombo;
+		private System.Windows.Forms.GroupBox downloadsGroup;
+		private System.Windows.Forms.CheckBox artworkCheck;
+		private System.Windows.Forms.Label wizardModeLabel;
+		private System.Windows.Forms.ComboBox wizardModeCombo;
 		private System.Windows.Forms.ToolStrip wizardToolbar;
 		private System.Windows.Forms.ToolStripButton wizardHomeButton;
 		private System.Windows.Forms.ToolStripButton wizardNormalButton;
 		private System.Windows.Forms.ToolStripButton wizardPowerButton;
 		private System.Windows.Forms.ToolStripButton wizardHelpButton;
-		private System.Windows.Forms.Button wizardStartButton;
+		private System.Windows.Forms.Button wizardForwardButton;
 		private System.Windows.Forms.Label wizardStatusLabel;
-		private System.Windows.Forms.ComboBox wizardSourceCombo;
+		private System.Windows.Forms.ComboBox wizardStepsCombo;
 		private System.Windows.Forms.TabPage loadingTab;
 		private System.Windows.Forms.ToolStripLabel statusToolLabel;
 		private System.Windows.Forms.Label loadingLabel;
 		private System.Windows.Forms.Label loadingStatusLabel;
 		private System.Windows.Forms.Label loadingDetailLabel;
-		private System.Windows.Forms.TextBox loadingPathBox;
-		private System.Windows.Forms.TextBox loadingUrlBox;
-		private System.Windows.Forms.TextBox loadingNoteBox;
-		private System.Windows.Forms.Button loadingCancelButton;
-		private System.Windows.Forms.Button loadingRetryButton;
-		private System.Windows.Forms.Button loadingOkButton;
-		private System.Windows.Forms.Button loadingSkipButton;
-		private System.Windows.Forms.Button loadingCloseButton;
+		private System.Windows.Forms.TextBox powerFileBox;
+		private System.Windows.Forms.TextBox powerFolderBox;
+		private System.Windows.Forms.TextBox powerNameBox;
+		private System.Windows.Forms.Button cancelDownloadButton;
+		private System.Windows.Forms.Button powerQueueButton;
+		private System.Windows.Forms.Button powerAddFilesButton;
+		private System.Windows.Forms.Button copyLogButton;
+		private System.Windows.Forms.Button clearLogButton;
 		private System.Windows.Forms.TabPage wizardHelpTab;
 		private System.Windows.Forms.TableLayoutPanel wizardHelpLayout;
 		private System.Windows.Forms.Label helpFormatLabel;
 		private System.Windows.Forms.ComboBox helpFormatCombo;
 		private System.Windows.Forms.Label helpQualityLabel;
 		private System.Windows.Forms.ComboBox helpQualityCombo;
-		private System.Windows.Forms.ToolStripButton wizardExtraButton;
-		private System.Windows.Forms.Button wizardOpenButton;
-		private System.Windows.Forms.GroupBox codecGroup;
-		private System.Windows.Forms.Button codecApplyButton;
-		private System.Windows.Forms.Label codecLabel;
+		private System.Windows.Forms.ToolStripButton wizardRefreshButton;
+		private System.Windows.Forms.Button wizardBackButton;
+		private System.Windows.Forms.GroupBox outputFolderGroup;
+		private System.Windows.Forms.Button outputFolderSaveButton;
+		private System.Windows.Forms.Label outputFolderLabel;
 		private System.Windows.Forms.TextBox outputFolderBox;
-		private System.Windows.Forms.TableLayoutPanel codecLayout;
-		private System.Windows.Forms.Label codecNameLabel;
-		private System.Windows.Forms.ComboBox codecCombo;
-		private System.Windows.Forms.TabPage batchTab;
-		private System.Windows.Forms.Button batchAddButton;
-		private System.Windows.Forms.Button batchRemoveButton;
-		private System.Windows.Forms.Button batchClearButton;
-		private System.Windows.Forms.Button batchStartButton;
-		private System.Windows.Forms.Button batchStopButton;
-		private System.Windows.Forms.ListView queueList;
-		private System.Windows.Forms.Button batchOpenButton;
-		private System.Windows.Forms.ListView resultList;
-		private System.Windows.Forms.ColumnHeader resultNameColumn;
-		private System.Windows.Forms.ColumnHeader resultSizeColumn;
-		private System.Windows.Forms.ColumnHeader resultStatusColumn;
-		private System.Windows.Forms.ColumnHeader resultPathColumn;
-		private System.Windows.Forms.ColumnHeader resultDateColumn;
-		private System.Windows.Forms.ColumnHeader resultTypeColumn;
-		private System.Windows.Forms.GroupBox resultGroup;
-		private System.Windows.Forms.Button resultOpenButton;
-		private System.Windows.Forms.TextBox resultNameBox;
-		private System.Windows.Forms.Label resultNameLabel;
-		private System.Windows.Forms.Button resultBrowseButton;
-		private System.Windows.Forms.TextBox sourceFolderBox;
-		private System.Windows.Forms.Button targetBrowseButton;
-		private System.Windows.Forms.Label targetFolderLabel;
-		private System.Windows.Forms.TextBox targetFolderBox;
-		private System.Windows.Forms.ToolStripButton outputToolButton;
-		private System.Windows.Forms.Label sourceFolderLabel;
-		private System.Windows.Forms.Label targetPathLabel;
+		private System.Windows.Forms.TableLayoutPanel commandLayout;
+		private System.Windows.Forms.Label commandLabel;
+		private System.Windows.Forms.ComboBox commandCombo;
+		private System.Windows.Forms.TabPage fileManagerTab;
+		private System.Windows.Forms.Button copyToDeviceButton;
+		private System.Windows.Forms.Button deleteFilesButton;
+		private System.Windows.Forms.Button copyToPcButton;
+		private System.Windows.Forms.Button moveToDeviceButton;
+		private System.Windows.Forms.Button moveToPcButton;
+		private System.Windows.Forms.ListView deviceList;
+		private System.Windows.Forms.Button openFileButton;
+		private System.Windows.Forms.ListView pcList;
+		private System.Windows.Forms.ColumnHeader pcNameColumn;
+		private System.Windows.Forms.ColumnHeader pcInfoColumn;
+		private System.Windows.Forms.ColumnHeader pcStatusColumn;
+		private System.Windows.Forms.ColumnHeader pcPathColumn;
+		private System.Windows.Forms.ColumnHeader pcDateColumn;
+		private System.Windows.Forms.ColumnHeader pcTypeColumn;
+		private System.Windows.Forms.GroupBox fileManagerGroup;
+		private System.Windows.Forms.Button renameButton;
+		private System.Windows.Forms.TextBox renameBox;
+		private System.Windows.Forms.Label renameLabel;
+		private System.Windows.Forms.Button pcFolderButton;
+		private System.Windows.Forms.TextBox pcFolderBox;
+		private System.Windows.Forms.Button deviceFolderButton;
+		private System.Windows.Forms.Label deviceFolderLabel;
+		private System.Windows.Forms.TextBox deviceFolderBox;
+		private System.Windows.Forms.ToolStripButton fileManagerToolButton;
+		private System.Windows.Forms.Label selectedIndexLabel;
+		private System.Windows.Forms.Label selectedSideLabel;
 		private System.Windows.Forms.TextBox resultPathBox;
 		private System.Windows.Forms.GroupBox trayGroup;
 		private System.Windows.Forms.CheckBox minimizeToTrayCheck;
 		private GeckoWebBrowser mainBrowser;
 		private GeckoWebBrowser wizardBrowser;
-		private GeckoWebBrowser helpBrowser;
+		private GeckoWebBrowser loadingBrowser;
 		
 		/// <summary>
 		/// Builds the form, wires the browser title events and hands the startup argument to the
@@ -291,7 +291,7 @@ namespace Zalnetra
 
 			converter.LoadDevice (startupArg);
 
-			isReady = false;
+			isEditorOpen = false;
 
 			LoadSettings ();
 		}
@@ -309,7 +309,7 @@ namespace Zalnetra
 		{
 			this.mainBrowser.DocumentTitleChanged += new System.EventHandler(this.OnMainTitleChanged);
 			this.wizardBrowser.DocumentTitleChanged += new System.EventHandler(this.OnWizardTitleChanged);
-			this.helpBrowser.DocumentTitleChanged += new System.EventHandler(this.HandleBrowserTitle);
+			this.loadingBrowser.DocumentTitleChanged += new System.EventHandler(this.OnLoadingTitleChanged);
 			this.mainBrowser.Navigating += this.OnMainNavigating;
 		}
 
@@ -370,32 +370,32 @@ namespace Zalnetra
 		}
 
 		/// <summary>
-		/// Copies the default input and output folders into the batch fields. The converter is only
+		/// Copies the audio and device folders into the file manager's fields. The converter is only
 		/// told about a folder when its text is non-empty.
 		/// </summary>
-		void ShowBatchTab (object sender, System.EventArgs e)
+		void ShowFileManagerTab (object sender, System.EventArgs e)
 		{
-			mainTabs.SelectedTab = batchTab;
+			mainTabs.SelectedTab = fileManagerTab;
 			ClearToolbarChecks ();
-			outputToolButton.Checked = true;
+			fileManagerToolButton.Checked = true;
 			
-			sourceFolderBox.Text = defaultFolderBox.Text;
-			if (sourceFolderBox.Text != "") {
-				converter.LoadSourceFolder (sourceFolderBox.Text);
+			pcFolderBox.Text = audioFolderBox.Text;
+			if (pcFolderBox.Text != "") {
+				converter.LoadSourceFolder (pcFolderBox.Text);
 			}
 			
-			targetFolderBox.Text = outputFolderBox.Text;
-			if (targetFolderBox.Text != "") {
-				converter.LoadTargetFolder (targetFolderBox.Text);
+			deviceFolderBox.Text = outputFolderBox.Text;
+			if (deviceFolderBox.Text != "") {
+				converter.LoadTargetFolder (deviceFolderBox.Text);
 			}
 			
 		}
 
-		void ShowPresetsTab (object sender, System.EventArgs e)
+		void ShowSettingsTab (object sender, System.EventArgs e)
 		{
 			mainTabs.SelectedTab = settingsTab;
 			ClearToolbarChecks ();
-			presetsToolButton.Checked = true;
+			settingsToolButton.Checked = true;
 		}
 		
 		/// <summary>
@@ -424,8 +424,8 @@ namespace Zalnetra
 		{
 			homeButton.Checked = false;
 			convertToolButton.Checked = false;
-			outputToolButton.Checked = false;
-			presetsToolButton.Checked = false;
+			fileManagerToolButton.Checked = false;
+			settingsToolButton.Checked = false;
 			helpToolButton.Checked = false;
 		}
 
@@ -453,7 +453,7 @@ namespace Zalnetra
 			if (mainBrowser.DocumentTitle == "Go:ConvertAudioFile")
 			{
 				mainTabs.SelectedTab = convertPage;
-				browserTabs.SelectedTab = wizardPage;
+				convertTabs.SelectedTab = wizardPage;
 				ClearToolbarChecks ();
 				convertToolButton.Checked = true;
 			}
@@ -567,36 +567,36 @@ namespace Zalnetra
 		}
 		
 		/// <summary>
-		/// The pairs keep the queue group's bottom edge fixed at 643. With the options shown: 169 +
+		/// The pairs keep the queue group's bottom edge fixed at 643. With the details shown: 169 +
 		/// 12 = 181, and 181 + 462 = 643. With them hidden: 117 + 12 = 129, and 129 + 514 = 643.
 		/// Change the heights as a pair.
 		/// </summary>
-		void ToggleAdvancedOptions (object sender, EventArgs e)
+		void ToggleDetails (object sender, EventArgs e)
 		{
-			if (advancedCheck.Checked)
+			if (detailsCheck.Checked)
 			{
-				inputGroup.Size = new Size (inputGroup.Size.Width, 169);
+				conversionGroup.Size = new Size (conversionGroup.Size.Width, 169);
 				queueGroup.Location = new Point (queueGroup.Location.X, 181);
-				// Uses the input group's width so both groups stay the same width.
-				queueGroup.Size = new Size (inputGroup.Size.Width, 462);
-				advancedLayout.Visible = true;
+				// Uses the conversion group's width so both groups stay the same width.
+				queueGroup.Size = new Size (conversionGroup.Size.Width, 462);
+				timesLayout.Visible = true;
 				detailsLayout.Visible = true;
-				trimLayout.Visible = true;
+				frameLayout.Visible = true;
 			}
 			else
 			{
-				inputGroup.Size = new Size (inputGroup.Size.Width, 117);
+				conversionGroup.Size = new Size (conversionGroup.Size.Width, 117);
 				queueGroup.Location = new Point (queueGroup.Location.X, 129);
-				queueGroup.Size = new Size (inputGroup.Size.Width, 514);
-				advancedLayout.Visible = false;
+				queueGroup.Size = new Size (conversionGroup.Size.Width, 514);
+				timesLayout.Visible = false;
 				detailsLayout.Visible = false;
-				trimLayout.Visible = false;
+				frameLayout.Visible = false;
 			}
 		}
 		
-		void FormatChanged (object sender, EventArgs e)
+		void OutputChanged (object sender, EventArgs e)
 		{
-			converter.SetConversionOutput(formatCombo.Text);
+			converter.SetConversionOutput(outputCombo.Text);
 		}
 
 		
@@ -605,7 +605,7 @@ namespace Zalnetra
 		/// </summary>
 		void UpdateQueueButtons (object sender, EventArgs e)
 		{
-			if (fileList.SelectedItems.Count == 0)
+			if (queueList.SelectedItems.Count == 0)
 			{
 				removeButton.Enabled = false;
 				moveUpButton.Enabled = false;
@@ -616,7 +616,7 @@ namespace Zalnetra
 			removeButton.Enabled = true;
 			
 			// Moving is only offered for a single selection in a list of two or more items.
-			if (fileList.Items.Count < 2  || fileList.SelectedIndices.Count > 1)
+			if (queueList.Items.Count < 2  || queueList.SelectedIndices.Count > 1)
 			{
 				moveUpButton.Enabled = false;
 				moveDownButton.Enabled = false;
@@ -624,14 +624,14 @@ namespace Zalnetra
 			}
 			
 			// The first item cannot move up, and the last item (below) cannot move down.
-			if (fileList.SelectedIndices[0] == 0)
+			if (queueList.SelectedIndices[0] == 0)
 			{
 				moveUpButton.Enabled = false;
 				moveDownButton.Enabled = true;
 				return;
 			}
 			
-			if (fileList.SelectedIndices[0] == fileList.Items.Count - 1)
+			if (queueList.SelectedIndices[0] == queueList.Items.Count - 1)
 			{
 				moveUpButton.Enabled = true;
 				moveDownButton.Enabled = false;
@@ -650,13 +650,13 @@ namespace Zalnetra
 		/// </summary>
 		void MoveItemUp (object sender, EventArgs e)
 		{
-			int index = fileList.SelectedIndices[0];
+			int index = queueList.SelectedIndices[0];
 			
-			ListViewItem item = fileList.Items [index];
+			ListViewItem item = queueList.Items [index];
 			
-			fileList.Items.RemoveAt (index);
+			queueList.Items.RemoveAt (index);
 			
-			fileList.Items.Insert (index - 1, item);
+			queueList.Items.Insert (index - 1, item);
 			
 			converter.MoveEntryUp(index);
 		}
@@ -668,13 +668,13 @@ namespace Zalnetra
 		/// </summary>
 		void MoveItemDown (object sender, EventArgs e)
 		{
-			int index = fileList.SelectedIndices[0];
+			int index = queueList.SelectedIndices[0];
 			
-			ListViewItem item = fileList.Items [index];
+			ListViewItem item = queueList.Items [index];
 			
-			fileList.Items.RemoveAt (index);
+			queueList.Items.RemoveAt (index);
 			
-			fileList.Items.Insert (index + 1, item);
+			queueList.Items.Insert (index + 1, item);
 			
 			converter.MoveEntryDown(index);
 		}
@@ -686,10 +686,10 @@ namespace Zalnetra
 		/// </summary>
 		void RemoveSelectedItems (object sender, EventArgs e)
 		{
-			while (fileList.SelectedItems.Count > 0) {
-				converter.RemoveEntry(fileList.SelectedIndices [fileList.SelectedItems.Count - 1]);
+			while (queueList.SelectedItems.Count > 0) {
+				converter.RemoveEntry(queueList.SelectedIndices [queueList.SelectedItems.Count - 1]);
 				
-				fileList.Items.Remove(fileList.SelectedItems [fileList.SelectedItems.Count - 1]);
+				queueList.Items.Remove(queueList.SelectedItems [queueList.SelectedItems.Count - 1]);
 			}
 			
 			UpdateQueueButtons (sender, e);
@@ -702,19 +702,19 @@ namespace Zalnetra
 		/// </summary>
 		void NavigateWizardMode(object sender, System.EventArgs e)
 		{
-			if (browserTabs.SelectedTab == wizardPage)
+			if (convertTabs.SelectedTab == wizardPage)
 			{
-				if ((modeCombo.Text == "Normal") || (modeCombo.Text == "Power")) {
+				if ((wizardModeCombo.Text == "Normal") || (wizardModeCombo.Text == "Power")) {
 					if ((wizardBrowser.Visible == false) || (wizardBrowser.Url.ToString() == "about:blank")) {
-						wizardBrowser.Navigate("http://www.converterhome.example/software/audioconverter2/" + GetVersion() + "/videowizard/" + modeCombo.Text.ToLower() + "/1.php" + GetQueryString());
+						wizardBrowser.Navigate("http://www.converterhome.example/software/audioconverter2/" + GetVersion() + "/videowizard/" + wizardModeCombo.Text.ToLower() + "/1.php" + GetQueryString());
 					}
 					
-					if (modeCombo.Text == "Normal") {
+					if (wizardModeCombo.Text == "Normal") {
 						wizardModeTabs.SelectedTab = normalPage;
 					}
 					
-					if (modeCombo.Text == "Power") {
-						wizardModeTabs.SelectedTab = powerTab;
+					if (wizardModeCombo.Text == "Power") {
+						wizardModeTabs.SelectedTab = powerPage;
 					}
 				} else {
 					if ((wizardBrowser.Visible == false) || (wizardBrowser.Url.ToString() == "about:blank")) {
@@ -733,7 +733,7 @@ namespace Zalnetra
 				wizardBrowser.Navigate("http://www.converterhome.example/software/audioconverter2/" + GetVersion() + "/videowizard/power/1.php" + GetQueryString());
 			}
 			
-			wizardModeTabs.SelectedTab = powerTab;
+			wizardModeTabs.SelectedTab = powerPage;
 		}
 		
 		/// <summary>
@@ -752,32 +752,32 @@ namespace Zalnetra
 			if (wizardBrowser.DocumentTitle == "VideoWizard - Normal - 1") {
 				wizardBrowser.Visible = true;
 				wizardBrowser.Dock = DockStyle.Fill;
-				videoPanel.Visible = true;
-				videoPanel.BackColor = Color.AliceBlue;
+				stepOnePanel.Visible = true;
+				stepOnePanel.BackColor = Color.AliceBlue;
 				ResetTabSelections();
 				wizardModeTabs.SelectedTab = normalPage;
 			}
 			
 			if (wizardBrowser.DocumentTitle == "VideoWizard - Normal - 1R") {
 				ResetUiForMode("normal");
-				videoPanel.Visible = true;
-				videoPanel.BackColor = Color.AliceBlue;
+				stepOnePanel.Visible = true;
+				stepOnePanel.BackColor = Color.AliceBlue;
 			}
 			
 			if (wizardBrowser.DocumentTitle == "VideoWizard - Normal - 2") {
-				videoPanel.BackColor = Color.Transparent;
+				stepOnePanel.BackColor = Color.Transparent;
 				stepTwoPanel.BackColor = Color.AliceBlue;
 				stepTwoPanel.Visible = true;
 			}
 			
 			if (wizardBrowser.DocumentTitle == "VideoWizard - Normal - 3") {
 				stepTwoPanel.BackColor = Color.Transparent;
-				audioPanel.BackColor = Color.AliceBlue;
-				audioPanel.Visible = true;
+				stepThreePanel.BackColor = Color.AliceBlue;
+				stepThreePanel.Visible = true;
 			}
 			
 			if (wizardBrowser.DocumentTitle == "VideoWizard - Normal - 4") {
-				audioPanel.BackColor = Color.Transparent;
+				stepThreePanel.BackColor = Color.Transparent;
 			}
 			
 			// The last step reads the chosen audio format and quality from the "af" and "aq" query
@@ -785,7 +785,7 @@ namespace Zalnetra
 			if (wizardBrowser.DocumentTitle == "VideoWizard - Normal - 5") {
 				finalPanel.BackColor = Color.AliceBlue;
 				finalPanel.Visible = true;
-				wizardExtraButton.Visible=false;
+				wizardRefreshButton.Visible=false;
 				string paramString = wizardBrowser.Url.ToString();
 				string[] paramParts = paramString.Split(new Char [] {'?'});
 				string paramStr = paramParts[1];
@@ -809,7 +809,7 @@ namespace Zalnetra
 			if (wizardBrowser.DocumentTitle == "VideoWizard - Power - 1") {
 				wizardBrowser.Visible = true;
 				wizardBrowser.Dock = DockStyle.Fill;
-				wizardModeTabs.SelectedTab = powerTab;
+				wizardModeTabs.SelectedTab = powerPage;
 			}
 			
 			if (wizardBrowser.DocumentTitle == "VideoWizard - Power - 1R") {
@@ -838,12 +838,12 @@ namespace Zalnetra
 		}
 		
 		/// <summary>
-		/// Hides the extra button on every mode change. Only the normal and power tabs reset and
+		/// Hides the refresh button on every mode change. Only the normal and power tabs reset and
 		/// navigate. The help tab does neither.
 		/// </summary>
 		void OnWizardModeChanged (object sender, EventArgs e)
 		{
-			wizardExtraButton.Visible=false;
+			wizardRefreshButton.Visible=false;
 			
 			if (wizardModeTabs.SelectedTab == normalPage)
 			{
@@ -851,7 +851,7 @@ namespace Zalnetra
 			}
 			
 			
-			if (wizardModeTabs.SelectedTab == powerTab)
+			if (wizardModeTabs.SelectedTab == powerPage)
 			{
 				ResetAndNavigate("power");
 			}
@@ -859,7 +859,7 @@ namespace Zalnetra
 		
 		/// <summary>
 		/// Single file only. Choosing a file fills the name and path fields, sets the output folder
-		/// to the default folder and selects the file in the converter. Cancelling changes nothing.
+		/// to the audio folder and shows the file's information in the wizard. Cancelling changes nothing.
 		/// </summary>
 		void BrowseInputFile (object sender, EventArgs e)
 		{
@@ -886,7 +886,7 @@ namespace Zalnetra
 			if (inputDialog.ShowDialog() == DialogResult.OK) {
 				inputPathLabel.Text = inputDialog.FileName;
 				inputFileNameBox.Text = Path.GetFileName(inputDialog.FileName);
-				outputPathBox.Text = defaultFolderBox.Text;
+				outputPathBox.Text = audioFolderBox.Text;
 				baseNameBox.Text = Path.GetFileNameWithoutExtension(inputDialog.FileName);
 				converter.ShowVideoInfo(inputDialog.FileName);
 			}
@@ -895,7 +895,7 @@ namespace Zalnetra
 		/// <summary>
 		/// Replaces the output path with its cleaned form each time this handler runs.
 		/// </summary>
-		void SanitizeOutputName (object sender, EventArgs e)
+		void NormalizeWizardFolder (object sender, EventArgs e)
 		{
 			outputPathBox.Text = CleanPath(outputPathBox.Text);
 		}

@@ -14,9 +14,9 @@ namespace Zalnetra.Tests
 			MainForm form = new MainForm(new string[0]);
 			form.Show();
 			GeckoWebBrowser main = Field<GeckoWebBrowser>(form, "mainBrowser");
-			GeckoWebBrowser help = Field<GeckoWebBrowser>(form, "helpBrowser");
+			GeckoWebBrowser help = Field<GeckoWebBrowser>(form, "loadingBrowser");
 			TabControl tabs = Field<TabControl>(form, "mainTabs");
-			TabControl convertTabs = Field<TabControl>(form, "browserTabs");
+			TabControl convertTabs = Field<TabControl>(form, "convertTabs");
 			string site = "http://www.converterhome.example/software/audioconverter2/" + form.GetVersion();
 			string page = "/index.php?version=" + form.GetVersion();
 			Assert.Equal(site + "/start" + page, main.Url.ToString());
@@ -40,7 +40,7 @@ namespace Zalnetra.Tests
 			help.DocumentTitle = "Close:ConvertProgress";
 			Assert.True(Field<ToolStripButton>(form, "homeButton").Available);
 			Assert.Same(Field<TabPage>(form, "convertPage"), tabs.SelectedTab);
-			Assert.Same(Field<TabPage>(form, "optionsPage"), convertTabs.SelectedTab);
+			Assert.Same(Field<TabPage>(form, "progressPage"), convertTabs.SelectedTab);
 			Assert.Equal("about:blank", help.Url.ToString());
 
 			main.DocumentTitle = "Redirect:about:blank";
@@ -66,8 +66,8 @@ namespace Zalnetra.Tests
 		public void EachToolbarButtonShowsItsTabWithOnlyItsToggleChecked()
 		{
 			MainForm form = new MainForm(new string[0]);
-			string[] buttons = { "homeButton", "convertToolButton", "outputToolButton", "presetsToolButton", "helpToolButton" };
-			string[] pages = { "browserTab", "convertPage", "batchTab", "settingsTab", "browserTab" };
+			string[] buttons = { "homeButton", "convertToolButton", "fileManagerToolButton", "settingsToolButton", "helpToolButton" };
+			string[] pages = { "browserTab", "convertPage", "fileManagerTab", "settingsTab", "browserTab" };
 			for (int i = 0; i < buttons.Length; i++)
 			{
 				Field<ToolStripButton>(form, buttons[i]).PerformClick();

@@ -69,7 +69,7 @@ namespace Zalnetra.Tests
 
 			Assert.Equal("mp3,44100,2,128000", Probe(Home + "/EvteNor/Audio/tone.mp3"));
 			Assert.Contains("Duration: 00:00:01.00", Log());
-			Assert.Equal("No Active Conversion", Field<Label>(form, "inputNameLabel").Text);
+			Assert.Equal("No Active Conversion", Field<Label>(form, "statusLabel").Text);
 			form.Dispose();
 		}
 
@@ -98,7 +98,7 @@ namespace Zalnetra.Tests
 		{
 			Open();
 			converter.AbortConversion();
-			ListView rows = Field<ListView>(form, "fileList");
+			ListView rows = Field<ListView>(form, "queueList");
 			// Mono keeps a selection only in a list that has its window.
 			Assert.NotEqual(IntPtr.Zero, rows.Handle);
 			foreach (string name in new string[] { "a.wav", "b.wav", "c.wav" })
@@ -144,7 +144,7 @@ namespace Zalnetra.Tests
 
 			Assert.Contains("Conversion failed: " + Home + "/EvteNor/in/missing.wav", Log());
 			Assert.True(File.Exists(Home + "/EvteNor/Audio/next.mp3"));
-			Assert.Empty(Field<ListView>(form, "fileList").Items);
+			Assert.Empty(Field<ListView>(form, "queueList").Items);
 			form.Dispose();
 		}
 

@@ -69,7 +69,7 @@ namespace Zalnetra.Tests
 		MainForm Open(string file, out ListView rows)
 		{
 			MainForm form = new MainForm(new string[0]);
-			rows = Field<ListView>(form, "batchList");
+			rows = Field<ListView>(form, "downloadList");
 			Field<GeckoWebBrowser>(form, "mainBrowser").Navigate(root + file);
 			return form;
 		}

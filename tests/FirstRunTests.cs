@@ -26,7 +26,7 @@ namespace Zalnetra.Tests
 			Assert.False(form.Enabled);
 			FileQueue queue = Field<FileQueue>(Field<ConversionController>(form, "converter"), "mainScheduler");
 			ListBox devices = Field<ListBox>(queue, "devices");
-			Assert.Equal(Field<ComboBox>(form, "presetCombo").Items.Cast<object>(), devices.Items.Cast<object>());
+			Assert.Equal(Field<ComboBox>(form, "deviceCombo").Items.Cast<object>(), devices.Items.Cast<object>());
 
 			Click(queue, "Confirm");
 			Assert.True(queue.Visible);
@@ -34,14 +34,14 @@ namespace Zalnetra.Tests
 			Click(queue, "Confirm");
 			Assert.False(queue.Visible);
 			Assert.True(form.Enabled);
-			Assert.Equal("PSP (PlayStation Portable)", Field<ComboBox>(form, "presetCombo").Text);
+			Assert.Equal("PSP (PlayStation Portable)", Field<ComboBox>(form, "deviceCombo").Text);
 			Assert.Equal("PSP", ((DeviceSettings)DeviceList.loadDeviceList(UserSettings, "Settings\\Device.xml")[""]).GetDevice());
 			form.Dispose();
 
 			MainForm again = new MainForm(new string[0]);
 			again.Show();
 			Assert.True(again.Enabled);
-			foreach (string combo in new[] { "presetCombo", "powerVideoCombo", "profileCombo" })
+			foreach (string combo in new[] { "deviceCombo", "powerDeviceCombo", "profileDeviceCombo" })
 				Assert.Equal("PSP (PlayStation Portable)", Field<ComboBox>(again, combo).Text);
 			again.Dispose();
 		}

@@ -18,9 +18,9 @@ namespace Zalnetra.Tests
 				File.WriteAllText(pc + "/" + name, name);
 			MainForm form = new MainForm(new string[0]);
 			ConversionController converter = Field<ConversionController>(form, "converter");
-			ListView pcList = Field<ListView>(form, "resultList"), deviceList = Field<ListView>(form, "queueList");
-			Field<TextBox>(form, "sourceFolderBox").Text = pc;
-			Field<TextBox>(form, "targetFolderBox").Text = device;
+			ListView pcList = Field<ListView>(form, "pcList"), deviceList = Field<ListView>(form, "deviceList");
+			Field<TextBox>(form, "pcFolderBox").Text = pc;
+			Field<TextBox>(form, "deviceFolderBox").Text = device;
 
 			Click(form, "SubmitSourcePath");
 			Click(form, "SubmitTargetPath");
@@ -28,8 +28,8 @@ namespace Zalnetra.Tests
 
 			converter.RenameSourceFile(pc, 1, "bee");
 			Assert.True(File.Exists(pc + "/bee.m4a"));
-			converter.CopyToDeviceSilently(pc, device, new[] { 0 });
-			converter.CopyToDevice(pc, device, new[] { 2 });
+			converter.CopyToDevice(pc, device, new[] { 0 });
+			converter.MoveToDevice(pc, device, new[] { 2 });
 			Assert.Equal(new[] { "a", "bee" }, pcList.Items.Cast<ListViewItem>().Select(i => i.Text));
 			Assert.Equal(new[] { "a", "c" }, deviceList.Items.Cast<ListViewItem>().Select(i => i.Text));
 			Assert.False(File.Exists(pc + "/c.wav"));
@@ -58,8 +58,8 @@ namespace Zalnetra.Tests
 			ConversionController converter = Field<ConversionController>(form, "converter");
 			converter.LoadSourceFolder(pc);
 
-			converter.CopyToDeviceSilently(pc, Home + "/missing", new[] { 0 });
 			converter.CopyToDevice(pc, Home + "/missing", new[] { 0 });
+			converter.MoveToDevice(pc, Home + "/missing", new[] { 0 });
 			Assert.True(File.Exists(pc + "/a.mp3"));
 			Assert.False(Directory.Exists(Home + "/missing"));
 			form.Dispose();

@@ -15,13 +15,13 @@ namespace Zalnetra.Tests
 		MainForm Start(string device)
 		{
 			MainForm form = new MainForm(new string[0]);
-			Field<ComboBox>(form, "profileCombo").SelectedItem = device;
+			Field<ComboBox>(form, "profileDeviceCombo").SelectedItem = device;
 			return form;
 		}
 
 		static LibraryStore Open(MainForm form, string handler, string profile)
 		{
-			Field<ComboBox>(form, "qualityCombo").SelectedItem = profile;
+			Field<ComboBox>(form, "profileCombo").SelectedItem = profile;
 			Click(form, handler);
 			return Field<LibraryStore>(Field<ConversionController>(form, "converter"), "mainLibrary");
 		}
@@ -50,20 +50,20 @@ namespace Zalnetra.Tests
 			MainForm form = Start(Psp);
 			Save(Open(form, "AddProfile", "VideoWizard"), "Test1", "AAC-LC", "128");
 			Assert.Equal(128, ((AudioConversion)File("PSP")["Test1"]).GetQuality());
-			Assert.Contains("Test1", Field<ComboBox>(form, "qualityCombo").Items.Cast<object>());
+			Assert.Contains("Test1", Field<ComboBox>(form, "profileCombo").Items.Cast<object>());
 			Assert.True(form.Enabled);
 
 			LibraryStore editor = Open(form, "EditProfile", "Test1");
 			Assert.Equal("128", Text(editor, "bitrateList"));
 			Save(editor, "Test2", "AAC-LC", "192");
 			Assert.True(editor.IsDisposed);
-			Assert.Equal("Test2", Field<ComboBox>(form, "qualityCombo").SelectedItem);
+			Assert.Equal("Test2", Field<ComboBox>(form, "profileCombo").SelectedItem);
 			Assert.Equal(192, ((AudioConversion)File("PSP")["Test2"]).GetQuality());
 			Assert.False(File("PSP").ContainsKey("Test1"));
 			form.Dispose();
 
 			form = Start(Psp);
-			Assert.Contains("Test2", Field<ComboBox>(form, "qualityCombo").Items.Cast<object>());
+			Assert.Contains("Test2", Field<ComboBox>(form, "profileCombo").Items.Cast<object>());
 			Field<ConversionController>(form, "converter").RemoveProfile(Psp, "Test2");
 			Assert.False(File("PSP").ContainsKey("Test2"));
 			form.Dispose();

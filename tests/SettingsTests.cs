@@ -14,25 +14,25 @@ namespace Zalnetra.Tests
 		public void SavedSettingsShowAfterARestart()
 		{
 			MainForm form = new MainForm(new string[0]);
-			Field<ComboBox>(form, "presetCombo").SelectedItem = "Xbox 360";
-			Field<ComboBox>(form, "channelCombo").SelectedItem = "WMA Standard";
-			Field<TextBox>(form, "defaultFolderBox").Text = Home + "/music";
+			Field<ComboBox>(form, "deviceCombo").SelectedItem = "Xbox 360";
+			Field<ComboBox>(form, "defaultProfileCombo").SelectedItem = "WMA Standard";
+			Field<TextBox>(form, "audioFolderBox").Text = Home + "/music";
 			Field<TextBox>(form, "outputFolderBox").Text = Home + "/player";
-			Field<CheckBox>(form, "settingsCheck").Checked = true;
-			Field<TextBox>(form, "settingsNameBox").Text = "30";
-			Field<CheckBox>(form, "stereoCheck").Checked = true;
-			Field<ComboBox>(form, "modeCombo").SelectedItem = "Power";
+			Field<CheckBox>(form, "limitLengthCheck").Checked = true;
+			Field<TextBox>(form, "lengthBox").Text = "30";
+			Field<CheckBox>(form, "overwriteFilesCheck").Checked = true;
+			Field<ComboBox>(form, "wizardModeCombo").SelectedItem = "Power";
 			Click(form, "SaveSettings");
 			form.Dispose();
 
 			form = new MainForm(new string[0]);
-			Assert.Equal("Xbox 360", Field<ComboBox>(form, "presetCombo").Text);
-			Assert.Equal("WMA Standard", Field<ComboBox>(form, "channelCombo").Text);
-			Assert.Equal(Home + "/music", Field<TextBox>(form, "defaultFolderBox").Text);
+			Assert.Equal("Xbox 360", Field<ComboBox>(form, "deviceCombo").Text);
+			Assert.Equal("WMA Standard", Field<ComboBox>(form, "defaultProfileCombo").Text);
+			Assert.Equal(Home + "/music", Field<TextBox>(form, "audioFolderBox").Text);
 			Assert.Equal(Home + "/player", Field<TextBox>(form, "outputFolderBox").Text);
-			Assert.Equal("30", Field<TextBox>(form, "settingsNameBox").Text);
-			Assert.True(Field<CheckBox>(form, "stereoCheck").Checked);
-			Assert.Equal("Power", Field<ComboBox>(form, "modeCombo").Text);
+			Assert.Equal("30", Field<TextBox>(form, "lengthBox").Text);
+			Assert.True(Field<CheckBox>(form, "overwriteFilesCheck").Checked);
+			Assert.Equal("Power", Field<ComboBox>(form, "wizardModeCombo").Text);
 			form.Dispose();
 		}
 
@@ -42,9 +42,9 @@ namespace Zalnetra.Tests
 			MainForm form = new MainForm(new string[0]);
 			AppController app = Field<AppController>(Field<ConversionController>(form, "converter"), "filesManager");
 			Field<Hashtable>(app, "profileHolder").Add("PhoneX|Other", new AudioConversion());
-			ComboBox profiles = Field<ComboBox>(form, "powerAudioCombo");
+			ComboBox profiles = Field<ComboBox>(form, "powerProfileCombo");
 
-			Field<ComboBox>(form, "powerVideoCombo").SelectedItem = "Mobile Phone";
+			Field<ComboBox>(form, "powerDeviceCombo").SelectedItem = "Mobile Phone";
 			Assert.Equal(new[] { "Music", "VideoWizard", "Voice" }, profiles.Items.Cast<string>());
 			form.Dispose();
 		}
@@ -82,9 +82,9 @@ namespace Zalnetra.Tests
 		public void ARefusedLengthChangesNoSetting()
 		{
 			MainForm form = new MainForm(new string[0]);
-			Field<TextBox>(form, "defaultFolderBox").Text = Home + "/music";
-			Field<CheckBox>(form, "settingsCheck").Checked = true;
-			Field<TextBox>(form, "settingsNameBox").Text = "abc";
+			Field<TextBox>(form, "audioFolderBox").Text = Home + "/music";
+			Field<CheckBox>(form, "limitLengthCheck").Checked = true;
+			Field<TextBox>(form, "lengthBox").Text = "abc";
 			Assert.IsType<FormatException>(Assert.ThrowsAny<Exception>(() => Click(form, "SaveSettings")).InnerException);
 			AppController app = Field<AppController>(Field<ConversionController>(form, "converter"), "filesManager");
 			Assert.NotEqual(Home + "/music", app.GetProgramSettings().GetOutputOptions().GetOutputSettings().GetOutputName());
@@ -95,12 +95,12 @@ namespace Zalnetra.Tests
 		public void AnEmptyLengthIsStoredAsZero()
 		{
 			MainForm form = new MainForm(new string[0]);
-			Field<CheckBox>(form, "settingsCheck").Checked = true;
+			Field<CheckBox>(form, "limitLengthCheck").Checked = true;
 			Click(form, "SaveConfiguration");
 			form.Dispose();
 
 			form = new MainForm(new string[0]);
-			Assert.Equal("0", Field<TextBox>(form, "settingsNameBox").Text);
+			Assert.Equal("0", Field<TextBox>(form, "lengthBox").Text);
 			form.Dispose();
 		}
 	}

@@ -13,11 +13,11 @@ namespace Zalnetra.Tests
 		{
 			MainForm form = new MainForm(new string[0]);
 
-			ComboBox devices = Field<ComboBox>(form, "powerVideoCombo");
+			ComboBox devices = Field<ComboBox>(form, "powerDeviceCombo");
 			Assert.Equal(DeviceCatalog.GetDeviceKeys().Length, devices.Items.Count);
-			Assert.Contains("Xbox 360", Field<ComboBox>(form, "presetCombo").Items.Cast<object>());
-			Assert.Equal(Home + "\\EvteNor\\Audio", Field<TextBox>(form, "defaultFolderBox").Text);
-			Assert.Equal(Home + "\\EvteNor\\Downloads", Field<TextBox>(form, "outputPrefixBox").Text);
+			Assert.Contains("Xbox 360", Field<ComboBox>(form, "deviceCombo").Items.Cast<object>());
+			Assert.Equal(Home + "\\EvteNor\\Audio", Field<TextBox>(form, "audioFolderBox").Text);
+			Assert.Equal(Home + "\\EvteNor\\Downloads", Field<TextBox>(form, "downloadFolderBox").Text);
 			form.Dispose();
 		}
 
@@ -38,8 +38,8 @@ namespace Zalnetra.Tests
 				"<ArrayOfDeviceSettings><DeviceSettings><Id>PS3</Id><Name /><Icon /></DeviceSettings></ArrayOfDeviceSettings>");
 			MainForm form = new MainForm(new string[] { "-PS3" });
 
-			Assert.Equal("PS3 (PlayStation 3)", Field<ComboBox>(form, "presetCombo").Text);
-			Assert.Equal("VideoWizard", Field<ComboBox>(form, "channelCombo").Text);
+			Assert.Equal("PS3 (PlayStation 3)", Field<ComboBox>(form, "deviceCombo").Text);
+			Assert.Equal("VideoWizard", Field<ComboBox>(form, "defaultProfileCombo").Text);
 			form.Dispose();
 		}
 	}

@@ -49,7 +49,7 @@ namespace Zalnetra.Tests
 		public void SkippedStepTwoGetsOnlyTheVersionAndLength()
 		{
 			MainForm form = new MainForm(new string[0]);
-			Field<ComboBox>(form, "wizardSourceCombo").SelectedItem = "Skip Step 2";
+			Field<ComboBox>(form, "wizardStepsCombo").SelectedItem = "Skip Step 2";
 			SelectInWizard(form, Generate("s.wav", "-f lavfi -i sine=duration=1"));
 			string url = Field<GeckoWebBrowser>(form, "wizardBrowser").Url.ToString();
 			Assert.Contains("/videowizard/normal/3.php?version=", url);
@@ -82,7 +82,7 @@ namespace Zalnetra.Tests
 		public void StepFiveTitleMakesTheVideoWizardProfileMp3At192()
 		{
 			MainForm form = new MainForm(new string[0]);
-			ComboBox devices = Field<ComboBox>(form, "presetCombo");
+			ComboBox devices = Field<ComboBox>(form, "deviceCombo");
 			devices.SelectedIndex = 0;
 			GeckoWebBrowser browser = Field<GeckoWebBrowser>(form, "wizardBrowser");
 			browser.Navigate("http://www.audioconverter.example/videowizard/normal/5.php?version=2.0.0&af=mp3&aq=high");

@@ -977,7 +977,7 @@ namespace Zalnetra.Core
 		/// missing. The destination list is always reloaded, and the source list is reloaded only
 		/// when the files were moved.
 		/// </summary>
-		public void CopyLibraryTracks(bool moveFromOutput, string fileLocation, string outputLocation, int[] songIndex)
+		public void CopyLibraryTracks(bool move, string fileLocation, string outputLocation, int[] songIndex)
 		{
 			System.Collections.ArrayList songsToMove		= new System.Collections.ArrayList();
 			System.Collections.ArrayList moveTo				= new System.Collections.ArrayList();
@@ -1005,12 +1005,12 @@ namespace Zalnetra.Core
 			string[]	moveSongList = new string[moveTo.Count];
 			moveTo.CopyTo(moveSongList, 0);
 
-			if(moveFromOutput)
+			if(move)
 				zalnetraGUI.MoveFiles(actualSongList, moveSongList);
 			else
 				zalnetraGUI.CopyFiles(actualSongList, moveSongList);
 
-			if(moveFromOutput)
+			if(move)
 				LoadLibrary(fileLocation);
 
 			LoadSecondaryLibrary(songLocation);
@@ -1020,7 +1020,7 @@ namespace Zalnetra.Core
 		/// This mirrors CopyLibraryTracks with the two lists swapped. Note that here outputLocation
 		/// must exist, while the files go to fileLocation.
 		/// </summary>
-		public void CopySecondaryTracks(bool copyFromOutput, string outputLocation, string fileLocation,  int[] songIndex)
+		public void CopySecondaryTracks(bool move, string outputLocation, string fileLocation,  int[] songIndex)
 		{
 			System.Collections.ArrayList songsToMove		= new System.Collections.ArrayList();
 			System.Collections.ArrayList moveTo				= new System.Collections.ArrayList();
@@ -1048,12 +1048,12 @@ namespace Zalnetra.Core
 			string[]	moveSongList = new string[moveTo.Count];
 			moveTo.CopyTo(moveSongList, 0);
 
-			if(copyFromOutput)
+			if(move)
 				zalnetraGUI.MoveFiles(actualSongList, moveSongList);
 			else
 				zalnetraGUI.CopyFiles(actualSongList, moveSongList);
 
-			if(copyFromOutput)
+			if(move)
 				LoadSecondaryLibrary(songLocation);
 
 			LoadLibrary(fileLocation);

@@ -607,22 +607,22 @@ namespace Zalnetra.Core {
 		}
 		
 		
-		public void CopyToPc(string deviceFolder, string pcFolder, int[] indexes) {
+		public void MoveToPc(string deviceFolder, string pcFolder, int[] indexes) {
 			filesManager.CopySecondaryTracks(true, deviceFolder, pcFolder, indexes);
 		}
 		
 		
-		public void CopyToPcSilently(string deviceFolder, string pcFolder, int[] indexes) {
+		public void CopyToPc(string deviceFolder, string pcFolder, int[] indexes) {
 			filesManager.CopySecondaryTracks(false, deviceFolder, pcFolder, indexes);
 		}
 		
 		
-		public void CopyToDevice(string pcFolder, string deviceFolder, int[] indexes) {
+		public void MoveToDevice(string pcFolder, string deviceFolder, int[] indexes) {
 			filesManager.CopyLibraryTracks(true, pcFolder, deviceFolder, indexes);
 		}
 		
 		
-		public void CopyToDeviceSilently(string pcFolder, string deviceFolder, int[] indexes) {
+		public void CopyToDevice(string pcFolder, string deviceFolder, int[] indexes) {
 			filesManager.CopyLibraryTracks(false, pcFolder, deviceFolder, indexes);
 		}
 		
@@ -757,8 +757,8 @@ namespace Zalnetra.Core {
 		}
 		
 		
-		public void SetStatusLabel(string text) {
-			mainForm.SetStatusLabel(text);
+		public void SetPositionText(string text) {
+			mainForm.SetPositionText(text);
 		}
 		
 		
@@ -803,7 +803,7 @@ namespace Zalnetra.Core {
 		/// </summary>
 		public void ShowNoActiveConversion() {
 			mainForm.SetStatusText("No Active Conversion");
-			mainForm.SetStatusLabel("");
+			mainForm.SetPositionText("");
 			mainForm.SetProgress(0);
 			mainForm.SetElapsedText("");
 			mainForm.SetRemainingText("");
@@ -1002,8 +1002,8 @@ namespace Zalnetra.Core {
 			mainForm.SetVolumeIncrement(settings.GetAudioSettings().GetVolumeSettings().GetVolumeIncrement());
 			mainForm.SetVolumeIterations(settings.GetAudioSettings().GetVolumeSettings().GetVolumeIterations());
 			mainForm.SetUpdateMode(settings.GetAudioSettings().GetUpdateSettings().GetUpdateMode());
-			mainForm.SetInputType(displayName);
-			mainForm.SetOutputType(profile);
+			mainForm.SetDefaultDevice(displayName);
+			mainForm.SetDefaultProfile(profile);
 			mainForm.SetOutputFolder(settings.GetOutputOptions().GetOutputSettings().GetOutputFolder());
 			mainForm.SetOutputName(settings.GetOutputOptions().GetOutputSettings().GetOutputName());
 			mainForm.SetOutputPath(settings.GetOutputOptions().GetOutputSettings().GetOutputPath());
@@ -1014,10 +1014,10 @@ namespace Zalnetra.Core {
 			mainForm.SetTempPath(settings.GetOutputOptions().GetTempSettings().GetTempPath());
 			mainForm.SetKeepTemp(settings.GetOutputOptions().GetTempSettings().GetKeepTemp());
 			mainForm.SetCommand(settings.GetOutputOptions().GetProcessSettings().GetCommand());
-			mainForm.SetPrimaryInputType(displayName);
-			mainForm.SetPrimaryOutputType(profile);
-			mainForm.SetSecondaryInputType(displayName);
-			mainForm.SetSecondaryOutputType(profile);
+			mainForm.SetPowerDevice(displayName);
+			mainForm.SetPowerProfile(profile);
+			mainForm.SetProfileDevice(displayName);
+			mainForm.SetListedProfile(profile);
 			mainForm.SetArtworkDownload(settings.GetAudioSettings().GetArtworkSettings().GetArtworkDownload().IsEnabled());
 			mainForm.SetArtworkWidth(settings.GetAudioSettings().GetArtworkSettings().GetArtworkSize().GetWidth());
 			mainForm.SetArtworkHeight(settings.GetAudioSettings().GetArtworkSettings().GetArtworkSize().GetHeight());
@@ -1032,12 +1032,12 @@ namespace Zalnetra.Core {
 			
 			string displayName = DeviceCatalog.GetDisplayName(device);
 			
-			mainForm.SetInputType(displayName);
-			mainForm.SetOutputType(profile);
-			mainForm.SetPrimaryInputType(displayName);
-			mainForm.SetPrimaryOutputType(profile);
-			mainForm.SetSecondaryInputType(displayName);
-			mainForm.SetSecondaryOutputType(profile);
+			mainForm.SetDefaultDevice(displayName);
+			mainForm.SetDefaultProfile(profile);
+			mainForm.SetPowerDevice(displayName);
+			mainForm.SetPowerProfile(profile);
+			mainForm.SetProfileDevice(displayName);
+			mainForm.SetListedProfile(profile);
 			
 			// Settings are optional here. Without them, only the type fields and the output
 			// refresh are applied.

@@ -18,7 +18,7 @@ namespace Zalnetra.Conversion.Audio
 		static readonly string[] extensions	= { ".m4a", ".mp3", ".wav", ".wma" };
 		static readonly string[] encoders	= { "aac", "libmp3lame", "pcm_s16le", "wmav2" };
 
-		/// <summary>formatCombo's "Hide Output" holds for the jobs that follow as well.</summary>
+		/// <summary>outputCombo's "Hide Output" holds for the jobs that follow as well.</summary>
 		static volatile bool hideOutput;
 
 		ConversionController	gui;
@@ -138,7 +138,7 @@ namespace Zalnetra.Conversion.Audio
 				ui.Post(delegate
 				{
 					gui.SetProgressValue(percent);
-					gui.SetStatusLabel(match.Groups[2].Value);
+					gui.SetPositionText(match.Groups[2].Value);
 					gui.SetElapsedText(Clock(elapsed));
 					gui.SetRemainingText(remaining);
 					gui.SetSizeText(match.Groups[1].Value);
@@ -178,7 +178,7 @@ namespace Zalnetra.Conversion.Audio
 			}
 		}
 
-		/// <summary>Takes formatCombo's text: "Hide Output" keeps ffmpeg's lines out of the log.</summary>
+		/// <summary>Takes outputCombo's text: "Hide Output" keeps ffmpeg's lines out of the log.</summary>
 		public void SetOutputMode(string displayStatus)
 		{
 			hideOutput = displayStatus == "Hide Output";
