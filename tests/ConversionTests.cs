@@ -19,7 +19,7 @@ namespace Zalnetra.Tests
 		{
 			form		= new MainForm(new string[0]);
 			converter	= Field<ConversionController>(form, "converter");
-			app			= Field<AppController>(converter, "filesManager");
+			app			= Field<AppController>(converter, "app");
 		}
 
 		static string Run(string program, string arguments)

@@ -13,7 +13,7 @@ namespace Zalnetra.Tests
 	{
 		static AppController App(MainForm form)
 		{
-			return Field<AppController>(Field<ConversionController>(form, "converter"), "filesManager");
+			return Field<AppController>(Field<ConversionController>(form, "converter"), "app");
 		}
 
 		[Fact]
@@ -24,7 +24,7 @@ namespace Zalnetra.Tests
 			Assert.True(File.Exists(UserSettings + "/Profiles/Wii.xml"));
 			Assert.True(Directory.Exists(Home + "/EvteNor/Downloads"));
 			Assert.False(form.Enabled);
-			FileQueue queue = Field<FileQueue>(Field<ConversionController>(form, "converter"), "mainScheduler");
+			FileQueue queue = Field<FileQueue>(Field<ConversionController>(form, "converter"), "firstRunForm");
 			ListBox devices = Field<ListBox>(queue, "devices");
 			Assert.Equal(Field<ComboBox>(form, "deviceCombo").Items.Cast<object>(), devices.Items.Cast<object>());
 

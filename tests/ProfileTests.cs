@@ -23,7 +23,7 @@ namespace Zalnetra.Tests
 		{
 			Field<ComboBox>(form, "profileCombo").SelectedItem = profile;
 			Click(form, handler);
-			return Field<LibraryStore>(Field<ConversionController>(form, "converter"), "mainLibrary");
+			return Field<LibraryStore>(Field<ConversionController>(form, "converter"), "profileEditor");
 		}
 
 		static string Text(LibraryStore editor, string control)

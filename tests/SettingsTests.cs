@@ -40,7 +40,7 @@ namespace Zalnetra.Tests
 		public void ProfilesAreListedForTheWholeDeviceKeyOnly()
 		{
 			MainForm form = new MainForm(new string[0]);
-			AppController app = Field<AppController>(Field<ConversionController>(form, "converter"), "filesManager");
+			AppController app = Field<AppController>(Field<ConversionController>(form, "converter"), "app");
 			Field<Hashtable>(app, "profileHolder").Add("PhoneX|Other", new AudioConversion());
 			ComboBox profiles = Field<ComboBox>(form, "powerProfileCombo");
 
@@ -86,7 +86,7 @@ namespace Zalnetra.Tests
 			Field<CheckBox>(form, "limitLengthCheck").Checked = true;
 			Field<TextBox>(form, "lengthBox").Text = "abc";
 			Assert.IsType<FormatException>(Assert.ThrowsAny<Exception>(() => Click(form, "SaveSettings")).InnerException);
-			AppController app = Field<AppController>(Field<ConversionController>(form, "converter"), "filesManager");
+			AppController app = Field<AppController>(Field<ConversionController>(form, "converter"), "app");
 			Assert.NotEqual(Home + "/music", app.GetProgramSettings().GetOutputOptions().GetOutputSettings().GetOutputName());
 			form.Dispose();
 		}

@@ -88,7 +88,7 @@ namespace Zalnetra.Tests
 			browser.Navigate("http://www.audioconverter.example/videowizard/normal/5.php?version=2.0.0&af=mp3&aq=high");
 			browser.DocumentTitle = "VideoWizard - Normal - 5";
 
-			AppController app = Field<AppController>(Field<ConversionController>(form, "converter"), "filesManager");
+			AppController app = Field<AppController>(Field<ConversionController>(form, "converter"), "app");
 			string file = "Profiles\\" + DeviceCatalog.GetDeviceKey(devices.Text) + ".xml";
 			AudioConversion stored = (AudioConversion)ProfileList.loadProfileList((string)Call(app, "getSettingsFullPath", file), file)["VideoWizard"];
 			foreach (AudioConversion profile in new AudioConversion[] { app.GetProfile(DeviceCatalog.GetDeviceKey(devices.Text), "VideoWizard"), stored })

@@ -16,9 +16,9 @@ namespace Zalnetra.Core {
 		
 		// Form for this class
 		private MainForm mainForm;
-		private FileQueue mainScheduler;
-		private LibraryStore mainLibrary;
-		private AppController filesManager;
+		private FileQueue firstRunForm;
+		private LibraryStore profileEditor;
+		private AppController app;
 		
 		#endregion
 		
@@ -28,23 +28,23 @@ namespace Zalnetra.Core {
 		/// </summary>
 		public ConversionController(MainForm mainForm) {
 			this.mainForm = mainForm;
-			// The file manager receives this controller so it can report status and progress back
+			// The app controller receives this controller so it can report status and progress back
 			// through the methods below.
-			filesManager = new AppController(this);
+			app = new AppController(this);
 		}
 		
 		
 		public void LoadDevice(string device) {
-			filesManager.LoadDevice(device);
+			app.LoadDevice(device);
 		}
 		
 		public void RegisterFileQueue(FileQueue s) {
-			mainScheduler = s;
+			firstRunForm = s;
 		}
 		
 		
 		public void SetProfileEditor(LibraryStore l) {
-			mainLibrary = l;
+			profileEditor = l;
 		}
 		
 		
@@ -55,19 +55,19 @@ namespace Zalnetra.Core {
 		public void LoadPowerProfiles(string device) {
 			
 			device = DeviceCatalog.GetDeviceKey(device);
-			filesManager.ListProfilesForDevice(device, 0);
+			app.ListProfilesForDevice(device, 0);
 		}
 		
 		public void LoadOutputProfiles(string device) {
 			
 			device = DeviceCatalog.GetDeviceKey(device);
-			filesManager.ListProfilesForDevice(device, 1);
+			app.ListProfilesForDevice(device, 1);
 		}
 		
 		public void LoadProfiles(string device) {
 			
 			device = DeviceCatalog.GetDeviceKey(device);
-			filesManager.ListProfilesForDevice(device, 2);
+			app.ListProfilesForDevice(device, 2);
 		}
 		
 		/// <summary>
@@ -76,16 +76,16 @@ namespace Zalnetra.Core {
 		/// </summary>
 		public bool AddDeviceChoice(string device) {
 			
-			if (mainScheduler == null) {
+			if (firstRunForm == null) {
 				return false;
 			}
-			mainScheduler.AddDevice(device);
+			firstRunForm.AddDevice(device);
 			return true;
 		}
 		
 		
 		public void ChooseDevice(string id, string device, string profile) {
-			filesManager.UpdateDevice(id, device, profile);
+			app.UpdateDevice(id, device, profile);
 			// Passing null settings refreshes only the input and output type fields; the form's
 			// output path and command stay as they are.
 			ShowDevice(device, profile, null);
@@ -94,26 +94,26 @@ namespace Zalnetra.Core {
 		public void ChooseDeviceWithSettings(
 				string id, string device, string profile, string outputPath, string command) {
 			
-			filesManager.UpdateDevice(id, device, profile);
+			app.UpdateDevice(id, device, profile);
 			// The output path and command are written into the shared program settings and saved.
 			// Only after that is the form refreshed from that same object, so the form shows what
 			// was stored.
-			ProfileSettings settings = filesManager.GetProgramSettings();
+			ProfileSettings settings = app.GetProgramSettings();
 			
 			settings.GetOutputOptions().GetOutputSettings().SetOutputPath(outputPath);
 			settings.GetOutputOptions().GetProcessSettings().SetCommand(command);
 			
-			filesManager.SaveProgramSettings();
+			app.SaveProgramSettings();
 			ShowDevice(device, profile, settings);
 		}
 		
 		
 		public string[] GetDeviceNames() {
-			return filesManager.GetDeviceNames();
+			return app.GetDeviceNames();
 		}
 		
 		public string GetCurrentDevice() {
-			return filesManager.GetCurrentDevice();
+			return app.GetCurrentDevice();
 		}
 		
 		public string[] GetDeviceKeys() {
@@ -154,77 +154,77 @@ namespace Zalnetra.Core {
 		public void InsertConversion(
 				int index, string file, string device, string profile) {
 			
-			filesManager.InsertConversion(index, file, device, profile);
+			app.InsertConversion(index, file, device, profile);
 		}
 		
 		
 		public void RemoveEntry(int index) {
-			filesManager.RemoveConversion(index);
+			app.RemoveConversion(index);
 		}
 		
 		
 		public void MoveEntryUp(int index) {
-			filesManager.MoveConversionUp(index);
+			app.MoveConversionUp(index);
 		}
 		
 		
 		public void MoveEntryDown(int index) {
-			filesManager.MoveConversionDown(index);
+			app.MoveConversionDown(index);
 		}
 		
 		
 		public void AbortConversion() {
-			filesManager.AbortConversion();
+			app.AbortConversion();
 		}
 		
 		
 		public void SetConversionOutput(string displayStatus) {
-			filesManager.SetConversionOutput(displayStatus);
+			app.SetConversionOutput(displayStatus);
 		}
 		
 		
 		public void ShowVideoInfo(string file) {
-			filesManager.ShowVideoInfo(file);
+			app.ShowVideoInfo(file);
 		}
 		
 		
 		public string GetCodecName(string quality, string format) {
-			return filesManager.GetCodecName(quality, format);
+			return app.GetCodecName(quality, format);
 		}
 		
 		
 		public string GetBitrateForQuality(string format, string quality) {
-			return filesManager.GetBitrateForQuality(format, quality);
+			return app.GetBitrateForQuality(format, quality);
 		}
 		
 		
 		public bool UsesAlternateDecoder(string decoder) {
-			return filesManager.UsesAlternateDecoder(decoder);
+			return app.UsesAlternateDecoder(decoder);
 		}
 		
 		
 		public bool UsesAlternateDecoderOne(string decoder) {
-			return filesManager.UsesAlternateDecoderOne(decoder);
+			return app.UsesAlternateDecoderOne(decoder);
 		}
 		
 		
 		public bool IsDecoderSupported(string decoder) {
-			return filesManager.IsDecoderSupported(decoder);
+			return app.IsDecoderSupported(decoder);
 		}
 		
 		
 		public string GetPreviewSeconds(string selectedTime) {
-			return filesManager.GetPreviewSeconds(selectedTime);
+			return app.GetPreviewSeconds(selectedTime);
 		}
 		
 		
 		public void QueueFile(string file) {
-			filesManager.QueueConversion(file);
+			app.QueueConversion(file);
 		}
 		
 		
 		public void QueueFiles(string[] files) {
-			filesManager.QueueConversions(files);
+			app.QueueConversions(files);
 		}
 		
 		
@@ -234,38 +234,38 @@ namespace Zalnetra.Core {
 		/// </summary>
 		public void ConvertFile(string file, string device, string profile, string outputName, string outputFolder) {
 			device = DeviceCatalog.GetDeviceKey(device);
-			filesManager.QueueConversionWithOptions(file, device, profile, outputName, outputFolder);
+			app.QueueConversionWithOptions(file, device, profile, outputName, outputFolder);
 		}
 		
 		
 		public void AddToQueue(string file, string device, string profile, string outputName, string outputFolder) {
 			device = DeviceCatalog.GetDeviceKey(device);
-			filesManager.EnqueueConversion(file, device, profile, outputName, outputFolder);
+			app.EnqueueConversion(file, device, profile, outputName, outputFolder);
 		}
 		
 		
 		public void ConvertQueue() {
-			filesManager.EnsureConverter();
+			app.EnsureConverter();
 		}
 		
 		
 		public bool IsSupportedFile(string fileName) {
-			return filesManager.IsSupportedAudioFile(fileName);
+			return app.IsSupportedAudioFile(fileName);
 		}
 		
 		
 		public void StartDownload(string url, string extension) {
-			filesManager.StartDownload(url, extension);
+			app.StartDownload(url, extension);
 		}
 		
 		
 		public void CancelDownload(int index) {
-			filesManager.CancelDownload(index);
+			app.CancelDownload(index);
 		}
 		
 		
 		public void RemoveDownload(int index) {
-			filesManager.RemoveDownload(index);
+			app.RemoveDownload(index);
 		}
 		
 		
@@ -275,7 +275,7 @@ namespace Zalnetra.Core {
 		/// </summary>
 		public void RemoveProfile(string device, string profile) {
 			device = DeviceCatalog.GetDeviceKey(device);
-			filesManager.RemoveProfile(device, profile);
+			app.RemoveProfile(device, profile);
 		}
 		
 		
@@ -326,7 +326,7 @@ namespace Zalnetra.Core {
 			AudioConversion conversion = new AudioConversion(profileName, format, int.Parse(bitrate), int.Parse(sampleRate), 
 					enabled, normalized, double.Parse(volume), filter, codec, profileOption, 
 					int.Parse(channels), modeValue, int.Parse(quality), int.Parse(delay), language);
-			filesManager.AddProfile(deviceName, conversion);
+			app.AddProfile(deviceName, conversion);
 		}
 		
 		
@@ -374,11 +374,11 @@ namespace Zalnetra.Core {
 			// Its result from GetProfile is used without a null check, so a profile with this name
 			// must already exist for the device.
 			if (oldName == profileName) {
-				conversion = filesManager.GetProfile(deviceName, profileName);
+				conversion = app.GetProfile(deviceName, profileName);
 				conversion.Update(format, int.Parse(bitrate), int.Parse(sampleRate), 
 						enabled, normalized, double.Parse(volume), filter, codec, profileOption, 
 						int.Parse(channels), modeValue, int.Parse(quality), int.Parse(delay), language);
-				filesManager.UpdateProfile(deviceName, conversion);
+				app.UpdateProfile(deviceName, conversion);
 				return;
 			}
 			
@@ -388,7 +388,7 @@ namespace Zalnetra.Core {
 			AudioConversion newConversion = new AudioConversion(profileName, format, int.Parse(bitrate), int.Parse(sampleRate), 
 					enabled, normalized, double.Parse(volume), filter, codec, profileOption, 
 					int.Parse(channels), modeValue, int.Parse(quality), int.Parse(delay), language);
-			filesManager.RenameProfile(deviceName, oldName, newConversion);
+			app.RenameProfile(deviceName, oldName, newConversion);
 		}
 		
 		
@@ -398,7 +398,7 @@ namespace Zalnetra.Core {
 			// GetProfile returns null when a device has no profile with this name. Callers can use
 			// this check before the getters below, because those getters dereference the result
 			// directly.
-			if (filesManager.GetProfile(deviceName, profileName) == null) {
+			if (app.GetProfile(deviceName, profileName) == null) {
 				return false;
 			}
 			return true;
@@ -406,19 +406,19 @@ namespace Zalnetra.Core {
 		
 		
 		public void ShowEncoderFlows() {
-			filesManager.ShowEncoderFlows();
+			app.ShowEncoderFlows();
 		}
 		
 		
 		public void ShowCodecs(string deviceName) {
 			deviceName = DeviceCatalog.GetDeviceKey(deviceName);
-			filesManager.ShowCodecs(deviceName);
+			app.ShowCodecs(deviceName);
 		}
 		
 		
 		public void ShowEncoderSettings(string deviceName, string format) {
 			deviceName = DeviceCatalog.GetDeviceKey(deviceName);
-			filesManager.ShowEncoderSettings(deviceName, format);
+			app.ShowEncoderSettings(deviceName, format);
 		}
 		
 		
@@ -429,7 +429,7 @@ namespace Zalnetra.Core {
 		public string GetAudioFormat(string deviceName, string profileName) {
 			
 			deviceName = DeviceCatalog.GetDeviceKey(deviceName);
-			AudioConversion conversion = filesManager.GetProfile(deviceName, profileName);
+			AudioConversion conversion = app.GetProfile(deviceName, profileName);
 			return conversion.GetFormat();
 		}
 		
@@ -437,7 +437,7 @@ namespace Zalnetra.Core {
 		public string GetAudioBitrate(string deviceName, string profileName) {
 			
 			deviceName = DeviceCatalog.GetDeviceKey(deviceName);
-			AudioConversion conversion = filesManager.GetProfile(deviceName, profileName);
+			AudioConversion conversion = app.GetProfile(deviceName, profileName);
 			return conversion.GetBitrate().ToString();
 		}
 		
@@ -445,7 +445,7 @@ namespace Zalnetra.Core {
 		public string GetAudioSampleRate(string deviceName, string profileName) {
 			
 			deviceName = DeviceCatalog.GetDeviceKey(deviceName);
-			AudioConversion conversion = filesManager.GetProfile(deviceName, profileName);
+			AudioConversion conversion = app.GetProfile(deviceName, profileName);
 			return conversion.GetSampleRate().ToString();
 		}
 		
@@ -453,7 +453,7 @@ namespace Zalnetra.Core {
 		public bool IsAudioEnabled(string deviceName, string profileName) {
 			
 			deviceName = DeviceCatalog.GetDeviceKey(deviceName);
-			AudioConversion conversion = filesManager.GetProfile(deviceName, profileName);
+			AudioConversion conversion = app.GetProfile(deviceName, profileName);
 			return conversion.IsEnabled();
 		}
 		
@@ -461,7 +461,7 @@ namespace Zalnetra.Core {
 		public bool IsAudioNormalized(string deviceName, string profileName) {
 			
 			deviceName = DeviceCatalog.GetDeviceKey(deviceName);
-			AudioConversion conversion = filesManager.GetProfile(deviceName, profileName);
+			AudioConversion conversion = app.GetProfile(deviceName, profileName);
 			return conversion.IsNormalized();
 		}
 		
@@ -469,7 +469,7 @@ namespace Zalnetra.Core {
 		public string GetAudioVolume(string deviceName, string profileName) {
 			
 			deviceName = DeviceCatalog.GetDeviceKey(deviceName);
-			AudioConversion conversion = filesManager.GetProfile(deviceName, profileName);
+			AudioConversion conversion = app.GetProfile(deviceName, profileName);
 			return conversion.GetVolume().ToString();
 		}
 		
@@ -477,7 +477,7 @@ namespace Zalnetra.Core {
 		public bool HasAudioFilter(string deviceName, string profileName) {
 			
 			deviceName = DeviceCatalog.GetDeviceKey(deviceName);
-			AudioConversion conversion = filesManager.GetProfile(deviceName, profileName);
+			AudioConversion conversion = app.GetProfile(deviceName, profileName);
 			return conversion.HasFilter();
 		}
 		
@@ -485,7 +485,7 @@ namespace Zalnetra.Core {
 		public string GetAudioCodec(string deviceName, string profileName) {
 			
 			deviceName = DeviceCatalog.GetDeviceKey(deviceName);
-			AudioConversion conversion = filesManager.GetProfile(deviceName, profileName);
+			AudioConversion conversion = app.GetProfile(deviceName, profileName);
 			return conversion.GetCodec();
 		}
 		
@@ -493,7 +493,7 @@ namespace Zalnetra.Core {
 		public string GetAudioProfile(string deviceName, string profileName) {
 			
 			deviceName = DeviceCatalog.GetDeviceKey(deviceName);
-			AudioConversion conversion = filesManager.GetProfile(deviceName, profileName);
+			AudioConversion conversion = app.GetProfile(deviceName, profileName);
 			return conversion.GetProfile();
 		}
 		
@@ -501,7 +501,7 @@ namespace Zalnetra.Core {
 		public string GetAudioChannels(string deviceName, string profileName) {
 			
 			deviceName = DeviceCatalog.GetDeviceKey(deviceName);
-			AudioConversion conversion = filesManager.GetProfile(deviceName, profileName);
+			AudioConversion conversion = app.GetProfile(deviceName, profileName);
 			
 			// A channel count of 0 means "keep the source", and it is shown as "Original",
 			// mirroring the mapping applied when the profile was saved.
@@ -516,7 +516,7 @@ namespace Zalnetra.Core {
 		public string GetAudioChannelMode(string deviceName, string profileName) {
 			
 			deviceName = DeviceCatalog.GetDeviceKey(deviceName);
-			AudioConversion conversion = filesManager.GetProfile(deviceName, profileName);
+			AudioConversion conversion = app.GetProfile(deviceName, profileName);
 			
 			if (conversion.GetChannelMode() == 1) {
 				return "Mono";
@@ -532,7 +532,7 @@ namespace Zalnetra.Core {
 		public string GetAudioQuality(string deviceName, string profileName) {
 			
 			deviceName = DeviceCatalog.GetDeviceKey(deviceName);
-			AudioConversion conversion = filesManager.GetProfile(deviceName, profileName);
+			AudioConversion conversion = app.GetProfile(deviceName, profileName);
 			
 			// A quality of 0 is shown as "Original" for the same round trip as the channels field.
 			if (conversion.GetQuality() == 0) {
@@ -546,7 +546,7 @@ namespace Zalnetra.Core {
 		public string GetAudioDelay(string deviceName, string profileName) {
 			
 			deviceName = DeviceCatalog.GetDeviceKey(deviceName);
-			AudioConversion conversion = filesManager.GetProfile(deviceName, profileName);
+			AudioConversion conversion = app.GetProfile(deviceName, profileName);
 			return conversion.GetDelay().ToString();
 		}
 		
@@ -554,7 +554,7 @@ namespace Zalnetra.Core {
 		public string GetAudioLanguage(string deviceName, string profileName) {
 			
 			deviceName = DeviceCatalog.GetDeviceKey(deviceName);
-			AudioConversion conversion = filesManager.GetProfile(deviceName, profileName);
+			AudioConversion conversion = app.GetProfile(deviceName, profileName);
 			return conversion.GetLanguage();
 		}
 		
@@ -564,66 +564,66 @@ namespace Zalnetra.Core {
 			// The device name is normalized before validation, so it is checked under the same key
 			// used for stored profiles.
 			deviceName = DeviceCatalog.GetDeviceKey(deviceName);
-			return filesManager.IsBitrateValid(deviceName, bitrate);
+			return app.IsBitrateValid(deviceName, bitrate);
 		}
 		
 		
 		public void LoadSourceFolder(string libraryPath) {
-			filesManager.LoadLibrary(libraryPath);
+			app.LoadLibrary(libraryPath);
 		}
 		
 		
 		public void LoadTargetFolder(string libraryPath) {
-			filesManager.LoadSecondaryLibrary(libraryPath);
+			app.LoadSecondaryLibrary(libraryPath);
 		}
 		
 		
 		public string GetSourceFilePath(int index) {
-			return filesManager.GetTrackName(false, index);
+			return app.GetTrackName(false, index);
 		}
 		
 		public string GetTargetFilePath(int index) {
-			return filesManager.GetTrackName(true, index);
+			return app.GetTrackName(true, index);
 		}
 		
 		
 		public void RenameSourceFile(string folder, int index, string name) {
-			filesManager.MoveTrackFile(false, folder, index, name);
+			app.MoveTrackFile(false, folder, index, name);
 		}
 		
 		
 		public void RenameTargetFile(string folder, int index, string name) {
-			filesManager.MoveTrackFile(true, folder, index, name);
+			app.MoveTrackFile(true, folder, index, name);
 		}
 		
 		
 		public void DeleteSourceFiles(string folder, int[] indexes) {
-			filesManager.RemoveTracks(false, folder, indexes);
+			app.RemoveTracks(false, folder, indexes);
 		}
 		
 		
 		public void DeleteTargetFiles(string folder, int[] indexes) {
-			filesManager.RemoveTracks(true, folder, indexes);
+			app.RemoveTracks(true, folder, indexes);
 		}
 		
 		
 		public void MoveToPc(string deviceFolder, string pcFolder, int[] indexes) {
-			filesManager.CopySecondaryTracks(true, deviceFolder, pcFolder, indexes);
+			app.CopySecondaryTracks(true, deviceFolder, pcFolder, indexes);
 		}
 		
 		
 		public void CopyToPc(string deviceFolder, string pcFolder, int[] indexes) {
-			filesManager.CopySecondaryTracks(false, deviceFolder, pcFolder, indexes);
+			app.CopySecondaryTracks(false, deviceFolder, pcFolder, indexes);
 		}
 		
 		
 		public void MoveToDevice(string pcFolder, string deviceFolder, int[] indexes) {
-			filesManager.CopyLibraryTracks(true, pcFolder, deviceFolder, indexes);
+			app.CopyLibraryTracks(true, pcFolder, deviceFolder, indexes);
 		}
 		
 		
 		public void CopyToDevice(string pcFolder, string deviceFolder, int[] indexes) {
-			filesManager.CopyLibraryTracks(false, pcFolder, deviceFolder, indexes);
+			app.CopyLibraryTracks(false, pcFolder, deviceFolder, indexes);
 		}
 		
 		public void UpdateSettings(
@@ -656,7 +656,7 @@ namespace Zalnetra.Core {
 			
 			// The settings object from GetProgramSettings is changed directly and only persisted
 			// by SaveProgramSettings at the end.
-			ProfileSettings settings = filesManager.GetProgramSettings();
+			ProfileSettings settings = app.GetProgramSettings();
 			
 			settings.GetOutputOptions().GetOutputSettings().SetOutputFolder(outputFolder);
 			settings.GetOutputOptions().GetOutputSettings().SetOutputName(outputName);
@@ -675,14 +675,14 @@ namespace Zalnetra.Core {
 			
 			// The device path and name are updated before saving, so that the save covers both the
 			// device and the program settings.
-			filesManager.UpdateDevice(device, profile);
-			filesManager.SaveProgramSettings();
+			app.UpdateDevice(device, profile);
+			app.SaveProgramSettings();
 		}
 		
 		
 		public void SaveWindowLayout(int top, int left, int width, int height, int columnWidth) {
 			
-			ProfileSettings localSetting = filesManager.GetProgramSettings();
+			ProfileSettings localSetting = app.GetProgramSettings();
 			
 			// -32000 is the position of a minimized window: the four layout values are skipped
 			// together. The column width is still set and the settings are still saved.
@@ -695,12 +695,12 @@ namespace Zalnetra.Core {
 			
 			localSetting.GetAudioSettings().GetUpdateSettings().SetUpdateMode(columnWidth);
 			
-			filesManager.SaveProgramSettings();
+			app.SaveProgramSettings();
 		}
 		
 		
 		public string SelectSingleDevice() {
-			return filesManager.SelectSingleDevice();
+			return app.SelectSingleDevice();
 		}
 		
 		
@@ -745,10 +745,10 @@ namespace Zalnetra.Core {
 		/// device read below all come from the selection.
 		/// </summary>
 		public void LoadSettingsFor(string deviceName) {
-			filesManager.SelectDeviceByName(deviceName);
-			string deviceFormat = filesManager.GetDeviceProfile();
-			ShowSettings(deviceName, deviceFormat, filesManager.GetProgramSettings());
-			mainForm.SetCurrentDevice(filesManager.GetCurrentDevice());
+			app.SelectDeviceByName(deviceName);
+			string deviceFormat = app.GetDeviceProfile();
+			ShowSettings(deviceName, deviceFormat, app.GetProgramSettings());
+			mainForm.SetCurrentDevice(app.GetCurrentDevice());
 		}
 		
 		
@@ -873,42 +873,42 @@ namespace Zalnetra.Core {
 		/// </summary>
 		public void AddDecoders(string[] decoders) {
 			foreach (string decoder in decoders) {
-				mainLibrary.AddDecoder(decoder);
+				profileEditor.AddDecoder(decoder);
 			}
 		}
 		
 		
 		public void AddFormats(string[] formats) {
 			foreach (string format in formats) {
-				mainLibrary.AddFormat(format);
+				profileEditor.AddFormat(format);
 			}
 		}
 		
 		
 		public void AddModes(string[] modes) {
 			foreach (string mode in modes) {
-				mainLibrary.AddMode(mode);
+				profileEditor.AddMode(mode);
 			}
 		}
 		
 		
 		public void AddBitrates(string[] bitrates) {
 			foreach (string bitrate in bitrates) {
-				mainLibrary.AddBitrate(bitrate);
+				profileEditor.AddBitrate(bitrate);
 			}
 		}
 		
 		
 		public void AddChannelModes(string[] channelModes) {
 			foreach (string channelMode in channelModes) {
-				mainLibrary.AddChannelMode(channelMode);
+				profileEditor.AddChannelMode(channelMode);
 			}
 		}
 		
 		
 		public void AddSampleRates(string[] sampleRates) {
 			foreach (string sampleRate in sampleRates) {
-				mainLibrary.AddSampleRate(sampleRate);
+				profileEditor.AddSampleRate(sampleRate);
 			}
 		}
 		
