@@ -38,13 +38,13 @@ namespace Zalnetra.Core {
 			app.LoadDevice(device);
 		}
 		
-		public void RegisterFileQueue(FileQueue s) {
-			firstRunForm = s;
+		public void RegisterFileQueue(FileQueue form) {
+			firstRunForm = form;
 		}
 		
 		
-		public void SetProfileEditor(LibraryStore l) {
-			profileEditor = l;
+		public void SetProfileEditor(LibraryStore editor) {
+			profileEditor = editor;
 		}
 		
 		
@@ -709,8 +709,8 @@ namespace Zalnetra.Core {
 		}
 		
 		
-		public void AddDevice(string text) {
-			mainForm.AddDevice(text);
+		public void AddDevice(string deviceName) {
+			mainForm.AddDevice(deviceName);
 		}
 		
 		
